@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members of its own; only the Singleton&lt;GameCenter&gt; type exists.
+/// </summary>
+public class GameCenter : Singleton<GameCenter>
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+internal class SteamManager : MonoBehaviour
+{
+
+}

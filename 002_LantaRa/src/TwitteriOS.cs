@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// The iOS variant adds nothing of its own; all behaviour comes from TwitterBase.
+/// </summary>
+public class TwitteriOS : TwitterBase {}
