@@ -1,4 +1,5 @@
 using UnityEngine;
+using LantaRa;
 
 public class AchievementManager
 {

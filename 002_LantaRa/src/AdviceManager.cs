@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using LantaRa;
 
 /// <summary>
 /// Drives one shared pop-up at a time. m_iCurrentAdvice is -1 when nothing is shown; otherwise it
@@ -39,6 +40,7 @@ public class AdviceManager : MonoBehaviour
 		//WIKIS
 		TOWER_WIKI,
 		ENEMY_WIKI,
+		SETTING,
 		
 		COUNT
 	}
@@ -708,6 +710,14 @@ public class AdviceManager : MonoBehaviour
 		ShowAdviceYN(sTitle,sMessage,clbYesOk,clbNoCandel);
 	}
 	
+	IEnumerator RoutineShowSetting(AdviceEvent clbYesOk, AdviceEvent clbNoCandel)
+	{
+		while(m_bAnim)
+			yield return null;
+		
+		ShowSetting(clbYesOk,clbNoCandel);
+	}
+	
 	IEnumerator RoutineShowAdviceConfirm(string sTitle, string sMessage, AdviceEvent clbYesOk)
 	{
 		while(m_bAnim)
@@ -907,6 +917,19 @@ public class AdviceManager : MonoBehaviour
 		InternalShowAdvice(AdviceType.YES_NO);
 		
 		SetTextAndCallback(sTitle, sMessage, clbYesOk, clbNoCandel);
+	}
+	
+	public void ShowSetting(AdviceEvent clbYesOk, AdviceEvent clbNoCandel)
+	{
+		if(m_bAnim)
+		{
+			StartCoroutine(RoutineShowSetting(clbYesOk, clbNoCandel));
+			return;
+		}
+		
+		InternalShowAdvice(AdviceType.SETTING);
+		
+		SetTextAndCallback(string.Empty, string.Empty, clbYesOk, clbNoCandel);
 	}
 	
 	public void ShowAdviceConfirm(string sTitle, string sMessage, AdviceEvent clbYesOk)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using LantaRa;
 
 /// <summary>
 /// Fades the in-game background image, and can also drive the shader's "_Lerp" value toward black.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using LantaRa;
 
 /// <summary>
 /// Floating "xN" combo label: it rises and grows over the hit enemy, then fades and hides itself

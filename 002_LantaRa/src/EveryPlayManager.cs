@@ -1,4 +1,5 @@
 using UnityEngine;
+using LantaRa;
 
 /// <summary>
 /// This class is to manage all functions related to EveryPlay, to record the best memorable moments
@@ -28,7 +29,7 @@ public class EveryPlayManager : Singleton<EveryPlayManager>
         if (IsEveryPlayAvailable)
         {
             //	Depending in the platform and device this quality will be used
-            if (Everyplay.IsSingleCoreDevice() || Quality.UseHightQuality() == false)
+            if (Everyplay.IsSingleCoreDevice() || Quality.UseHighQuality() == false)
             {
                 // Single-core devices, or devices not using high quality, are told to record in
                 // low-memory mode.

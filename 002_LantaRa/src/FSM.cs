@@ -133,9 +133,9 @@ public class FSM : MonoBehaviour
 	}
 	
 	protected void AddState(string sStateName, 
-							FSMStateEvent oOnEnter, 
-							FSMStateEvent oOnUpdate, 
-							FSMStateEvent oOnExit)
+							FSMStateEvent oOnEnter = null, 
+							FSMStateEvent oOnUpdate = null, 
+							FSMStateEvent oOnExit = null)
 	{
 		if(m_oaFSMStates.ContainsKey(sStateName) == true)
 		{
@@ -154,7 +154,7 @@ public class FSM : MonoBehaviour
 	
 	protected void AddTransition(string sFromState, 
 								string sToState, 
-								FSMTransitionEvent oOnTransition)
+								FSMTransitionEvent oOnTransition = null)
 	{
 		// Both states must be added before any transition between them.
 		if(m_oaFSMStates.ContainsKey(sFromState) == false || m_oaFSMStates.ContainsKey(sToState) == false)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using LantaRa;
 
 /// <summary>
 /// Has no members of its own; only the Singleton&lt;GameCenter&gt; type exists.

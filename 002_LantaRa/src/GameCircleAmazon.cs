@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using LantaRa;
 
 /// <summary>
 /// Names and descriptions come from m_aoAchievements. That list stays empty until ServiceReady's

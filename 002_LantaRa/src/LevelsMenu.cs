@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using LantaRa;
 
 /// <summary>
 /// Level select screen: rotating world wheel, level buttons gated by unlock keys in PlayerPrefs,

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using LantaRa;
 
 /// <summary>
 /// Fuel store. It requests the product list behind wait and timeout notices, buys packs through

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using LantaRa;
 
 /// <summary>
 /// Menu state machine for the menu scene and the game scene; the state entry and exit handlers show
@@ -241,7 +242,7 @@ public class MenuManager : FSM
     private void LogoAnimation()
     {
         // Play the animation and start to fade the images out
-        if (Quality.UseHightQuality())
+        if (Quality.UseHighQuality())
         {
             Handheld.PlayFullScreenMovie("SA_LOGO_Animation_mp4_1920x1080_low.mp4", Color.black,
                                          FullScreenMovieControlMode.CancelOnInput, FullScreenMovieScalingMode.AspectFill);

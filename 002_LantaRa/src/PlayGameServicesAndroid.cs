@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using LantaRa;
 
 /// <summary>
 /// All public calls that reach Play Games go through IsAuthenticated first.

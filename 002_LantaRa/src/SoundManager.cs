@@ -1,4 +1,5 @@
 using UnityEngine;
+using LantaRa;
 
 /// <summary>
 /// Holds the sound on/off setting in PlayerPrefs and plays clips only while it is on.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using LantaRa;
 
 /// <summary>
 /// Start creates the implementation, so every other method depends on Start having run. Every kind

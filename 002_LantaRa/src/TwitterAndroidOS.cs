@@ -38,7 +38,7 @@ public class TwitterAndroidOS : TwitterBase
 		// Opens this fixed account page in a web view.
 		string tweetComposerUrl = "https://twitter.com/ExampleGameAccount";
 		
-		EtceteraCallsAndroid.ShowWebPage(tweetComposerUrl, false);
+		EtceteraCalls.Instance.ShowWebPage(tweetComposerUrl, false);
 	}
 
 	public override bool IsLoggedIn()

@@ -1,12 +1,6 @@
 using UnityEngine;
 
 namespace LantaRa {
-    public enum AnimationLoopType {
-        Loop,
-        NoLoop,
-        PingPong
-    };
-
     /// <summary>
     /// Frame animation driven by elapsed time. Subclasses show a frame in ToFrame and must set
     /// m_iFramesCount.

@@ -45,6 +45,11 @@ namespace LantaRa {
             LoadLevel();
         }
 
+        public void LoadLevel(string sLevel) {
+            m_sLevelToLoad = sLevel;
+            LoadLevel();
+        }
+
         public virtual void LoadLevel() {
             // Runs before the coroutine starts, so the callback sees the state before loading.
             if(this.OnBeforeLoadLevel != null) {

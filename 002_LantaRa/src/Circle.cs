@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// Declared with the members its callers use; its behaviour comes with the match jobs.
+public class Circle : MonoBehaviour
+{
+	public int m_iCircleIndex;
+}

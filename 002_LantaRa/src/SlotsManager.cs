@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// Declared with the members its callers use; its behaviour comes with the match jobs.
+public class SlotsManager : MonoBehaviour
+{
+	public void TowerHasUpgraded()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// sGUI element that shows BaseTexture.
+/// </summary>
+[UnityEngine.ExecuteInEditMode]
+public class sGUIImage : sBaseComponents
+{
+}

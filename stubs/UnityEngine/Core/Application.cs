@@ -1,0 +1,47 @@
+// Stand-in for Unity's Application (engine not available here): platform, paths and reachability
+// are EngineHost settings; level loading goes through the scene builders the host registered.
+namespace UnityEngine
+{
+	public sealed class Application
+	{
+		public static RuntimePlatform platform => EngineHost.Platform;
+
+		public static bool isPlaying => true;
+
+		public static bool isEditor => EngineHost.Platform == RuntimePlatform.WindowsEditor || EngineHost.Platform == RuntimePlatform.OSXEditor || EngineHost.Platform == RuntimePlatform.LinuxEditor;
+
+		public static string persistentDataPath => EngineHost.EnsurePersistentDataPath();
+
+		public static string streamingAssetsPath => System.IO.Path.Combine(EngineHost.ProjectRoot, "002_LantaRa", "StreamingAssets");
+
+		public static string dataPath => System.IO.Path.Combine(EngineHost.ProjectRoot, "002_LantaRa");
+
+		public static NetworkReachability internetReachability => EngineHost.InternetReachability;
+
+		public static SystemLanguage systemLanguage => EngineHost.SystemLanguage;
+
+		public static string version => EngineHost.Version;
+
+		public static int targetFrameRate { get; set; } = -1;
+
+		public static bool runInBackground { get; set; }
+
+		public static int loadedLevel => Scenes.s_loadedLevel;
+
+		public static string loadedLevelName => Scenes.s_loadedLevelName;
+
+		public static void LoadLevel(int index) => Scenes.Request(index, false, false);
+		public static void LoadLevel(string name) => Scenes.Request(name, false, false);
+		public static AsyncOperation LoadLevelAsync(int index) => Scenes.Request(index, false, true);
+		public static AsyncOperation LoadLevelAsync(string levelName) => Scenes.Request(levelName, false, true);
+		public static void LoadLevelAdditive(int index) => Scenes.Request(index, true, false);
+		public static void LoadLevelAdditive(string name) => Scenes.Request(name, true, false);
+		public static AsyncOperation LoadLevelAdditiveAsync(int index) => Scenes.Request(index, true, true);
+		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) => Scenes.Request(levelName, true, true);
+
+		/// <summary>Quits at the end of the frame (OnApplicationQuit, PlayerPrefs saved); EngineHost.HasQuit tells the host.</summary>
+		public static void Quit() => EngineHost.s_quitRequested = true;
+
+		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
+	}
+}

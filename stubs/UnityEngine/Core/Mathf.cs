@@ -1,0 +1,30 @@
+// Stand-in for Unity's Mathf (engine not available here).
+using System;
+
+namespace UnityEngine
+{
+	public struct Mathf
+	{
+		public const float PI = 3.14159274f;
+		public const float Infinity = float.PositiveInfinity;
+		public const float Deg2Rad = 0.0174532924f;
+
+		public static float Sin(float f) => (float)Math.Sin(f);
+		public static float Cos(float f) => (float)Math.Cos(f);
+		public static float Sqrt(float f) => (float)Math.Sqrt(f);
+		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
+
+		public static float Abs(float f) => Math.Abs(f);
+		public static int Abs(int value) => Math.Abs(value);
+		public static float Min(float a, float b) => a < b ? a : b;
+		public static int Min(int a, int b) => a < b ? a : b;
+		public static float Max(float a, float b) => a > b ? a : b;
+		public static int Max(int a, int b) => a > b ? a : b;
+
+		public static float Clamp(float value, float min, float max) => value < min ? min : (value > max ? max : value);
+		public static int Clamp(int value, int min, int max) => value < min ? min : (value > max ? max : value);
+		public static float Clamp01(float value) => value < 0f ? 0f : (value > 1f ? 1f : value);
+
+		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+	}
+}
