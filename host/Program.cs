@@ -120,7 +120,7 @@ public static class Program
 		return null;
 	}
 
-	/// <summary>The screen as text: the active objects as a tree, buttons marked, label texts quoted.</summary>
+	/// <summary>The screen as text: the active objects as a tree, buttons marked, label texts quoted, image textures and playing sounds named.</summary>
 	public static string Show()
 	{
 		StringBuilder oOut = new StringBuilder("scene " + Application.loadedLevelName + "\n");
@@ -137,6 +137,15 @@ public static class Program
 		sGUILabel oLabel = oNode.GetComponent<sGUILabel>();
 		if (oLabel != null && oLabel.enabled)
 			oOut.Append(" \"").Append(oLabel.text).Append('"');
+		UnityEngine.UI.Text oText = oNode.GetComponent<UnityEngine.UI.Text>();
+		if (oText != null && oText.enabled)
+			oOut.Append(" \"").Append(oText.text).Append('"');
+		sGUIImage oImage = oNode.GetComponent<sGUIImage>();
+		if (oImage != null && oImage.BaseTexture != null)
+			oOut.Append(" <").Append(oImage.BaseTexture.name).Append('>');
+		AudioSource oSound = oNode.GetComponent<AudioSource>();
+		if (oSound != null && oSound.isPlaying && oSound.clip != null)
+			oOut.Append(" (playing ").Append(oSound.clip.name).Append(')');
 		oOut.Append('\n');
 		foreach (Transform oChild in oNode)
 		{

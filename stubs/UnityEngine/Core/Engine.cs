@@ -16,6 +16,8 @@ namespace UnityEngine
 			public bool Prefab;
 			public readonly List<GameObject> GameObjects = new List<GameObject>();
 			public readonly List<Component> Components = new List<Component>();
+			// Fields the scene leaves unassigned (EngineHost.LeaveEmpty): the filler skips them.
+			public readonly HashSet<(Object, string)> Empty = new HashSet<(Object, string)>();
 		}
 
 		private static readonly Stack<BuildContext> s_builds = new Stack<BuildContext>();

@@ -122,6 +122,13 @@ namespace UnityEngine
 			return root;
 		}
 
+		/// <summary>Inside a builder: these serialized fields of target stay unassigned, as in a scene that leaves them empty.</summary>
+		public static void LeaveEmpty(Object target, params string[] fields)
+		{
+			foreach (string field in fields)
+				Engine.CurrentBuild.Empty.Add((target, field));
+		}
+
 		/// <summary>Live scene objects (no prefab assets), in creation order.</summary>
 		public static IEnumerable<GameObject> AllGameObjects => Engine.SceneGameObjects();
 

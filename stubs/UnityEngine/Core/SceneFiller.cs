@@ -104,6 +104,8 @@ namespace UnityEngine
 				{
 					if (!Serialization.IsSerializedField(f) || !Serialization.IsSerializableType(f.FieldType))
 						continue;
+					if (state != null && target is Object o && state.Context.Empty.Contains((o, f.Name)))
+						continue;
 					Type ft = f.FieldType;
 					object value = f.GetValue(target);
 					if (ft.IsValueType)
