@@ -14,7 +14,6 @@ namespace UnityEngine
 
 		public static string streamingAssetsPath => System.IO.Path.Combine(EngineHost.ProjectRoot, "002_LantaRa", "StreamingAssets");
 
-		public static string dataPath => System.IO.Path.Combine(EngineHost.ProjectRoot, "002_LantaRa");
 
 		public static NetworkReachability internetReachability => EngineHost.InternetReachability;
 
@@ -26,7 +25,6 @@ namespace UnityEngine
 
 		public static bool runInBackground { get; set; }
 
-		public static int loadedLevel => Scenes.s_loadedLevel;
 
 		public static string loadedLevelName => Scenes.s_loadedLevelName;
 
@@ -42,6 +40,5 @@ namespace UnityEngine
 		/// <summary>Quits at the end of the frame (OnApplicationQuit, PlayerPrefs saved); EngineHost.HasQuit tells the host.</summary>
 		public static void Quit() => EngineHost.s_quitRequested = true;
 
-		public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 	}
 }

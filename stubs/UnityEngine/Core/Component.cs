@@ -78,7 +78,6 @@ namespace UnityEngine
 			set { Engine.SetEnabled(this, value); }
 		}
 
-		public bool isActiveAndEnabled => m_enabled && (object)m_gameObject != null && m_gameObject.activeInHierarchy;
 
 		internal override bool IsEnabledForMessages => m_enabled;
 	}

@@ -155,7 +155,6 @@ namespace UnityEngine
 		internal static void BeginFrame() => BeginFrameServices();
 
 		/// <summary>OnApplicationPause(paused) to every active MonoBehaviour.</summary>
-		public static void SendApplicationPause(bool paused) => Engine.SendToAll("OnApplicationPause", paused, true);
 
 		#endregion
 

@@ -46,12 +46,6 @@ namespace UnityEngine
 		HideAndDontSave = 61,
 	}
 
-	public enum Space
-	{
-		World = 0,
-		Self = 1,
-	}
-
 	public enum SystemLanguage
 	{
 		Afrikaans = 0,

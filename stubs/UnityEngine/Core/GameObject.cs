@@ -239,16 +239,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneGameObjects())
-			{
-				if (go.activeInHierarchy && go.m_tag == tag)
-					list.Add(go);
-			}
-			return list.ToArray();
-		}
 
 		#endregion
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Rect, Bounds and Ray (engine not available here).
+// Stand-in for Unity's Rect and Bounds (engine not available here).
 using System;
 using System.Globalization;
 
@@ -15,24 +15,6 @@ namespace UnityEngine
 		public float height { get; set; }
 
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-	}
-
-	[Serializable]
-	public struct Ray
-	{
-		private Vector3 m_Direction;
-
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; m_Direction = direction.normalized; }
-
-		public Vector3 origin { get; set; }
-
-		public Vector3 direction
-		{
-			get { return m_Direction; }
-			set { m_Direction = value.normalized; }
-		}
-
-		public override string ToString() => "Origin: " + origin + ", Dir: " + m_Direction;
 	}
 
 	[Serializable]

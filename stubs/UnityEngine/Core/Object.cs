@@ -64,7 +64,6 @@ namespace UnityEngine
 
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() => m_instanceId;
 
 		public override bool Equals(object other)
 		{
@@ -128,13 +127,6 @@ namespace UnityEngine
 			if (obj == null)
 				return;
 			Engine.ScheduleDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			if (obj == null)
-				return;
-			Engine.DestroyNow(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)

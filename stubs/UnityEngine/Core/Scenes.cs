@@ -27,14 +27,12 @@ namespace UnityEngine
 
 		private static readonly List<SceneInfo> s_scenes = new List<SceneInfo>();
 		private static readonly List<LoadRequest> s_pending = new List<LoadRequest>();
-		internal static int s_loadedLevel = -1;
 		internal static string s_loadedLevelName = "";
 
 		internal static void Reset()
 		{
 			s_scenes.Clear();
 			s_pending.Clear();
-			s_loadedLevel = -1;
 			s_loadedLevelName = "";
 		}
 
@@ -128,9 +126,7 @@ namespace UnityEngine
 			if (!additive)
 			{
 				Engine.UnloadScene();
-				s_loadedLevel = scene.Index;
 				s_loadedLevelName = scene.Name;
-				Time.s_levelLoadTime = Time.s_time;
 			}
 			Engine.BuildContext ctx = Engine.BeginBuild(false);
 			try

@@ -6,21 +6,17 @@ namespace UnityEngine
 	{
 		internal static double s_time;
 		internal static double s_unscaledTime;
-		internal static double s_levelLoadTime;
 		internal static float s_deltaTime = 1f / 30f;
 		internal static float s_unscaledDeltaTime = 1f / 30f;
 		internal static float s_timeScale = 1f;
-		internal static int s_frameCount;
 
 		internal static void ResetClock()
 		{
 			s_time = 0.0;
 			s_unscaledTime = 0.0;
-			s_levelLoadTime = 0.0;
 			s_timeScale = 1f;
 			s_unscaledDeltaTime = EngineHost.FrameStep;
 			s_deltaTime = EngineHost.FrameStep;
-			s_frameCount = 0;
 		}
 
 		/// <summary>Called at the start of every frame.</summary>
@@ -30,16 +26,12 @@ namespace UnityEngine
 			s_deltaTime = EngineHost.FrameStep * s_timeScale;
 			s_unscaledTime += s_unscaledDeltaTime;
 			s_time += s_deltaTime;
-			s_frameCount++;
 		}
 
 		public static float deltaTime => s_deltaTime;
 		public static float unscaledDeltaTime => s_unscaledDeltaTime;
 		public static float time => (float)s_time;
-		public static float unscaledTime => (float)s_unscaledTime;
 		public static float realtimeSinceStartup => (float)s_unscaledTime;
-		public static float timeSinceLevelLoad => (float)(s_time - s_levelLoadTime);
-		public static int frameCount => s_frameCount;
 
 		public static float timeScale
 		{

@@ -183,33 +183,11 @@ namespace UnityEngine
 			return new Vector3(Div(p.x, m_localScale.x), Div(p.y, m_localScale.y), Div(p.z, m_localScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
 		private static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
 		#endregion
 
 		#region Movement
-
-		public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
-
-		public void Rotate(Vector3 eulerAngles) => Rotate(eulerAngles, Space.Self);
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self)
-				localRotation = m_localRotation * q;
-			else
-				rotation = q * rotation;
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{

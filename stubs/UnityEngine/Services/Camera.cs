@@ -77,14 +77,5 @@ namespace UnityEngine
 
 		public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
 		public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
-
-		/// <summary>The ray from the camera through a screen point (from the near plane).</summary>
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			Vector3 v3Viewport = ScreenToViewportPoint(position);
-			Vector3 v3Near = ViewportToWorldPoint(new Vector3(v3Viewport.x, v3Viewport.y, nearClipPlane));
-			Vector3 v3Far = ViewportToWorldPoint(new Vector3(v3Viewport.x, v3Viewport.y, farClipPlane));
-			return new Ray(v3Near, v3Far - v3Near);
-		}
 	}
 }

@@ -113,8 +113,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool GetButton(string buttonName) => Array.Exists(ButtonKeys(buttonName), GetKey);
-
 		public static bool GetButtonDown(string buttonName)
 		{
 			KeyCode[] aeKeys = ButtonKeys(buttonName);
