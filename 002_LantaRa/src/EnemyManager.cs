@@ -10,7 +10,17 @@ public class EnemyManager : Singleton<EnemyManager>
 		TINYWINGS,
 		ANGRYBIRD,
 		MOSQUITO,
-		TIGERMOSQUITO
+		TIGERMOSQUITO,
+		HALFSTEP,
+		SHORTSTEP,
+		BIGFOOT,
+		HEAVYWALKER,
+		PIGDOG,
+		BOARDOG,
+		YAK,
+		BIGYAK,
+		IRONSHELL,
+		SHELLREACTOR
 	}
 
 	public List<BaseEnemy> GetAllEnemyInRay(Vector3 v3Pos, float fRadius)

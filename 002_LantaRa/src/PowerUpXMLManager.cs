@@ -10,6 +10,9 @@ public class PowerUpXMLManager : Singleton<PowerUpManager>
 	{
 		FREEZE_TOWER,
 		TACTICAL,
-		CENTRIFUGE
+		CENTRIFUGE,
+		REWIND,
+		LEVEL_UP,
+		GOODNIGHT
 	}
 }

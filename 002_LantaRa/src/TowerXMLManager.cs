@@ -15,7 +15,8 @@ public class TowerXMLManager : Singleton<TowerXMLManager>
 	public enum eTowerState
 	{
 		LOCKED,
-		BUY
+		BUY,
+		AVAILABLE
 	}
 
 	public class TowerUpgradeInfo
