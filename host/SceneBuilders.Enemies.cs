@@ -1,0 +1,46 @@
+// Host part of the scenes (not game code): the enemies as the scenes hold them. In Unity each enemy
+// was a prefab with its numbers in the inspector, and the wiki's entries repeated them; both builders
+// read this one table.
+using System;
+
+public static partial class SceneBuilders
+{
+	/// <summary>An enemy prefab's inspector numbers: energy, lives it takes at the centre (-1 all), barrier (0..10), speed (units a second).</summary>
+	public struct EnemyStats
+	{
+		public EnemyManager.eEnemyType m_eType;
+		public bool m_bFlying;
+		public int m_iEnergy;
+		public int m_iDamage;
+		public float m_fBarrier;
+		public float m_fSpeed;
+
+		public EnemyStats(EnemyManager.eEnemyType eType, bool bFlying, int iEnergy, int iDamage, float fBarrier, float fSpeed)
+		{
+			m_eType = eType;
+			m_bFlying = bFlying;
+			m_iEnergy = iEnergy;
+			m_iDamage = iDamage;
+			m_fBarrier = fBarrier;
+			m_fSpeed = fSpeed;
+		}
+	}
+
+	public static readonly EnemyStats[] m_aoEnemyStats =
+	{
+		new EnemyStats(EnemyManager.eEnemyType.TINYWINGS, true, 3, 1, 0f, 0.30f),
+		new EnemyStats(EnemyManager.eEnemyType.ANGRYBIRD, true, 6, 1, 1f, 0.36f),
+		new EnemyStats(EnemyManager.eEnemyType.MOSQUITO, true, 4, 1, 0f, 0.42f),
+		new EnemyStats(EnemyManager.eEnemyType.TIGERMOSQUITO, true, 10, 2, 2f, 0.38f),
+		new EnemyStats(EnemyManager.eEnemyType.HALFSTEP, false, 5, 1, 0f, 0.20f),
+		new EnemyStats(EnemyManager.eEnemyType.SHORTSTEP, false, 8, 1, 1f, 0.24f),
+		new EnemyStats(EnemyManager.eEnemyType.BIGFOOT, false, 30, 3, 4f, 0.12f),
+		new EnemyStats(EnemyManager.eEnemyType.HEAVYWALKER, false, 60, -1, 8f, 0.08f),
+		new EnemyStats(EnemyManager.eEnemyType.PIGDOG, false, 12, 1, 2f, 0.30f),
+		new EnemyStats(EnemyManager.eEnemyType.BOARDOG, false, 18, 2, 3f, 0.28f),
+		new EnemyStats(EnemyManager.eEnemyType.YAK, false, 25, 2, 5f, 0.16f),
+		new EnemyStats(EnemyManager.eEnemyType.BIGYAK, false, 45, 3, 7f, 0.14f),
+		new EnemyStats(EnemyManager.eEnemyType.IRONSHELL, false, 35, 2, 10f, 0.12f),
+		new EnemyStats(EnemyManager.eEnemyType.SHELLREACTOR, false, 50, 3, 9f, 0.15f),
+	};
+}
