@@ -2,7 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using LantaRa;
 
-/// Declared with the members its callers use; its behaviour comes with the match jobs.
+/// <summary>
+/// The enemies on the board: spawns them from their prefabs, finds them around a point, pauses
+/// them with the match and keeps which types the player has met.
+/// </summary>
 public class EnemyManager : Singleton<EnemyManager>
 {
 	public enum eEnemyType
@@ -23,20 +26,140 @@ public class EnemyManager : Singleton<EnemyManager>
 		SHELLREACTOR
 	}
 
-	public List<BaseEnemy> GetAllEnemyInRay(Vector3 v3Pos, float fRadius)
+	private const string m_ksEnemy = "Enemy_";
+
+	[SerializeField] private BaseEnemy[] m_aoEnemyPrefabs = null;
+	[SerializeField] private InGameGUI m_oInGameGUI = null;
+
+	private List<BaseEnemy> m_aoEnemies = new List<BaseEnemy>();
+	private List<eEnemyType> m_aeNewEnemies = new List<eEnemyType>();
+	private int m_iPauses;
+	private bool m_bPausedForCircleRotation;
+
+	public bool EnemiesPaused
 	{
-		return new List<BaseEnemy>();
+		get { return m_iPauses > 0 || m_bPausedForCircleRotation; }
 	}
 
+	#region Unity methods
+	private void OnEnable()
+	{
+		GameManager.Instance.OnPause += PauseEnemies;
+		GameManager.Instance.OnUnpause += UnpauseEnemies;
+		GameManager.Instance.OnTacticalPause += PauseEnemies;
+		GameManager.Instance.OnTacticalUnpause += UnpauseEnemies;
+		GameManager.Instance.OnMatchFinished += PauseEnemies;
+	}
+
+	protected override void OnDisable()
+	{
+		base.OnDisable();
+		if (GameManager.IsAvailable)
+		{
+			GameManager.Instance.OnPause -= PauseEnemies;
+			GameManager.Instance.OnUnpause -= UnpauseEnemies;
+			GameManager.Instance.OnTacticalPause -= PauseEnemies;
+			GameManager.Instance.OnTacticalUnpause -= UnpauseEnemies;
+			GameManager.Instance.OnMatchFinished -= PauseEnemies;
+		}
+	}
+	#endregion
+
+	public void SpawnEnemy(eEnemyType eType, SpawnPoint oSpawnPoint, bool bMissStep)
+	{
+		BaseEnemy oPrefab = System.Array.Find(m_aoEnemyPrefabs, p => p.m_eEnemyType == eType);
+		BaseEnemy oEnemy = ((GameObject)Instantiate(oPrefab.gameObject)).GetComponent<BaseEnemy>();
+		oEnemy.Init(oSpawnPoint, bMissStep);
+		oEnemy.SetPaused(EnemiesPaused);
+		m_aoEnemies.Add(oEnemy);
+
+		// A type met for the first time is announced; its wiki entry opens once the player has read it.
+		if (PlayerPrefs.GetInt(m_ksEnemy + (int)eType, 0) == 0 && !m_aeNewEnemies.Contains(eType))
+		{
+			m_aeNewEnemies.Add(eType);
+			m_oInGameGUI.ShowNewEnemyButton((int)eType);
+		}
+	}
+
+	public int GetNumEnemiesAlive()
+	{
+		return m_aoEnemies.Count;
+	}
+
+	public List<BaseEnemy> GetAllEnemyInRay(Vector3 v3Pos, float fRadius)
+	{
+		return m_aoEnemies.FindAll(e => e.IsAlive && Vector3.Distance(e.transform.position, v3Pos) <= fRadius);
+	}
+
+	public void EnemyKilled(BaseEnemy oEnemy)
+	{
+		RemoveEnemy(oEnemy);
+	}
+
+	public void RemoveEnemy(BaseEnemy oEnemy)
+	{
+		m_aoEnemies.Remove(oEnemy);
+		Destroy(oEnemy.gameObject);
+	}
+
+	public void RemoveAllEnemies()
+	{
+		foreach (BaseEnemy oEnemy in m_aoEnemies)
+		{
+			Destroy(oEnemy.gameObject);
+		}
+		m_aoEnemies.Clear();
+		m_iPauses = 0;
+		m_bPausedForCircleRotation = false;
+	}
+
+	#region Pauses
 	public void PauseForCircleRotation()
 	{
+		m_bPausedForCircleRotation = true;
+		UpdatePause();
 	}
 
 	public void UnPauseAfterCircleRotation(bool bStayPaused)
 	{
+		m_bPausedForCircleRotation = bStayPaused;
+		UpdatePause();
 	}
 
+	private void PauseEnemies()
+	{
+		m_iPauses++;
+		UpdatePause();
+	}
+
+	private void UnpauseEnemies()
+	{
+		if (m_iPauses > 0)
+		{
+			m_iPauses--;
+		}
+		UpdatePause();
+	}
+
+	private void UpdatePause()
+	{
+		foreach (BaseEnemy oEnemy in m_aoEnemies)
+		{
+			oEnemy.SetPaused(EnemiesPaused);
+		}
+	}
+	#endregion
+
+	/// <summary>
+	/// The player has read the new enemies' card: their wiki entries open.
+	/// </summary>
 	public void UpdateUnlockedEnemies()
 	{
+		foreach (eEnemyType eType in m_aeNewEnemies)
+		{
+			PlayerPrefs.SetInt(m_ksEnemy + (int)eType, 1);
+		}
+		m_aeNewEnemies.Clear();
+		PlayerPrefs.Save();
 	}
 }

@@ -1,10 +1,73 @@
 using UnityEngine;
 
-/// Declared with the members its callers use; its behaviour comes with the match jobs.
+/// <summary>
+/// Walks an enemy along its path of waypoints, from the spawn point to the centre, at its speed.
+/// </summary>
 public class EnemyMovement : MonoBehaviour
 {
+	[SerializeField]
+	private float m_fSpeed;
+
+	private GameObject[] m_aoPath;
+	private int m_iNextPoint;
+
+	public void StartPath(GameObject[] aoPath)
+	{
+		m_aoPath = aoPath;
+		transform.position = aoPath[0].transform.position;
+		m_iNextPoint = 1;
+	}
+
+	private void Update()
+	{
+		if (m_aoPath == null || EnemyManager.Instance.EnemiesPaused)
+		{
+			return;
+		}
+
+		float fStep = m_fSpeed * Time.deltaTime;
+		while (fStep > 0.0f && m_iNextPoint < m_aoPath.Length)
+		{
+			Vector3 v3Target = m_aoPath[m_iNextPoint].transform.position;
+			float fDistance = Vector3.Distance(transform.position, v3Target);
+			if (fDistance <= fStep)
+			{
+				transform.position = v3Target;
+				fStep -= fDistance;
+				m_iNextPoint++;
+			}
+			else
+			{
+				transform.position += (v3Target - transform.position).normalized * fStep;
+				fStep = 0.0f;
+			}
+		}
+
+		if (m_iNextPoint >= m_aoPath.Length)
+		{
+			m_aoPath = null;
+			GetComponent<BaseEnemy>().ReachCenter();
+		}
+	}
+
+	/// <summary>
+	/// How far the enemy still is from the centre: along its path on the ground, straight for a flyer.
+	/// </summary>
 	public float GetDistanceFromCenter(bool bIsOnGround, TowerXMLManager.eTowerType eTowerType)
 	{
-		return 0.0f;
+		if (m_aoPath == null)
+		{
+			return 0.0f;
+		}
+		if (!bIsOnGround)
+		{
+			return Vector3.Distance(transform.position, m_aoPath[m_aoPath.Length - 1].transform.position);
+		}
+		float fDistance = Vector3.Distance(transform.position, m_aoPath[m_iNextPoint].transform.position);
+		for (int i = m_iNextPoint; i + 1 < m_aoPath.Length; i++)
+		{
+			fDistance += Vector3.Distance(m_aoPath[i].transform.position, m_aoPath[i + 1].transform.position);
+		}
+		return fDistance;
 	}
 }

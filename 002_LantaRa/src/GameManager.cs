@@ -696,7 +696,7 @@ public class GameManager : FSM
 					Singleton<PlayerBase>.Instance.DisgustedAnimation( 1 );
 					break;
 				case 1:
-					Singleton<SoundManager>.Instance.PlaySoundOneShot(Singleton<PlayerBase>.Instance.UbaldoAudioSource, m_sndPlayerThirdLastHit);
+					Singleton<SoundManager>.Instance.PlaySoundOneShot(Singleton<PlayerBase>.Instance.UbaldoAudioSource, m_sndPlayerSecondLastHit);
 					Singleton<PlayerBase>.Instance.DisgustedAnimation( 2 );
 					break;
 				case 0:

@@ -1,9 +1,14 @@
 using UnityEngine;
 using LantaRa;
 
-/// Declared with the members its callers use; its behaviour comes with the match jobs.
+/// <summary>
+/// The centre of the board, the character the enemies walk to: keeps the player's lives and
+/// shows each hit.
+/// </summary>
 public class PlayerBase : Singleton<PlayerBase>
 {
+	private const string m_ksDisgustedAnim = "Disgusted_";
+
 	public delegate void LivesEvent();
 	public event LivesEvent OnLivesChanged;
 
@@ -15,7 +20,14 @@ public class PlayerBase : Singleton<PlayerBase>
 	public int CurrentPlayerLives
 	{
 		get { return m_iCurrentPlayerLives; }
-		set { m_iCurrentPlayerLives = value; }
+		set
+		{
+			m_iCurrentPlayerLives = value;
+			if (OnLivesChanged != null)
+			{
+				OnLivesChanged();
+			}
+		}
 	}
 
 	public AudioSource UbaldoAudioSource
@@ -25,11 +37,7 @@ public class PlayerBase : Singleton<PlayerBase>
 
 	public void ChangeNumberPlayerLives(int iLives)
 	{
-		m_iCurrentPlayerLives += iLives;
-		if (OnLivesChanged != null)
-		{
-			OnLivesChanged();
-		}
+		CurrentPlayerLives = m_iCurrentPlayerLives + iLives;
 	}
 
 	/// <summary>
@@ -37,5 +45,6 @@ public class PlayerBase : Singleton<PlayerBase>
 	/// </summary>
 	public void DisgustedAnimation(int iLevel)
 	{
+		animation.Play(m_ksDisgustedAnim + iLevel, PlayMode.StopAll);
 	}
 }
