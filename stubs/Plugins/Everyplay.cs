@@ -1,8 +1,7 @@
 // Stand-in for the Everyplay gameplay-recording SDK; the real SDK is not available here.
-// This machine has no recorder, so recording is not supported and the recording calls change
-// nothing, unless a test's own call makes a recorder available (Everyplay.TestSetRecordingSupported).
-// Then the calls keep a consistent recording state (recording, paused, last recording); no video or
-// thumbnail is ever produced, so ThumbnailReadyAtFilePath is never raised.
+// The device here has a recorder whose video goes nowhere: the recording calls keep the recording
+// state (recording, paused, last recording) and log each change; no video or thumbnail is ever
+// produced, so ThumbnailReadyAtFilePath and ReadyForRecording are never raised.
 using System;
 using System.IO;
 using UnityEngine;
@@ -19,25 +18,9 @@ public class Everyplay
 	public static event ReadyForRecordingDelegate ReadyForRecording;
 	public static event ThumbnailReadyAtFilePathDelegate ThumbnailReadyAtFilePath;
 
-	private static bool s_bRecordingSupported;
 	private static bool s_bRecording;
 	private static bool s_bPaused;
 	private static bool s_bHasLastRecording;
-
-	/// <summary>Test hook: makes a recorder available (or not) and tells the listeners, as the SDK does.</summary>
-	public static void TestSetRecordingSupported(bool bSupported)
-	{
-		s_bRecordingSupported = bSupported;
-		if (!bSupported)
-		{
-			s_bRecording = false;
-			s_bPaused = false;
-		}
-		if (ReadyForRecording != null)
-		{
-			ReadyForRecording(bSupported);
-		}
-	}
 
 	/// <summary>The SDK runs on phones only.</summary>
 	public static bool IsSupported()
@@ -47,7 +30,7 @@ public class Everyplay
 
 	public static bool IsRecordingSupported()
 	{
-		return s_bRecordingSupported;
+		return true;
 	}
 
 	public static bool IsSingleCoreDevice()
@@ -77,13 +60,9 @@ public class Everyplay
 
 	public static void StartRecording()
 	{
-		if (!s_bRecordingSupported)
-		{
-			Debug.Log("Everyplay - recording is not supported on this device");
-			return;
-		}
 		s_bRecording = true;
 		s_bPaused = false;
+		Debug.Log("Everyplay - recording started");
 	}
 
 	public static void StopRecording()
@@ -91,6 +70,7 @@ public class Everyplay
 		if (s_bRecording)
 		{
 			s_bHasLastRecording = true;
+			Debug.Log("Everyplay - recording stopped (the video goes nowhere)");
 		}
 		s_bRecording = false;
 		s_bPaused = false;
@@ -98,12 +78,20 @@ public class Everyplay
 
 	public static void PauseRecording()
 	{
-		s_bPaused = s_bRecording;
+		if (s_bRecording && !s_bPaused)
+		{
+			s_bPaused = true;
+			Debug.Log("Everyplay - recording paused");
+		}
 	}
 
 	public static void ResumeRecording()
 	{
-		s_bPaused = false;
+		if (s_bPaused)
+		{
+			s_bPaused = false;
+			Debug.Log("Everyplay - recording resumed");
+		}
 	}
 
 	public static void SetMetadata(string key, object val)
