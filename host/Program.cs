@@ -143,6 +143,9 @@ public static class Program
 		sGUIImage oImage = oNode.GetComponent<sGUIImage>();
 		if (oImage != null && oImage.BaseTexture != null)
 			oOut.Append(" <").Append(oImage.BaseTexture.name).Append('>');
+		BaseEnemy oEnemy = oNode.GetComponent<BaseEnemy>();
+		if (oEnemy != null)
+			oOut.Append(string.Format(CultureInfo.InvariantCulture, " energy {0:0.#}, {1:0.0} from the centre", oEnemy.Energy, oEnemy.EnemyMovement.GetDistanceFromCenter(true, 0)));
 		AudioSource oSound = oNode.GetComponent<AudioSource>();
 		if (oSound != null && oSound.isPlaying && oSound.clip != null)
 			oOut.Append(" (playing ").Append(oSound.clip.name).Append(')');
