@@ -1,6 +1,7 @@
 // Host part of the scenes (not game code): in Unity a script generated per scene sat on the sGUIRoot,
 // received the buttons' "<Button>_OnMouseUp" messages and called their handlers. This is that
-// script; the scene builder fills its table, button name -> handler.
+// script; the scene builder fills its table, button name -> handler (a handler of the press is
+// listed under the whole message, "<Button>_OnMouseDown").
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,7 +19,7 @@ public class ButtonHandlers : MonoBehaviour, ISceneMessageTarget
 
 	public bool ReceiveMessage(string sMethod, object oArg)
 	{
-		if (!sMethod.EndsWith(m_ksOnMouseUp) || !m_dicHandlers.TryGetValue(sMethod.Substring(0, sMethod.Length - m_ksOnMouseUp.Length), out Action fnHandler))
+		if (!m_dicHandlers.TryGetValue(sMethod, out Action fnHandler) && (!sMethod.EndsWith(m_ksOnMouseUp) || !m_dicHandlers.TryGetValue(sMethod.Substring(0, sMethod.Length - m_ksOnMouseUp.Length), out fnHandler)))
 			return false;
 		Debug.Log("Button " + sMethod);
 		fnHandler();

@@ -524,7 +524,7 @@ public class AdviceManager : MonoBehaviour
 		m_oTowerFrequency.transform.localScale = new Vector3(Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)oTower.m_eTowerType].m_fShootFrequency / Wiki.m_kfMaxFrequency * m_kMaxGaugeScale,1,1);
 		m_oTowerRadius.transform.localScale = new Vector3(Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)oTower.m_eTowerType].m_fDefenceDistance / Wiki.m_kfMaxRadius * m_kMaxGaugeScale, 1,1);
 		
-		m_oTowerDamage.text = string.Empty + Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)oTower.m_eTowerType].m_afDamage[-1];
+		m_oTowerDamage.text = string.Empty + Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)oTower.m_eTowerType].m_afDamage[0];
 		
 		// Loops only as far as the shorter of the two arrays. UpdateOriginalExtend is called
 		// before the rescale.
@@ -604,7 +604,7 @@ public class AdviceManager : MonoBehaviour
 	
 			m_oTowerRadius.transform.localScale = new Vector3(Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_aoUpgrades[iTowerUpgrade-1].m_fShootDistance / Wiki.m_kfMaxRadius * m_kMaxGaugeScale, 1,1);
 		
-			m_oTowerDamage.text = string.Empty + (Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_afDamage[-1] * Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_aoUpgrades[iTowerUpgrade-1].m_fDamageMultiplayer);			
+			m_oTowerDamage.text = string.Empty + (Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_afDamage[0] * Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_aoUpgrades[iTowerUpgrade-1].m_fDamageMultiplayer);			
 		}
 		else
 		{
@@ -612,7 +612,7 @@ public class AdviceManager : MonoBehaviour
 	
 			m_oTowerRadius.transform.localScale = new Vector3(Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_fDefenceDistance / Wiki.m_kfMaxRadius * m_kMaxGaugeScale, 1,1);
 		
-			m_oTowerDamage.text = string.Empty + Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_afDamage[-1];
+			m_oTowerDamage.text = string.Empty + Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_afDamage[0];
 		}
 
 		Vector3 pos = m_oSelectionSign.transform.position;

@@ -331,9 +331,9 @@ public class Wiki : MonoBehaviour
         for (int iTower = 0; iTower < m_aoTowersWiki.Length; iTower++)
         {
             TowerXMLManager.eTowerState eTowerState = TowerXMLManager.Instance.GetTowerState(m_aoTowersWiki[iTower].m_oButtonWikiData.ID);
-            // Any state other than BUY shows the locked frame, including LOCKED. A BUY tower shows
-            // the normal frame and opens the store when tapped.
-            if (!GameManager.m_bUnlockAll && eTowerState != TowerXMLManager.eTowerState.BUY)
+            // Only a LOCKED tower shows the locked frame. A BUY tower shows the normal frame and
+            // opens the store when tapped.
+            if (!GameManager.m_bUnlockAll && eTowerState == TowerXMLManager.eTowerState.LOCKED)
             {
                 m_aoTowersWiki[iTower].m_oButtonSprite.showFrame(m_aoTowersWiki[iTower].m_oButtonWikiData.LockedTexture);
                 if (m_aoTowersWiki[iTower].m_eTowerType == TowerXMLManager.eTowerType.STOP)
