@@ -41,8 +41,10 @@ public static partial class SceneBuilders
 		Set(oSound, "m_sndGenericAudioPlayer", oSound.gameObject.AddComponent<AudioSource>());
 
 		MainStore oStore = BuildStore(oCommon, oSGUIGame);
+		BuildWiki(oCommon);
 		BuildAdvice(oCommon, oStore);
 		AdviceManager oAdvice = oCommon.GetComponent<AdviceManager>();
+		Wiki oWiki = oCommon.GetComponent<Wiki>();
 		InGameTutorial oTutorial = Obj("InGameTutorial", null).AddComponent<InGameTutorial>();
 
 		Zoom oZoom = oMainCamera.AddComponent<Zoom>();
@@ -59,6 +61,7 @@ public static partial class SceneBuilders
 		Label("Loading_Label", oLoading.transform, 0f, 0f, "Loading");
 
 		InGameGUI oInGameGUI = BuildInGameGUI(oGame, oManager, oTutorial, oAdvice);
+		Set(oInGameGUI, "m_oWiki", oWiki);
 		StartMenu oStartMenu = BuildStartMenu(oGame);
 		FinalMenu oFinalMenu = oSGUIGame.AddComponent<FinalMenu>();
 		oSGUIGame.AddComponent<PowerUpLaunchGUI>();
@@ -83,6 +86,7 @@ public static partial class SceneBuilders
 		Set(oMenu, "m_oStore", GameObject.Find("StoreManager").GetComponent<StoreManager>());
 		Set(oMenu, "m_oLoadingGUI", oLoading);
 		Set(oMenu, "m_oLevelLoader", oLevelLoader);
+		Set(oMenu, "m_oWikiMenu", oWiki);
 
 		LevelsManager oLevels = Obj("LevelsManager", null).AddComponent<LevelsManager>();
 		Set(oLevels, "m_oIntroMusic", Music(oLevels.transform, "Music_Intro", "Level_Intro", 8f, false));
