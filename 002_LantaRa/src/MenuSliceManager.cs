@@ -79,13 +79,19 @@ public class MenuSliceManager : MonoBehaviour
 
 			if (m_bMoving)
 			{
-				SetAngle(m_fCurrentAngle + (fX - m_fLastX) * m_fDegreesPerScreen / Screen.width);
+				// The top of the wheel follows the finger: a drag to the left turns it anticlockwise.
+				SetAngle(m_fCurrentAngle - (fX - m_fLastX) * m_fDegreesPerScreen / Screen.width);
 			}
 			m_fLastX = fX;
 		}
 		else if (m_bPressed)
 		{
+			// The wheel stops the frame after the finger lifts, so a button released by the same
+			// finger (in any update order) still finds the slices moving.
 			m_bPressed = false;
+		}
+		else
+		{
 			StopMoving();
 		}
 	}
