@@ -1,5 +1,7 @@
 // Stand-in for the Prime31 plugins the game calls: Play Game Services (PlayGameServices, GPGManager,
-// GPG* types) and Twitter for Android (TwitterAndroid); the real plugins are not available here.
+// GPG* types), Twitter for Android (TwitterAndroid) and Etcetera for Android (EtceteraAndroid); the
+// real plugins are not available here. There is no browser either: the web view logs the page it
+// was asked to open.
 // There is no Play Games or Twitter service on this machine: both start signed out and a sign-in
 // fails, unless a test signs a player in with PlayGameServices.TestSignIn. While nobody is signed in,
 // achievements are not unlocked and scores are not submitted.
@@ -213,5 +215,13 @@ public class TwitterAndroid
 	public static void postStatusUpdate(string status)
 	{
 		Debug.Log("TwitterAndroid - not logged in, status not posted: " + status);
+	}
+}
+
+public class EtceteraAndroid
+{
+	public static void showWebView(string url)
+	{
+		Debug.Log("EtceteraAndroid - no browser here; web view asked to open " + url);
 	}
 }
