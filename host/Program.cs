@@ -72,14 +72,16 @@ public static class Program
 
 	static float Float(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-	/// <summary>A finger on the button's screen place for three frames, then lifted.</summary>
+	/// <summary>A finger on the button's screen place for three frames, then lifted; a world object
+	/// with a collider (a slot, a circle) is found by name and reached through the main camera.</summary>
 	static string Tap(string sButton)
 	{
 		sGUIButton oButton = UnityEngine.Object.FindObjectsOfType<sGUIButton>().FirstOrDefault(b => b.name == sButton && b.gameObject.activeInHierarchy);
-		if (oButton == null)
+		Collider oWorld = oButton != null ? null : UnityEngine.Object.FindObjectsOfType<Collider>().FirstOrDefault(c => c.name == sButton && c.gameObject.activeInHierarchy);
+		if (oButton == null && oWorld == null)
 			return "no active button " + sButton;
-		Camera oCamera = oButton.sRoot.GUICamera.camera;
-		Vector3 v3Screen = oCamera.WorldToScreenPoint(oButton.transform.position);
+		Camera oCamera = oButton != null ? oButton.sRoot.GUICamera.camera : Camera.main;
+		Vector3 v3Screen = oCamera.WorldToScreenPoint((oButton != null ? oButton.transform : oWorld.transform).position);
 		Touch oTouch = new Touch { fingerId = 0, position = new Vector2(v3Screen.x, v3Screen.y) };
 		EngineHost.SetTouches(oTouch);
 		for (int i = 0; i < 3; i++)

@@ -67,6 +67,7 @@ public static partial class SceneBuilders
 		oSGUIGame.AddComponent<PowerUpLaunchGUI>();
 		oSGUIGame.AddComponent<TowerNewSelectionGUI>();
 		StartTowerMenu oStartTowerMenu = oStartMenu.gameObject.AddComponent<StartTowerMenu>();
+		Set(oStartTowerMenu, "m_atexTowerAvailable", System.Array.ConvertAll((TowerXMLManager.eTowerType[])System.Enum.GetValues(typeof(TowerXMLManager.eTowerType)), t => (Texture)new Texture2D { name = "Tower_" + t + "_Available" }));
 
 		Set(oManager, "m_oLevelLoader", oLevelLoader);
 		Set(oManager, "m_oInGameTutorial", oTutorial);
@@ -178,6 +179,9 @@ public static partial class SceneBuilders
 			Button(oGame, "Btn_Pause_Menu", oPauseMenu.transform, 0f, -3f, () => MenuManager.Instance.BackToLevelMenuFromGameLevel()),
 			oAudio,
 		});
+		// The pause menu's buttons and background come in when the match pauses.
+		foreach (Transform oChild in oPauseMenu.transform)
+			oChild.gameObject.SetActive(false);
 		return oInGameGUI;
 	}
 

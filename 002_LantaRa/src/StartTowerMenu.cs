@@ -1,10 +1,18 @@
 using UnityEngine;
 
-/// Declared with the members its callers use; its behaviour comes with the match jobs.
+/// <summary>
+/// The towers of the start menu: each tower type's picture as an available tower.
+/// </summary>
 public class StartTowerMenu : MonoBehaviour
 {
+	/// <summary>
+	/// One a TowerXMLManager.eTowerType.
+	/// </summary>
+	[SerializeField]
+	private Texture[] m_atexTowerAvailable = null;
+
 	public Texture GetTowerTextureAvailable(int iTowerType)
 	{
-		return null;
+		return m_atexTowerAvailable[iTowerType];
 	}
 }
