@@ -62,6 +62,8 @@ public static partial class SceneBuilders
 
 		InGameGUI oInGameGUI = BuildInGameGUI(oGame, oManager, oTutorial, oAdvice);
 		Set(oInGameGUI, "m_oWiki", oWiki);
+		// The match recording follows the match's events.
+		Obj("Everyplay", null).AddComponent<EveryPlayManager>();
 		StartMenu oStartMenu = BuildStartMenu(oGame);
 		FinalMenu oFinalMenu = oSGUIGame.AddComponent<FinalMenu>();
 		oSGUIGame.AddComponent<PowerUpLaunchGUI>();
@@ -242,7 +244,14 @@ public static partial class SceneBuilders
 			Set(oBaseEnemy, "m_iEnergy", oStats.m_iEnergy);
 			Set(oBaseEnemy, "m_iLivesDamage", oStats.m_iDamage);
 			Set(oEnemy.AddComponent<EnemyMovement>(), "m_fSpeed", oStats.m_fSpeed);
-			Clips(oEnemy, 1f, "Walk").GetClip("Walk").wrapMode = WrapMode.Loop;
+			AnimationClip oWalk = Clips(oEnemy, 1f, "Walk").GetClip("Walk");
+			oWalk.wrapMode = WrapMode.Loop;
+			// The heavy boss's feet land twice a walk cycle; its Step shakes the phone.
+			if (oBaseEnemy is HeavyFootBoss)
+			{
+				oWalk.AddEvent(new AnimationEvent { time = 0.25f, functionName = "Step" });
+				oWalk.AddEvent(new AnimationEvent { time = 0.75f, functionName = "Step" });
+			}
 			return oEnemy;
 		}).GetComponent<BaseEnemy>();
 	}

@@ -60,4 +60,29 @@ public class MatchTests : GameTest
 		Assert.Equal(10, PlayerBase.Instance.CurrentPlayerLives);
 		Assert.Equal(1, PlayerPrefs.GetInt("LEVEL_2", 0));
 	}
+
+	[Fact]
+	public void TheRecordingFollowsTheMatchsPause()
+	{
+		PlayLevel(1);
+		Assert.True(Everyplay.IsRecording());
+		Program.Run("tap Btn_Pause");
+		Assert.True(Everyplay.IsPaused());
+		Program.Run("wait 1");
+		Program.Run("tap Btn_Continue");
+		Program.Run("wait 1");
+		Assert.False(Everyplay.IsPaused());
+		Assert.True(Everyplay.IsRecording());
+	}
+
+	[Fact]
+	public void TheHeavyBossStepsShakeThePhone()
+	{
+		PlayLevel(1);
+		SpawnPoint oSpawnPoint = Object.FindObjectsOfType<SpawnPoint>()[0];
+		EnemyManager.Instance.SpawnEnemy(EnemyManager.eEnemyType.HEAVYWALKER, oSpawnPoint, false);
+		int iPlayed = TouchSenseEffectBundle.PlayedEffects.Count;
+		Program.Run("wait 1");
+		Assert.Equal(new[] { "HEAVY_BOSS", "HEAVY_BOSS" }, TouchSenseEffectBundle.PlayedEffects.Skip(iPlayed).Where(s => s == "HEAVY_BOSS"));
+	}
 }

@@ -67,11 +67,24 @@ namespace UnityEngine
 			m_fTime = 0f;
 		}
 
-		internal void Advance(float fDelta)
+		internal void Advance(float fDelta, GameObject oTarget)
 		{
 			if (!enabled)
 				return;
+			float fOld = m_fTime;
 			m_fTime += fDelta * speed;
+			// The clip's events whose time was passed (once a loop round when it loops).
+			if (clip != null && length > 0f)
+			{
+				foreach (AnimationEvent oEvent in clip.m_lEvents)
+				{
+					int iTimes = EffectiveWrapMode == WrapMode.Loop
+						? (int)System.Math.Floor((m_fTime - oEvent.time) / length) - (int)System.Math.Floor((fOld - oEvent.time) / length)
+						: (fOld < oEvent.time && m_fTime >= oEvent.time ? 1 : 0);
+					for (int i = 0; i < iTimes; i++)
+						oTarget.SendMessage(oEvent.functionName, SendMessageOptions.DontRequireReceiver);
+				}
+			}
 			if (EffectiveWrapMode == WrapMode.Once && (speed >= 0f ? m_fTime >= length : m_fTime <= 0f))
 				Stop();
 		}
@@ -237,7 +250,7 @@ namespace UnityEngine
 		{
 			float fDelta = Time.deltaTime;
 			foreach (AnimationState oState in m_lStates)
-				oState.Advance(fDelta);
+				oState.Advance(fDelta, gameObject);
 		}
 
 		internal override void OnAfterClone(Component original)

@@ -127,9 +127,20 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
+		internal readonly System.Collections.Generic.List<AnimationEvent> m_lEvents = new System.Collections.Generic.List<AnimationEvent>();
+
 		/// <summary>Length in seconds; settable here so a host can make clips of a given length.</summary>
 		public float length { get; set; }
 		public WrapMode wrapMode { get; set; }
+
+		/// <summary>An event: a message to the animated object when the clip passes its time.</summary>
+		public void AddEvent(AnimationEvent evt) => m_lEvents.Add(evt);
+	}
+
+	public sealed class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
 	}
 
 	public class TextAsset : Object
