@@ -1,7 +1,10 @@
 using UnityEngine;
 using LantaRa;
 
-/// Declared with the members its callers use; its behaviour comes with the store/menu jobs.
+/// <summary>
+/// The game's side of Unibill: starts the biller, hands out the store's product list and forwards
+/// the answer to a purchase as its own events.
+/// </summary>
 public class IAPManager : Singleton<IAPManager>
 {
 	public delegate void ProductListEvent(PurchasableItem[] aoItems);
@@ -13,16 +16,29 @@ public class IAPManager : Singleton<IAPManager>
 	public event PurchasableItemEvent OnPurchaseCancel;
 	public event PurchasableItemEvent OnPurchaseFailed;
 
+	/// <summary>
+	/// Skus of the fuel packs, indexed by MainStore.eFuelPack.
+	/// </summary>
+	private static readonly string[] m_ksFuelPackSkus = new string[]{ "fuel_pack_small", "fuel_pack_mid", "fuel_pack_big" };
+
 	public void Init()
 	{
+		Unibiller.Initialise();
 	}
 
 	public void GetProductList()
 	{
+		if (OnProductListReceived != null)
+			OnProductListReceived(Unibiller.AllPurchasableItems);
 	}
 
 	public void PurchaseProduct(string sSku)
 	{
+		// Unibill's answers are listened to for this purchase only.
+		Unibiller.onPurchaseCompleteEvent += PurchaseSuccess;
+		Unibiller.onPurchaseCancelled += PurchaseCancel;
+		Unibiller.onPurchaseFailed += PurchaseFailed;
+		Unibiller.initiatePurchase(sSku);
 	}
 
 	/// <summary>
@@ -30,6 +46,34 @@ public class IAPManager : Singleton<IAPManager>
 	/// </summary>
 	public int GetFuelPackTypeWithSku(string sSku)
 	{
-		return -1;
+		return System.Array.IndexOf(m_ksFuelPackSkus, sSku);
+	}
+
+	private void PurchaseSuccess(PurchaseEvent oEvent)
+	{
+		RemoveUnibillEvents();
+		if (OnPurchaseSuccess != null)
+			OnPurchaseSuccess(oEvent);
+	}
+
+	private void PurchaseCancel(PurchasableItem oItem)
+	{
+		RemoveUnibillEvents();
+		if (OnPurchaseCancel != null)
+			OnPurchaseCancel(oItem);
+	}
+
+	private void PurchaseFailed(PurchasableItem oItem)
+	{
+		RemoveUnibillEvents();
+		if (OnPurchaseFailed != null)
+			OnPurchaseFailed(oItem);
+	}
+
+	private void RemoveUnibillEvents()
+	{
+		Unibiller.onPurchaseCompleteEvent -= PurchaseSuccess;
+		Unibiller.onPurchaseCancelled -= PurchaseCancel;
+		Unibiller.onPurchaseFailed -= PurchaseFailed;
 	}
 }

@@ -313,6 +313,7 @@ public class MainStore : MonoBehaviour
 		MessageUtils.ResetGUITouch();
 		m_bHasJustPurchased = false;
         m_bStoreAdviceShowed = true;
+		m_bProductAdviceShowRequested = false;
 		
         m_oAdvice.DiscardAdvice();
 		//Show advice that informs opf store

@@ -1,11 +1,14 @@
 // Stand-in for the Unibill in-app purchase library (Unibiller, PurchasableItem, PurchaseEvent);
-// the real library and any store are not available here. There is no billing service: a purchase
-// always answers "failed, billing not available" unless a test's own call lets purchases through
-// (Unibiller.TestSetPurchasesSucceed). Virtual currency balances are kept locally in PlayerPrefs,
-// as Unibill does, so they survive restarts.
+// the real library and any store are not available here. The inventory (items, prices, and how much
+// virtual currency each item grants) is the TextAsset Resources/UnibillInventory (JSON). There is no
+// billing service: a purchase always answers "failed, billing not available" unless a test's own call
+// lets purchases through (Unibiller.TestSetPurchasesSucceed); a paid purchase credits the currencies
+// the inventory maps to the item. Virtual currency balances are kept locally in PlayerPrefs, as
+// Unibill does, so they survive restarts.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text.Json;
 using UnityEngine;
 
 public enum UnibillState
@@ -19,50 +22,36 @@ public class PurchasableItem
 {
 	public string Id { get; private set; }
 	public string name { get; private set; }
-	public string description { get; private set; }
 	public string localizedPriceString { get; private set; }
-	public string localizedTitle { get; private set; }
-	public string localizedDescription { get; private set; }
 
-	public PurchasableItem(string sId, string sName, string sDescription, string sPrice)
+	public PurchasableItem(string sId, string sName, string sPrice)
 	{
 		Id = sId;
 		name = sName;
-		description = sDescription;
 		localizedPriceString = sPrice;
-		localizedTitle = sName;
-		localizedDescription = sDescription;
 	}
 }
 
 public class PurchaseEvent
 {
 	public PurchasableItem PurchasedItem { get; private set; }
-	public string Receipt { get; private set; }
 
-	public PurchaseEvent(PurchasableItem oItem, string sReceipt)
+	public PurchaseEvent(PurchasableItem oItem)
 	{
 		PurchasedItem = oItem;
-		Receipt = sReceipt;
 	}
 }
 
-// Some events are declared for the game's handlers only: no service here ever raises them.
+// onPurchaseCancelled is declared for the game's handlers only: no service here ever raises it.
 #pragma warning disable CS0067
 public class Unibiller
 {
 	private const string k_sPrefsPrefix = "Unibill.";
+	private const string k_sInventory = "UnibillInventory";
 
-	// The game's inventory: the three fuel packs of MainStore.eFuelPack, named with the localisation
-	// keys the game shows for them and priced as MainStore reports them (US cents 299/799/1499).
-	private static readonly PurchasableItem[] s_aoItems = new PurchasableItem[]
-	{
-		new PurchasableItem("fuel_pack_small", "COIN_PACK_NAME_0", "Small fuel pack", "$2.99"),
-		new PurchasableItem("fuel_pack_mid", "COIN_PACK_NAME_1", "Medium fuel pack", "$7.99"),
-		new PurchasableItem("fuel_pack_big", "COIN_PACK_NAME_2", "Big fuel pack", "$14.99"),
-	};
-
-	private static bool s_bInitialised;
+	private static PurchasableItem[] s_aoItems;
+	// Currency id -> (item id -> amount granted by one purchase).
+	private static Dictionary<string, Dictionary<string, decimal>> s_dicCurrencyMappings;
 	private static bool s_bPurchasesSucceed;
 
 	public static event Action<UnibillState> onBillerReady;
@@ -76,14 +65,32 @@ public class Unibiller
 		s_bPurchasesSucceed = bSucceed;
 	}
 
-	/// <summary>Loads the inventory once per run and reports the biller ready; later calls do nothing.</summary>
+	/// <summary>Reads the inventory once per run and reports the biller ready; later calls do nothing.</summary>
 	public static void Initialise()
 	{
-		if (s_bInitialised)
+		if (s_aoItems != null)
 		{
 			return;
 		}
-		s_bInitialised = true;
+		List<PurchasableItem> aoItems = new List<PurchasableItem>();
+		s_dicCurrencyMappings = new Dictionary<string, Dictionary<string, decimal>>();
+		using (JsonDocument oInventory = JsonDocument.Parse(Resources.Load<TextAsset>(k_sInventory).text))
+		{
+			foreach (JsonElement oItem in oInventory.RootElement.GetProperty("purchasableItems").EnumerateArray())
+			{
+				aoItems.Add(new PurchasableItem(oItem.GetProperty("id").GetString(), oItem.GetProperty("name").GetString(), oItem.GetProperty("price").GetString()));
+			}
+			foreach (JsonElement oCurrency in oInventory.RootElement.GetProperty("currencies").EnumerateArray())
+			{
+				Dictionary<string, decimal> dicMappings = new Dictionary<string, decimal>();
+				foreach (JsonProperty oMapping in oCurrency.GetProperty("mappings").EnumerateObject())
+				{
+					dicMappings[oMapping.Name] = oMapping.Value.GetDecimal();
+				}
+				s_dicCurrencyMappings[oCurrency.GetProperty("id").GetString()] = dicMappings;
+			}
+		}
+		s_aoItems = aoItems.ToArray();
 		Debug.Log("Unibill - initialised with " + s_aoItems.Length + " items; billing is not available here");
 		if (onBillerReady != null)
 		{
@@ -96,40 +103,35 @@ public class Unibiller
 		get { return (PurchasableItem[])s_aoItems.Clone(); }
 	}
 
-	public static PurchasableItem GetPurchasableItemById(string id)
+	public static void initiatePurchase(string purchasableId)
 	{
-		return Array.Find(s_aoItems, i => i.Id == id);
-	}
-
-	public static void initiatePurchase(string purchasableId, string developerPayload = "")
-	{
-		PurchasableItem oItem = GetPurchasableItemById(purchasableId);
+		PurchasableItem oItem = Array.Find(s_aoItems, i => i.Id == purchasableId);
 		if (oItem == null)
 		{
 			Debug.LogError("Unibill: Unknown purchasable item: " + purchasableId);
 			return;
 		}
-		initiatePurchase(oItem, developerPayload);
-	}
-
-	public static void initiatePurchase(PurchasableItem purchasable, string developerPayload = "")
-	{
-		if (!s_bInitialised || !s_bPurchasesSucceed)
+		if (!s_bPurchasesSucceed)
 		{
-			Debug.Log("Unibill - purchase of " + purchasable.Id + " failed: billing not available");
+			Debug.Log("Unibill - purchase of " + oItem.Id + " failed: billing not available");
 			if (onPurchaseFailed != null)
 			{
-				onPurchaseFailed(purchasable);
+				onPurchaseFailed(oItem);
 			}
 			return;
 		}
-		string sCountKey = k_sPrefsPrefix + "PurchaseCount." + purchasable.Id;
-		int iCount = PlayerPrefs.GetInt(sCountKey, 0) + 1;
-		PlayerPrefs.SetInt(sCountKey, iCount);
-		Debug.Log("Unibill - purchased " + purchasable.Id);
+		foreach (KeyValuePair<string, Dictionary<string, decimal>> oCurrency in s_dicCurrencyMappings)
+		{
+			decimal dAmount;
+			if (oCurrency.Value.TryGetValue(oItem.Id, out dAmount))
+			{
+				CreditBalance(oCurrency.Key, dAmount);
+			}
+		}
+		Debug.Log("Unibill - purchased " + oItem.Id);
 		if (onPurchaseCompleteEvent != null)
 		{
-			onPurchaseCompleteEvent(new PurchaseEvent(purchasable, "{\"productId\":\"" + purchasable.Id + "\",\"purchase\":" + iCount + "}"));
+			onPurchaseCompleteEvent(new PurchaseEvent(oItem));
 		}
 	}
 
