@@ -65,7 +65,7 @@ public static partial class SceneBuilders
 		// The match recording follows the match's events.
 		Obj("Everyplay", null).AddComponent<EveryPlayManager>();
 		StartMenu oStartMenu = BuildStartMenu(oGame);
-		FinalMenu oFinalMenu = oSGUIGame.AddComponent<FinalMenu>();
+		FinalMenu oFinalMenu = BuildFinalMenu(oGame);
 		oSGUIGame.AddComponent<PowerUpLaunchGUI>();
 		oSGUIGame.AddComponent<TowerNewSelectionGUI>();
 		StartTowerMenu oStartTowerMenu = oStartMenu.gameObject.AddComponent<StartTowerMenu>();
@@ -201,6 +201,26 @@ public static partial class SceneBuilders
 		Set(oStartMenu, "m_oJump", Obj("Jump", oGUI.transform, -7f, -4f));
 		oGUI.SetActive(false);
 		return oStartMenu;
+	}
+
+	static FinalMenu BuildFinalMenu(ButtonHandlers oGame)
+	{
+		FinalMenu oFinalMenu = oGame.gameObject.AddComponent<FinalMenu>();
+		GameObject oGUI = Obj("FinalMenu_GUI", oGame.transform);
+		Set(oFinalMenu, "m_oFinalMenuGUI", oGUI);
+		Set(oFinalMenu, "m_oResultLabel", Label("Result_Label", oGUI.transform, 0f, 3f, ""));
+		Transform oWin = Obj("Win_Results", oGUI.transform).transform;
+		Set(oFinalMenu, "m_oWinResults", oWin.gameObject);
+		Set(oFinalMenu, "m_aoStars", new[] { Image("Star_0", oWin, -1f, 1.8f, "Star_Off"), Image("Star_1", oWin, 0f, 2f, "Star_Off"), Image("Star_2", oWin, 1f, 1.8f, "Star_Off") });
+		Set(oFinalMenu, "m_oStarOn", new Texture2D { name = "Star_On" });
+		Set(oFinalMenu, "m_oStarOff", new Texture2D { name = "Star_Off" });
+		Set(oFinalMenu, "m_oScoreLabel", Label("Score_Label", oWin, 0f, 0.8f, ""));
+		Set(oFinalMenu, "m_oFuelRewardLabel", Label("Fuel_Reward_Label", oWin, 0f, 0f, ""));
+		Button(oGame, "Btn_Final_Restart", oGUI.transform, -3f, -2.5f, oFinalMenu.RestartButtonPressed);
+		Set(oFinalMenu, "m_oNextLevelButton", Button(oGame, "Btn_Final_Next", oGUI.transform, 3f, -2.5f, oFinalMenu.NextLevelButtonPressed));
+		Button(oGame, "Btn_Final_Menu", oGUI.transform, 0f, -2.5f, oFinalMenu.MenuButtonPressed);
+		oGUI.SetActive(false);
+		return oFinalMenu;
 	}
 
 	/// <summary>The centre with its character and the spawn points with their paths, which bend on their way in.</summary>

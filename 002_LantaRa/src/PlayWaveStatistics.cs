@@ -4,6 +4,10 @@
 public class PlayWaveStatistics
 {
 	public int m_iWave;
+	/// <summary>
+	/// The player called the next wave before this one's time was out (the skip button).
+	/// </summary>
+	public bool m_bCalledEarly;
 
 	public PlayWaveStatistics(int iWave)
 	{

@@ -151,6 +151,11 @@ public class SpawnManager : Singleton<SpawnManager>
 	{
 		if (m_bRunning && m_iPauses == 0 && m_aoJobs.Count == 0 && !IsLastWave())
 		{
+			PlayWaveStatistics oWave = GameManager.Instance.GetPlayWaveStatistic(m_iLastWave);
+			if (oWave != null)
+			{
+				oWave.m_bCalledEarly = true;
+			}
 			StartNextWave();
 		}
 	}
@@ -166,11 +171,15 @@ public class SpawnManager : Singleton<SpawnManager>
 		m_fClock = 0.0f;
 	}
 
+	/// <summary>
+	/// The first wave comes like the others: after the time between waves, or at once with the skip.
+	/// </summary>
 	private void StartWaves()
 	{
 		ResetWaves();
 		m_bRunning = true;
-		StartNextWave();
+		m_fNextWave = m_fTimeBetweenWaves;
+		m_oInGameGUI.ShowSkip();
 	}
 
 	private void StopWaves()
