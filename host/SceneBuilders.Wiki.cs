@@ -9,6 +9,8 @@ public static partial class SceneBuilders
 	private const float m_kfWikiDegreesPerEntry = 10f;
 	/// <summary>The fuel each power-up costs in the store, as the wiki card shows it.</summary>
 	private static readonly int[] m_aiPowerUpFuelCost = { 5, 5, 8, 8, 12, 10 };
+	/// <summary>The fuel each tower costs in the tower store (one per eTowerType; only LASER and STOP are sold).</summary>
+	private static readonly int[] m_aiTowerFuelPrice = { 0, 60, 0, 40 };
 
 	/// <summary>One entry every 10 degrees of the wheel: towers, enemies, then power-ups.</summary>
 	static void BuildWikiEntries(ButtonHandlers oButtons, Wiki oWiki, WikiMenuSliceManager oSlices)
@@ -110,6 +112,8 @@ public static partial class SceneBuilders
 		Transform oPowerUp = Obj("Advice_PowerUp_Card", oBase).transform;
 		CardLabels(oAdvice, oPowerUp, 2.5f, "m_oPUCostTitleLabel", "m_oPUNumLabel");
 		sGUILabel oCost = Label("PUCostLabel", oPowerUp, 5f, 1.4f, "");
+		// The card's buy button opens the power-up store's quantity picker.
+		Button(oButtons, "Btn_PowerUp_Buy", oPowerUp, 5f, -1f, () => StoreManager.Instance.m_oPowerUpStore.PowerUpButtonPressed());
 
 		return new[]
 		{

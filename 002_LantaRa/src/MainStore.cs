@@ -577,6 +577,8 @@ public class MainStore : MonoBehaviour
 			if(PlayerPrefs.GetInt(m_ksFirstTime, 0) == 0)
 			{
 				Unibiller.CreditBalance(m_ksFuel, m_iInitialFuel);
+				PlayerPrefs.SetInt(m_ksFirstTime, 1);
+				m_iFuel = (int)Unibiller.GetCurrencyBalance(m_ksFuel);
 			}
 			else
 			{
