@@ -8,6 +8,7 @@ public class EndLevelTests : GameTest
 	public void AWinShowsAndSavesTheStarsTheScoreAndTheFuelReward()
 	{
 		PlayLevel(1);
+		decimal dFuel = Unibiller.GetCurrencyBalance("Fuel");
 		WinLevel();
 		string sScreen = Program.Show();
 		Assert.Contains("Result_Label \"Level complete!\"", sScreen);
@@ -18,7 +19,7 @@ public class EndLevelTests : GameTest
 		Assert.Contains("Btn_Final_Next [button]", sScreen);
 		Assert.Equal(3, PlayerPrefs.GetInt(FinalMenu.m_ksLevelStarsTitle + 1, 0));
 		Assert.Equal(1150, PlayerPrefs.GetInt(FinalMenu.m_ksTotalGameScore, 0));
-		Assert.Equal(7, (int)Unibiller.GetCurrencyBalance("Fuel"));
+		Assert.Equal(dFuel + 7, Unibiller.GetCurrencyBalance("Fuel"));
 	}
 
 	[Fact]
