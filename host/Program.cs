@@ -1,6 +1,6 @@
 // The start: plays the Unity player. Registers the scene builders, loads scene 0 and runs frames
 // only when a command asks for time. Commands, one a line, from standard input:
-//   tap <button> | send <object> <method> [int|float|text] | wait <seconds> | key <KeyCode>
+//   tap <button> | send <object> <method> [int|float|true|false|text] | wait <seconds> | key <KeyCode>
 //   drag <x1> <y1> <x2> <y2> | show | quit
 using System;
 using System.Globalization;
@@ -116,13 +116,15 @@ public static class Program
 			oTarget.SendMessage(sMethod, iArg);
 		else if (float.TryParse(sArg, NumberStyles.Float, CultureInfo.InvariantCulture, out float fArg))
 			oTarget.SendMessage(sMethod, fArg);
+		else if (bool.TryParse(sArg, out bool bArg))
+			oTarget.SendMessage(sMethod, bArg);
 		else
 			oTarget.SendMessage(sMethod, sArg);
 		EngineHost.Step();
 		return null;
 	}
 
-	/// <summary>The screen as text: the active objects as a tree, buttons marked, label texts quoted, image textures and playing sounds named.</summary>
+	/// <summary>The screen as text: the active objects as a tree, buttons marked (and objects animated out), label texts quoted, image textures and playing sounds named.</summary>
 	public static string Show()
 	{
 		StringBuilder oOut = new StringBuilder("scene " + Application.loadedLevelName + "\n");
@@ -136,6 +138,10 @@ public static class Program
 		oOut.Append(new string(' ', iDepth * 2)).Append(oNode.name);
 		if (oNode.GetComponent<sGUIButton>() != null)
 			oOut.Append(" [button]");
+		// An object whose last clip took it out (GUI_Button_Out, ...) is off the screen.
+		Animation oAnimation = oNode.GetComponent<Animation>();
+		if (oAnimation != null && (EngineHost.LastPlayedClip(oAnimation) ?? "").EndsWith("_Out"))
+			oOut.Append(" (out)");
 		sGUILabel oLabel = oNode.GetComponent<sGUILabel>();
 		if (oLabel != null && oLabel.enabled)
 			oOut.Append(" \"").Append(oLabel.text).Append('"');

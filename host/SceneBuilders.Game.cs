@@ -65,6 +65,7 @@ public static partial class SceneBuilders
 		StartMenu oStartMenu = BuildStartMenu(oGame);
 		FinalMenu oFinalMenu = oSGUIGame.AddComponent<FinalMenu>();
 		oSGUIGame.AddComponent<PowerUpLaunchGUI>();
+		BuildPowerUpLauncher(oGame);
 		oSGUIGame.AddComponent<TowerNewSelectionGUI>();
 		StartTowerMenu oStartTowerMenu = oStartMenu.gameObject.AddComponent<StartTowerMenu>();
 		Set(oStartTowerMenu, "m_atexTowerAvailable", System.Array.ConvertAll((TowerXMLManager.eTowerType[])System.Enum.GetValues(typeof(TowerXMLManager.eTowerType)), t => (Texture)new Texture2D { name = "Tower_" + t + "_Available" }));
@@ -113,6 +114,7 @@ public static partial class SceneBuilders
 		// The pause background and the tactical-pause effect.
 		GameObject oBackground = Obj("Background", null);
 		oBackground.AddComponent<TacticalPauseEffect>();
+		BuildTacticalPauseEffect(oBackground);
 
 		BuildBoard();
 	}
@@ -137,7 +139,8 @@ public static partial class SceneBuilders
 		GameObject oNewEnemy = Button(oGame, "Btn_NewEnemy", oHUD.transform, -7.5f, 0f, oInGameGUI.ShowNewEnemyAdvice);
 		Clips(oNewEnemy, m_kfButtonClip, "GUI_IG_NewEnemies_In", "GUI_IG_NewEnemies_Out", "GUI_IG_NewEnemies_Idle");
 		GameObject oLauncher = Obj("Btn_PowerUp_Launcher", oHUD.transform, 0f, -4.2f);
-		Set(oInGameGUI, "m_aoInGameButtons", new[] { oTactical, oPause });
+		// The labels come in with the buttons too: after a restart from the pause menu (which turned them off) only Show brings them back.
+		Set(oInGameGUI, "m_aoInGameButtons", new[] { oTactical, oPause, oHeart.gameObject, oHUD.transform.Find("Wave_Label").gameObject, oHUD.transform.Find("Money_Label").gameObject });
 		Set(oInGameGUI, "m_oPauseButton", oTactical);
 		Set(oInGameGUI, "m_oRealPauseButton", oPause);
 		Set(oInGameGUI, "m_oRealPauseButtonImage", Image("Pause_Image", oPause.transform, 0f, 0f, "Pause"));

@@ -6,7 +6,7 @@ using Xunit;
 public class MatchTests : GameTest
 {
 	/// <summary>Launches the game with the levels up to iLevel open, picks iLevel and plays it; returns the screen.</summary>
-	protected string PlayLevel(int iLevel)
+	internal static string PlayLevel(int iLevel)
 	{
 		for (int i = 1; i <= iLevel; i++)
 			PlayerPrefs.SetInt("LEVEL_" + i, 1);

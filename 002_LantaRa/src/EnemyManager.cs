@@ -35,6 +35,7 @@ public class EnemyManager : Singleton<EnemyManager>
 	private List<eEnemyType> m_aeNewEnemies = new List<eEnemyType>();
 	private int m_iPauses;
 	private bool m_bPausedForCircleRotation;
+	private float m_fSpeedFactor = 1.0f;
 
 	public bool EnemiesPaused
 	{
@@ -49,6 +50,7 @@ public class EnemyManager : Singleton<EnemyManager>
 		GameManager.Instance.OnTacticalPause += PauseEnemies;
 		GameManager.Instance.OnTacticalUnpause += UnpauseEnemies;
 		GameManager.Instance.OnMatchFinished += PauseEnemies;
+		RegisterPowerUps();
 	}
 
 	protected override void OnDisable()
@@ -62,6 +64,7 @@ public class EnemyManager : Singleton<EnemyManager>
 			GameManager.Instance.OnTacticalUnpause -= UnpauseEnemies;
 			GameManager.Instance.OnMatchFinished -= PauseEnemies;
 		}
+		DeregisterPowerUps();
 	}
 	#endregion
 
@@ -147,6 +150,71 @@ public class EnemyManager : Singleton<EnemyManager>
 		{
 			oEnemy.SetPaused(EnemiesPaused);
 		}
+	}
+	#endregion
+
+	#region Power-ups
+	private static readonly PowerUpXMLManager.ePowerUpType[] m_aePowerUpsOnEnemies =
+	{
+		PowerUpXMLManager.ePowerUpType.FREEZE_TOWER,
+		PowerUpXMLManager.ePowerUpType.TACTICAL,
+		PowerUpXMLManager.ePowerUpType.CENTRIFUGE,
+		PowerUpXMLManager.ePowerUpType.REWIND,
+		PowerUpXMLManager.ePowerUpType.GOODNIGHT
+	};
+
+	/// <summary>
+	/// The enemies' walking speed factor: 1, or the running power-up's value (0 stopped, -1 back along the path).
+	/// </summary>
+	public float SpeedFactor
+	{
+		get { return m_fSpeedFactor; }
+	}
+
+	private void RegisterPowerUps()
+	{
+		foreach (PowerUpXMLManager.ePowerUpType eType in m_aePowerUpsOnEnemies)
+		{
+			Singleton<PowerUpManager>.Instance.RegisterLaunched(eType, PowerUpLaunched);
+			Singleton<PowerUpManager>.Instance.RegisterLaunchFinished(eType, PowerUpFinished);
+		}
+	}
+
+	private void DeregisterPowerUps()
+	{
+		if (Singleton<PowerUpManager>.IsAvailable)
+		{
+			foreach (PowerUpXMLManager.ePowerUpType eType in m_aePowerUpsOnEnemies)
+			{
+				Singleton<PowerUpManager>.Instance.DeregisterLaunched(eType, PowerUpLaunched);
+				Singleton<PowerUpManager>.Instance.DeregisterLaunchFinished(eType, PowerUpFinished);
+			}
+		}
+	}
+
+	/// <summary>
+	/// CENTRIFUGE throws the enemies back toward the edge by its share; the others set their speed.
+	/// </summary>
+	private void PowerUpLaunched()
+	{
+		PowerUpManager oPowerUps = Singleton<PowerUpManager>.Instance;
+		float fValue = oPowerUps.m_aoPowerUpInfo[oPowerUps.RunningPowerUp].m_fValue;
+		if (oPowerUps.RunningPowerUp == (int)PowerUpXMLManager.ePowerUpType.CENTRIFUGE)
+		{
+			foreach (BaseEnemy oEnemy in m_aoEnemies)
+			{
+				oEnemy.EnemyMovement.ThrowBack(fValue);
+			}
+		}
+		else
+		{
+			m_fSpeedFactor = fValue;
+		}
+	}
+
+	private void PowerUpFinished()
+	{
+		m_fSpeedFactor = 1.0f;
 	}
 	#endregion
 

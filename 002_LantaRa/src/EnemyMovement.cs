@@ -25,7 +25,11 @@ public class EnemyMovement : MonoBehaviour
 			return;
 		}
 
-		float fStep = m_fSpeed * Time.deltaTime;
+		float fStep = m_fSpeed * EnemyManager.Instance.SpeedFactor * Time.deltaTime;
+		if (fStep < 0.0f)
+		{
+			WalkBack(-fStep);
+		}
 		while (fStep > 0.0f && m_iNextPoint < m_aoPath.Length)
 		{
 			Vector3 v3Target = m_aoPath[m_iNextPoint].transform.position;
@@ -47,6 +51,46 @@ public class EnemyMovement : MonoBehaviour
 		{
 			m_aoPath = null;
 			GetComponent<BaseEnemy>().ReachCenter();
+		}
+	}
+
+	/// <summary>
+	/// Throws the enemy back along its path by that share of the way it has walked.
+	/// </summary>
+	public void ThrowBack(float fShare)
+	{
+		if (m_aoPath == null)
+		{
+			return;
+		}
+		float fWalked = Vector3.Distance(m_aoPath[m_iNextPoint - 1].transform.position, transform.position);
+		for (int i = 1; i < m_iNextPoint; i++)
+		{
+			fWalked += Vector3.Distance(m_aoPath[i - 1].transform.position, m_aoPath[i].transform.position);
+		}
+		WalkBack(fShare * fWalked);
+	}
+
+	/// <summary>
+	/// Back along the path, no further than its first point.
+	/// </summary>
+	private void WalkBack(float fStep)
+	{
+		while (fStep > 0.0f)
+		{
+			Vector3 v3Target = m_aoPath[m_iNextPoint - 1].transform.position;
+			float fDistance = Vector3.Distance(transform.position, v3Target);
+			if (fDistance > fStep)
+			{
+				transform.position += (v3Target - transform.position).normalized * fStep;
+				fStep = 0.0f;
+			}
+			else
+			{
+				transform.position = v3Target;
+				fStep = m_iNextPoint > 1 ? fStep - fDistance : 0.0f;
+				m_iNextPoint = Mathf.Max(1, m_iNextPoint - 1);
+			}
 		}
 	}
 

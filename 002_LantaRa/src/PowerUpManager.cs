@@ -3,8 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The player's power-ups: the units owned (PU_&lt;type&gt;) and which types are available
-/// (PowerUp_&lt;type index&gt;), both saved in PlayerPrefs. The launch callbacks are declared with the
-/// members their callers use; launching comes with the match jobs.
+/// (PowerUp_&lt;type index&gt;), both saved in PlayerPrefs; launching one in the match.
 /// </summary>
 public class PowerUpManager : PowerUpXMLManager
 {
@@ -21,6 +20,15 @@ public class PowerUpManager : PowerUpXMLManager
 	private PowerUpEvent[] m_aoOnLaunchFinished = new PowerUpEvent[m_kiNumPowerUps];
 
 	private List<int> m_liJustAvailable = new List<int>();
+
+	private TimerUtils m_oLaunchTimer;
+	private int m_iRunningPowerUp = -1;
+
+	protected override void Init()
+	{
+		base.Init();
+		m_oLaunchTimer = gameObject.AddComponent<TimerUtils>();
+	}
 
 	#region Launch callbacks
 
@@ -62,6 +70,83 @@ public class PowerUpManager : PowerUpXMLManager
 	public void DeregisterLaunchFinished(ePowerUpType eType, PowerUpEvent oCallback)
 	{
 		DeregisterLaunchFinished((int)eType, oCallback);
+	}
+
+	#endregion
+
+	#region Launching
+
+	/// <summary>
+	/// The power-up running now, -1 when none is.
+	/// </summary>
+	public int RunningPowerUp
+	{
+		get { return m_iRunningPowerUp; }
+	}
+
+	/// <summary>
+	/// Spends a unit of the power-up and runs it for its duration: the launched callbacks now, the
+	/// finished ones at its end. One power-up runs at a time.
+	/// </summary>
+	public bool LaunchPowerUp(int iType)
+	{
+		if (m_iRunningPowerUp >= 0 || GetPowerUpNumber(iType) == 0)
+		{
+			return false;
+		}
+
+		AddPowerUp(iType, -1);
+		m_iRunningPowerUp = iType;
+		m_oLaunchTimer.Start(m_aoPowerUpInfo[iType].m_fDuration, LaunchFinished);
+		if (iType == (int)ePowerUpType.LEVEL_UP)
+		{
+			UpgradeTowers(true);
+		}
+		Debug.Log("PowerUpManager - " + (ePowerUpType)iType + " launched, " + GetPowerUpNumber(iType) + " left");
+		if (m_aoOnLaunched[iType] != null)
+		{
+			m_aoOnLaunched[iType]();
+		}
+		return true;
+	}
+
+	private void LaunchFinished()
+	{
+		int iType = m_iRunningPowerUp;
+		m_iRunningPowerUp = -1;
+		if (iType == (int)ePowerUpType.LEVEL_UP)
+		{
+			UpgradeTowers(false);
+		}
+		Debug.Log("PowerUpManager - " + (ePowerUpType)iType + " finished");
+		if (m_aoOnLaunchFinished[iType] != null)
+		{
+			m_aoOnLaunchFinished[iType]();
+		}
+	}
+
+	/// <summary>
+	/// The running power-up's time stops while the match is paused.
+	/// </summary>
+	public void PauseLaunch()
+	{
+		m_oLaunchTimer.Pause();
+	}
+
+	public void UnPauseLaunch()
+	{
+		m_oLaunchTimer.UnPause();
+	}
+
+	/// <summary>
+	/// LEVEL_UP: the towers on the board count as upgraded while it runs.
+	/// </summary>
+	private void UpgradeTowers(bool bUpgrade)
+	{
+		foreach (BaseTower oTower in FindObjectsOfType(typeof(BaseTower)))
+		{
+			oTower.TemporaryUpgrade(bUpgrade && oTower.IsActive());
+		}
 	}
 
 	#endregion

@@ -92,6 +92,9 @@ namespace UnityEngine
 
 		public bool playAutomatically { get; set; } = true;
 
+		/// <summary>The clip Play started last (for the host's show; not Unity's).</summary>
+		internal string LastPlayed { get; private set; }
+
 		/// <summary>The default clip (played by Play()); setting it also lists it, as the editor does.</summary>
 		public AnimationClip clip
 		{
@@ -198,6 +201,7 @@ namespace UnityEngine
 			}
 			oState.enabled = true;
 			oState.weight = 1f;
+			LastPlayed = animation;
 			return true;
 		}
 

@@ -24,6 +24,9 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) => Input.InjectKey(key);
 		#endregion
 
+		/// <summary>The clip an Animation was last told to play (null: none yet); clips move nothing here, so the host shows it.</summary>
+		public static string LastPlayedClip(Animation animation) => animation.LastPlayed;
+
 		#region Resources
 		/// <summary>A prefab Resources.Load(path) returns; build runs once, on first load, as a prefab asset.</summary>
 		public static void RegisterPrefab(string path, Func<GameObject> build) => Resources.Register(path, () => CreatePrefab(build));
