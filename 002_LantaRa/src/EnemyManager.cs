@@ -35,7 +35,6 @@ public class EnemyManager : Singleton<EnemyManager>
 	private List<eEnemyType> m_aeNewEnemies = new List<eEnemyType>();
 	private int m_iPauses;
 	private bool m_bPausedForCircleRotation;
-	private float m_fSpeedFactor = 1.0f;
 
 	public bool EnemiesPaused
 	{
@@ -162,6 +161,7 @@ public class EnemyManager : Singleton<EnemyManager>
 		PowerUpXMLManager.ePowerUpType.REWIND,
 		PowerUpXMLManager.ePowerUpType.GOODNIGHT
 	};
+	private float m_fSpeedFactor = 1.0f;
 
 	/// <summary>
 	/// The enemies' walking speed factor: 1, or the running power-up's value (0 stopped, -1 back along the path).
