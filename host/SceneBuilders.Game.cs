@@ -164,14 +164,12 @@ public static partial class SceneBuilders
 		// The pause menu, over its background.
 		GameObject oPauseMenu = Obj("Ingame_Pause", oGame.transform);
 		Set(oInGameGUI, "m_oPauseInterface", oPauseMenu);
-		// Beside the menu, not in it: a fade-out whose end the menu's DeactivatePause overtakes (both 0.6 s) would hide the next pause's background.
-		BackgroundInGame oBackground = Obj("BackgroundInGame", oGame.transform).AddComponent<BackgroundInGame>();
+		BackgroundInGame oBackground = Obj("BackgroundInGame", oPauseMenu.transform).AddComponent<BackgroundInGame>();
 		GameObject oBackgroundImage = Obj("BackgroundInGame_Image", oBackground.transform);
 		oBackgroundImage.AddComponent<MeshRenderer>();
 		Set(oBackground, "m_oBackgroundInGame", oBackground.gameObject);
 		Set(oBackground, "m_oBackgroundInGameImage", oBackgroundImage);
 		Set(oInGameGUI, "m_oBackgroundInGame", oBackground);
-		oBackground.gameObject.SetActive(false);
 		GameObject oAudio = Button(oGame, "Btn_Pause_Audio", oPauseMenu.transform, -7.5f, 2.5f, oInGameGUI.AudioOnOff);
 		Set(oInGameGUI, "m_oAudioImage", Image("Audio_Image", oAudio.transform, 0f, 0f, "Audio_On"));
 		Set(oInGameGUI, "m_texAudioOn", new Texture2D { name = "Audio_On" });

@@ -25,6 +25,7 @@ public class BackgroundInGame : MonoBehaviour
 
 	public void Show()
 	{
+		iTween.Stop(m_oBackgroundInGameImage);
 		m_oBackgroundInGame.SetActive(true);
         m_cOrigColor = Singleton<LevelsManager>.Instance.GetColorBackground();
 		// The image starts fully transparent so the ColorTo tween fades it in.
