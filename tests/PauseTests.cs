@@ -23,6 +23,11 @@ public class PauseTests : GameTest
 		Program.Run("wait 2");
 		Assert.False(GameManager.Instance.IsPaused());
 		Assert.NotEqual(av3Paused, EnemyPlaces().Take(av3Paused.Length));
+
+		// The first pause's fade-out, cut short with its menu, leaves the second pause its background.
+		Program.Run("tap Btn_Pause");
+		Program.Run("wait 1");
+		Assert.Contains("BackgroundInGame\n", Program.Show());
 	}
 
 	[Fact]
