@@ -48,9 +48,26 @@ public class LevelsManager : Singleton<LevelsManager>
 	[SerializeField] private LevelLoader m_oLevelLoader = null;
 
 	private LevelInfo[] m_aoLevels;
+	private AudioSource m_oCurrentMusic;
 	private int m_iCurrentLevel;
 	private float m_fFadeTime;
 	private float m_fFadeLeft;
+
+	private void OnEnable()
+	{
+		Singleton<SoundManager>.Instance.OnMusicEnabled += ResumeMusic;
+		Singleton<SoundManager>.Instance.OnMusicDisabled += PauseMusic;
+	}
+
+	protected override void OnDisable()
+	{
+		base.OnDisable();
+		if (Singleton<SoundManager>.IsAvailable)
+		{
+			Singleton<SoundManager>.Instance.OnMusicEnabled -= ResumeMusic;
+			Singleton<SoundManager>.Instance.OnMusicDisabled -= PauseMusic;
+		}
+	}
 
 	private void Start()
 	{
@@ -208,7 +225,11 @@ public class LevelsManager : Singleton<LevelsManager>
 	public void PlayIntroMusic()
 	{
 		StopLevelMusic();
-		m_oIntroMusic.Play();
+		m_oCurrentMusic = m_oIntroMusic;
+		if (Singleton<SoundManager>.Instance.SoundActive)
+		{
+			m_oIntroMusic.Play();
+		}
 	}
 
 	/// <summary>
@@ -218,6 +239,11 @@ public class LevelsManager : Singleton<LevelsManager>
 	{
 		m_fFadeLeft = 0.0f;
 		m_oLevelMusic.volume = 1.0f;
+		m_oCurrentMusic = m_oLevelMusic;
+		if (!Singleton<SoundManager>.Instance.SoundActive)
+		{
+			return;
+		}
 		if (m_oIntroMusic.isPlaying)
 		{
 			m_oLevelMusic.PlayDelayed(m_oIntroMusic.clip.length - m_oIntroMusic.time);
@@ -231,10 +257,28 @@ public class LevelsManager : Singleton<LevelsManager>
 	public void StopLevelMusic()
 	{
 		m_fFadeLeft = 0.0f;
+		m_oCurrentMusic = null;
 		m_oIntroMusic.Stop();
 		m_oLevelMusic.Stop();
 		m_oIntroMusic.volume = 1.0f;
 		m_oLevelMusic.volume = 1.0f;
+	}
+
+	/// <summary>
+	/// The sound option: the music stops, and goes on where it was.
+	/// </summary>
+	private void PauseMusic()
+	{
+		m_oIntroMusic.Pause();
+		m_oLevelMusic.Pause();
+	}
+
+	private void ResumeMusic()
+	{
+		if (m_oCurrentMusic != null)
+		{
+			m_oCurrentMusic.Play();
+		}
 	}
 
 	public void FadeOutLevelMusic(float fTime)
