@@ -115,6 +115,7 @@ public static partial class SceneBuilders
 		oBackground.AddComponent<TacticalPauseEffect>();
 
 		BuildBoard();
+		BuildTowers(oGame, oInGameGUI, oEnemies);
 	}
 
 	static InGameGUI BuildInGameGUI(ButtonHandlers oGame, GameManager oManager, InGameTutorial oTutorial, AdviceManager oAdvice)
@@ -241,6 +242,7 @@ public static partial class SceneBuilders
 			oBaseEnemy.m_eEnemyType = oStats.m_eType;
 			Set(oBaseEnemy, "m_iEnergy", oStats.m_iEnergy);
 			Set(oBaseEnemy, "m_iLivesDamage", oStats.m_iDamage);
+			Set(oBaseEnemy, "m_iMoney", oStats.m_iMoney);
 			Set(oEnemy.AddComponent<EnemyMovement>(), "m_fSpeed", oStats.m_fSpeed);
 			Clips(oEnemy, 1f, "Walk").GetClip("Walk").wrapMode = WrapMode.Loop;
 			return oEnemy;

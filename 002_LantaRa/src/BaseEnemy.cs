@@ -94,4 +94,15 @@ public class BaseEnemy : MonoBehaviour
 			animation[m_ksWalkAnim].speed = bPaused ? 0.0f : 1.0f;
 		}
 	}
+
+	/// <summary>
+	/// What the enemy pays when it is killed.
+	/// </summary>
+	[SerializeField]
+	private int m_iMoney;
+
+	public int Money
+	{
+		get { return m_iMoney; }
+	}
 }

@@ -93,6 +93,7 @@ public class EnemyManager : Singleton<EnemyManager>
 
 	public void EnemyKilled(BaseEnemy oEnemy)
 	{
+		PayKill(oEnemy);
 		RemoveEnemy(oEnemy);
 	}
 
@@ -147,6 +148,7 @@ public class EnemyManager : Singleton<EnemyManager>
 		{
 			oEnemy.SetPaused(EnemiesPaused);
 		}
+		PauseCombos(EnemiesPaused);
 	}
 	#endregion
 
@@ -162,4 +164,58 @@ public class EnemyManager : Singleton<EnemyManager>
 		m_aeNewEnemies.Clear();
 		PlayerPrefs.Save();
 	}
+
+	#region Kills
+	/// <summary>
+	/// The combo label over killed enemies (in the HUD), its pool size and the most seconds
+	/// between two kills of a combo.
+	/// </summary>
+	[SerializeField] private GameObject m_oComboGUI = null;
+	[SerializeField] private int m_iComboPoolSize = 5;
+	[SerializeField] private float m_fComboTime = 1.0f;
+
+	private ComboPool m_oComboPool;
+	private int m_iCombo;
+	private float m_fLastKillTime = float.NegativeInfinity;
+
+	private ComboPool ComboPool
+	{
+		get
+		{
+			if (m_oComboPool == null)
+			{
+				m_oComboPool = new ComboPool(m_oComboGUI, m_iComboPoolSize);
+			}
+			return m_oComboPool;
+		}
+	}
+
+	/// <summary>
+	/// A killed enemy pays its money, with its money label; kills close together show their combo.
+	/// </summary>
+	private void PayKill(BaseEnemy oEnemy)
+	{
+		StoreManager.Instance.m_oInMatchStore.EarnMoney(oEnemy.Money);
+		EnemyMoneyLabelManager.Instance.SpawnMoneyLabel(oEnemy.transform.position, oEnemy.Money);
+
+		m_iCombo = Time.time - m_fLastKillTime <= m_fComboTime ? m_iCombo + 1 : 1;
+		m_fLastKillTime = Time.time;
+		if (m_iCombo > 1)
+		{
+			ComboPool.SetupNextElement(oEnemy.gameObject, m_iCombo);
+		}
+	}
+
+	private void PauseCombos(bool bPaused)
+	{
+		if (bPaused)
+		{
+			ComboPool.PauseElements();
+		}
+		else
+		{
+			ComboPool.UnpauseElements();
+		}
+	}
+	#endregion
 }

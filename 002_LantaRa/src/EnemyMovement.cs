@@ -70,4 +70,35 @@ public class EnemyMovement : MonoBehaviour
 		}
 		return fDistance;
 	}
+
+	private float m_fSlowTimeLeft;
+
+	/// <summary>
+	/// The enemy walks at fFactor of its speed for fTime seconds of the match; a new slow down
+	/// while it is slowed starts the time again.
+	/// </summary>
+	public void SlowDown(float fFactor, float fTime)
+	{
+		bool bSlowed = m_fSlowTimeLeft > 0.0f;
+		m_fSlowTimeLeft = fTime;
+		if (!bSlowed)
+		{
+			StartCoroutine(SlowedDown(fFactor));
+		}
+	}
+
+	private System.Collections.IEnumerator SlowedDown(float fFactor)
+	{
+		float fSpeed = m_fSpeed;
+		m_fSpeed *= fFactor;
+		while (m_fSlowTimeLeft > 0.0f)
+		{
+			if (!EnemyManager.Instance.EnemiesPaused)
+			{
+				m_fSlowTimeLeft -= Time.deltaTime;
+			}
+			yield return null;
+		}
+		m_fSpeed = fSpeed;
+	}
 }

@@ -265,6 +265,7 @@ public class LevelsManager : Singleton<LevelsManager>
 		StopLevelMusic();
 		SpawnManager.Instance.ResetWaves();
 		EnemyManager.Instance.RemoveAllEnemies();
+		TowerManager.Instance.ResetTowers();
 		SelectLevel();
 	}
 

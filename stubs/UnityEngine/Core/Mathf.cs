@@ -8,11 +8,13 @@ namespace UnityEngine
 		public const float PI = 3.14159274f;
 		public const float Infinity = float.PositiveInfinity;
 		public const float Deg2Rad = 0.0174532924f;
+		public const float Rad2Deg = 57.29578f;
 
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Sqrt(float f) => (float)Math.Sqrt(f);
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
+		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int value) => Math.Abs(value);
@@ -26,5 +28,16 @@ namespace UnityEngine
 		public static float Clamp01(float value) => value < 0f ? 0f : (value > 1f ? 1f : value);
 
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+
+		/// <summary>The shortest turn from current to target, in degrees (-180..180].</summary>
+		public static float DeltaAngle(float current, float target)
+		{
+			float fDelta = (target - current) % 360f;
+			if (fDelta > 180f)
+				fDelta -= 360f;
+			else if (fDelta <= -180f)
+				fDelta += 360f;
+			return fDelta;
+		}
 	}
 }
