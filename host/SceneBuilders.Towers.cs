@@ -82,7 +82,9 @@ public static partial class SceneBuilders
 		sGUILabel oComboLabel = Label("Combo_Label", oCombo.transform, 0.3f, 0f, "");
 		oComboLabel.gameObject.AddComponent<MeshRenderer>();
 		Set(oComboGUI, "m_oComboLabel", oComboLabel);
-		Set(oComboGUI, "m_oComboImage", Image("Combo_Image", oCombo.transform, -0.3f, 0f, "Combo_Skulls"));
+		sGUIImage oComboImage = Image("Combo_Image", oCombo.transform, -0.3f, 0f, "Combo_Skulls");
+		oComboImage.gameObject.AddComponent<MeshRenderer>();
+		Set(oComboGUI, "m_oComboImage", oComboImage);
 		oCombo.SetActive(false);
 		Set(oEnemies, "m_oComboGUI", oCombo);
 	}

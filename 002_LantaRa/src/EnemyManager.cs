@@ -112,6 +112,7 @@ public class EnemyManager : Singleton<EnemyManager>
 		m_aoEnemies.Clear();
 		m_iPauses = 0;
 		m_bPausedForCircleRotation = false;
+		ComboPool.HidePool();
 	}
 
 	#region Pauses
