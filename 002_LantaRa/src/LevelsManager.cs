@@ -309,6 +309,7 @@ public class LevelsManager : Singleton<LevelsManager>
 		StopLevelMusic();
 		SpawnManager.Instance.ResetWaves();
 		EnemyManager.Instance.RemoveAllEnemies();
+		TowerManager.Instance.ResetTowers();
 		SelectLevel();
 	}
 
