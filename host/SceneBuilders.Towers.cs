@@ -45,6 +45,16 @@ public static partial class SceneBuilders
 		}
 		Set(Obj("CirclesManager", null).AddComponent<CirclesManager>(), "m_aoCircles", aoCircles);
 
+		// The first level's tutorial points at the first slot of circle 1.
+		InGameTutorial oTutorial = GameObject.Find("InGameTutorial").GetComponent<InGameTutorial>();
+		Transform oTutorialSlot = aoCircles[1].transform.Find("Slot_1_0");
+		GameObject oPointer = Obj("Tutorial_Pointer", oTutorialSlot, 0f, 0.6f);
+		oPointer.SetActive(false);
+		Set(oTutorial, "m_oAdvice", GameObject.Find("SGUI_Common").GetComponent<AdviceManager>());
+		Set(oTutorial, "m_oTutorialSlot", oTutorialSlot.GetComponent<Slot>());
+		Set(oTutorial, "m_oPointer", oPointer);
+		Set(oTutorial, "m_aoCircles", aoCircles);
+
 		TowerManager oTowers = Obj("TowerManager", null).AddComponent<TowerManager>();
 		Set(oTowers, "m_oAudioSource", oTowers.gameObject.AddComponent<AudioSource>());
 		Set(oTowers, "m_aoTowerPrefabs", Array.ConvertAll(m_aoTowerPrefabs, TowerPrefab));

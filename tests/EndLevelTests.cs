@@ -73,4 +73,42 @@ public class EndLevelTests : GameTest
 		Assert.Equal(2, LevelsManager.Instance.GetCurrentLevel());
 		Assert.Equal(EnemyManager.eEnemyType.TINYWINGS, LevelsManager.Instance.GetWave(0)[0].m_eEnemyType);
 	}
+
+	[Fact]
+	public void TheTutorialLeadsThroughItsStepsInOrderWhileTheEnemiesWait()
+	{
+		PlayLevel(0);
+		InGameTutorial oTutorial = InGameTutorial.Instance;
+		Assert.Equal(InGameTutorial.eTutorialState.TOWER_CREATION, oTutorial.State);
+		Assert.Contains("Advice_Title \"Tutorial\"", Program.Show());
+		Program.Run("tap Btn_Advice_Yes");
+		Program.Run("wait 0.5");
+		Assert.False(oTutorial.CanUpgrade);
+
+		Program.Run("tap Slot_1_0");
+		Program.Run("tap Btn_Tower_ZAPPER");
+		Program.Run("wait 0.5");
+		Assert.Equal(InGameTutorial.eTutorialState.TOWER_UPGRADE, oTutorial.State);
+		Assert.True(oTutorial.CanUpgrade);
+		Program.Run("tap Btn_Advice_Yes");
+		Program.Run("wait 0.5");
+		Program.Run("tap Slot_1_0");
+		Program.Run("tap Btn_Tower_Upgrade");
+		Program.Run("wait 0.5");
+		Assert.Equal(InGameTutorial.eTutorialState.SPECIAL_ELEMENT, oTutorial.State);
+		Program.Run("tap Btn_Advice_Yes");
+		Program.Run("wait 0.5");
+		Program.Run("drag 795 360 640 515");
+		Program.Run("wait 0.5");
+		Assert.Equal(InGameTutorial.eTutorialState.TOWER_SECOND_CREATION, oTutorial.State);
+		// Ten seconds into the tutorial, no wave has come.
+		Assert.Empty(Object.FindObjectsOfType<BaseEnemy>());
+		Program.Run("tap Btn_Advice_Yes");
+		Program.Run("wait 0.5");
+		Program.Run("tap Slot_1_3");
+		Program.Run("tap Btn_Tower_ZAPPER");
+		Program.Run("wait 10");
+		Assert.Equal(InGameTutorial.eTutorialState.NONE, oTutorial.State);
+		Assert.NotEmpty(Object.FindObjectsOfType<BaseEnemy>());
+	}
 }

@@ -172,7 +172,8 @@ public class CirclesManager : Singleton<CirclesManager>
 			Debug.Log("CirclesManager - Circle " + m_oTouchedCircle.m_iCircleIndex + " turned " + (int)m_fTurnedDegrees + " degrees");
 			if (!GameManager.Instance.IsInTacticalPause())
 			{
-				GameManager.Instance.UnpauseAfterCirlceRotation(false);
+				// While the tutorial runs, its enemies keep waiting.
+				GameManager.Instance.UnpauseAfterCirlceRotation(InGameTutorial.Instance.State != InGameTutorial.eTutorialState.NONE);
 			}
 		}
 		else if (m_oTouchedSlot != null)

@@ -88,7 +88,8 @@ public class SpawnManager : Singleton<SpawnManager>
 
 	private void Update()
 	{
-		if (!m_bRunning || m_iPauses > 0)
+		// No wave comes while the enemies wait (the first level's tutorial).
+		if (!m_bRunning || m_iPauses > 0 || EnemyManager.Instance.EnemiesPaused)
 		{
 			return;
 		}
