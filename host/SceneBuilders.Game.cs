@@ -2,6 +2,7 @@
 // 24 levels (LevelsManager loads the selected level's data into it): the cameras, the HUD and the
 // start menu on "SGUI_Game", the managers, and the board far from the GUI (x = 100): the centre
 // with its character, six spawn points with their paths, the enemy and effect prefabs.
+using System.Linq;
 using UnityEngine;
 using LantaRa;
 
@@ -111,7 +112,8 @@ public static partial class SceneBuilders
 		Set(oEnemies, "m_aoEnemyPrefabs", System.Array.ConvertAll(m_aoEnemyStats, EnemyPrefab));
 
 		SFXManager oSFX = Obj("SFXManager", null).AddComponent<SFXManager>();
-		Set(oSFX, "m_aoSFX", System.Array.ConvertAll(m_aoSpawnPoints, p => new SFXManager.SFXInfo { m_eSFX = p.m_eSFX, m_oPrefab = SFXPrefab(p.m_eSFX), m_iPoolSize = 4 }));
+		SFXEnum[] aeSFX = System.Array.ConvertAll(m_aoSpawnPoints, p => p.m_eSFX).Concat(new[] { SFXEnum.BLOOD, SFXEnum.COMBO_SKULLS, SFXEnum.DESTROYERBOSS_TOWERDESTROYED }).ToArray();
+		Set(oSFX, "m_aoSFX", System.Array.ConvertAll(aeSFX, e => new SFXManager.SFXInfo { m_eSFX = e, m_oPrefab = SFXPrefab(e), m_iPoolSize = 4 }));
 
 		// The pause background and the tactical-pause effect.
 		GameObject oBackground = Obj("Background", null);
@@ -281,16 +283,17 @@ public static partial class SceneBuilders
 		}).GetComponent<BaseEnemy>();
 	}
 
-	/// <summary>A spawn warning effect: its three clips of that direction, its sound and the arrow particles the warning recolours.</summary>
+	/// <summary>An effect: a clip and a sound of its name; a spawn warning has its three clips of that direction and the arrow particles the warning recolours.</summary>
 	static GameObject SFXPrefab(SFXEnum eSFX)
 	{
 		return EngineHost.CreatePrefab(() =>
 		{
 			GameObject oSFX = new GameObject("SFX_" + eSFX);
-			string sDirection = eSFX.ToString().Substring("ENEMIES_ANTICIPATION_".Length);
-			Animation oAnimation = Clips(oSFX, 0.5f, "EnemiesSFXAnim_" + sDirection + "_1", "EnemiesSFXAnim_" + sDirection + "_2", "EnemiesSFXAnim_" + sDirection + "_3");
-			oAnimation.clip = oAnimation.GetClip("EnemiesSFXAnim_" + sDirection + "_1");
-			oSFX.AddComponent<AudioSource>().clip = Clip("Enemies_Anticipation_" + sDirection, 0.5f);
+			string sName = eSFX.ToString().Replace("ENEMIES_ANTICIPATION_", "");
+			string[] asClips = sName == eSFX.ToString() ? new[] { sName } : new[] { "EnemiesSFXAnim_" + sName + "_1", "EnemiesSFXAnim_" + sName + "_2", "EnemiesSFXAnim_" + sName + "_3" };
+			Animation oAnimation = Clips(oSFX, 0.5f, asClips);
+			oAnimation.clip = oAnimation.GetClip(asClips[0]);
+			oSFX.AddComponent<AudioSource>().clip = Clip("SFX_" + sName, 0.5f);
 			new GameObject("FX_Enemies_Anticipation_Arrow").AddComponent<ParticleSystem>().transform.SetParent(oSFX.transform, false);
 			return oSFX;
 		});
