@@ -319,7 +319,6 @@ public class LevelsManager : Singleton<LevelsManager>
 		PlayerPrefs.SetInt(m_ksSelectedLevel, m_iCurrentLevel);
 		PlayerPrefs.Save();
 		GameManager.Instance.LevelSelected();
-		TowerManager.Instance.ResetTowers();
 		RestartLevel();
 	}
 
