@@ -78,6 +78,7 @@ public static partial class SceneBuilders
 		Set(oManager, "m_oAdvice", oAdvice);
 		Set(oManager, "m_oStartTowerMenu", oStartTowerMenu);
 		Set(oManager, "m_oFinalMenu", oFinalMenu);
+		Set(oFinalMenu, "m_oInGameGUI", oInGameGUI);
 		Set(oManager, "m_oZoom", oZoom);
 		Set(oManager, "m_asndPlayerCommonHit", new[] { Clip("Player_Hit_1", 0.5f), Clip("Player_Hit_2", 0.5f), Clip("Player_Hit_3", 0.5f) });
 		Set(oManager, "m_sndPlayerThirdLastHit", Clip("Player_ThirdLastHit", 0.8f));
@@ -271,8 +272,9 @@ public static partial class SceneBuilders
 			Set(oBaseEnemy, "m_iLivesDamage", oStats.m_iDamage);
 			Set(oBaseEnemy, "m_iMoney", oStats.m_iMoney);
 			Set(oEnemy.AddComponent<EnemyMovement>(), "m_fSpeed", oStats.m_fSpeed);
-			AnimationClip oWalk = Clips(oEnemy, 1f, "Walk").GetClip("Walk");
-			oWalk.wrapMode = WrapMode.Loop;
+			Animation oAnimation = Clips(oEnemy, 1f, "Walk");
+			oAnimation["Walk"].wrapMode = WrapMode.Loop;
+			AnimationClip oWalk = oAnimation.GetClip("Walk");
 			// The heavy boss's feet land twice a walk cycle; its Step shakes the phone.
 			if (oBaseEnemy is HeavyFootBoss)
 			{

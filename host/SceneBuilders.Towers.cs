@@ -140,7 +140,7 @@ public static partial class SceneBuilders
 			Clips(oMesh, 1f, "Destroyed");
 			GameObject oAnim = Obj("Tower_Anim", oMesh.transform);
 			oAnim.AddComponent<AnimationManager>();
-			Clips(oAnim, 0.2f, "Shot1", "Shot2", "Shot3", "Shot4");
+			Clips(oAnim, 0.2f, "Shot0", "Shot1", "Shot2", "Shot3");
 			Set(oBase, "m_sShotAnimName", "Shot");
 			Set(oBase, "m_oTowerMesh", oMesh);
 			Set(oBase, "m_oTowerBase", Obj("Tower_Base", oTower.transform));

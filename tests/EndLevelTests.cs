@@ -72,6 +72,11 @@ public class EndLevelTests : GameTest
 		Assert.Contains("Level_Label \"3\"", sStart);
 		Assert.Equal(2, LevelsManager.Instance.GetCurrentLevel());
 		Assert.Equal(EnemyManager.eEnemyType.TINYWINGS, LevelsManager.Instance.GetWave(0)[0].m_eEnemyType);
+
+		// The match starts with the HUD of a launch's first match.
+		Program.Run("tap Btn_Start_Play");
+		Program.Run("wait 2");
+		Assert.Contains("Btn_TacticalPause [button]\n", Program.Show());
 	}
 
 	[Fact]

@@ -63,7 +63,7 @@ public class MatchTests : GameTest
 		SpawnPoint oSpawnPoint = Object.FindObjectsOfType<SpawnPoint>()[0];
 		EnemyManager.Instance.SpawnEnemy(EnemyManager.eEnemyType.HEAVYWALKER, oSpawnPoint, false);
 		int iPlayed = TouchSenseEffectBundle.PlayedEffects.Count;
-		Program.Run("wait 1");
-		Assert.Equal(new[] { "HEAVY_BOSS", "HEAVY_BOSS" }, TouchSenseEffectBundle.PlayedEffects.Skip(iPlayed).Where(s => s == "HEAVY_BOSS"));
+		Program.Run("wait 3");
+		Assert.Equal(Enumerable.Repeat("HEAVY_BOSS", 6), TouchSenseEffectBundle.PlayedEffects.Skip(iPlayed).Where(s => s == "HEAVY_BOSS"));
 	}
 }

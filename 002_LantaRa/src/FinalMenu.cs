@@ -26,6 +26,7 @@ public class FinalMenu : MonoBehaviour
 	[SerializeField] private sGUILabel m_oScoreLabel = null;
 	[SerializeField] private sGUILabel m_oFuelRewardLabel = null;
 	[SerializeField] private GameObject m_oNextLevelButton = null;
+	[SerializeField] private InGameGUI m_oInGameGUI = null;
 
 	private EndLevelReward m_oEndLevelReward;
 
@@ -102,13 +103,16 @@ public class FinalMenu : MonoBehaviour
 		PlayerPrefs.Save();
 	}
 
+	// Like the pause menu's restart, the next match's HUD comes in with its buttons.
 	public void RestartButtonPressed()
 	{
+		m_oInGameGUI.WithAnimation = true;
 		GameManager.Instance.RestartMatch();
 	}
 
 	public void NextLevelButtonPressed()
 	{
+		m_oInGameGUI.WithAnimation = true;
 		GameManager.Instance.GoToNextLevel();
 	}
 

@@ -823,6 +823,7 @@ public class InGameGUI : MonoBehaviour
 	public bool WithAnimation
 	{
 		get { return m_bWithAnimation; }
+		set { m_bWithAnimation = value; }
 	}
 	
 	#endregion GETTERS

@@ -21,6 +21,7 @@ public class SFXManager : Singleton<SFXManager>
 
 	private Dictionary<SFXEnum, GameObject[]> m_dicPools = new Dictionary<SFXEnum, GameObject[]>();
 	private HashSet<GameObject> m_aoPaused = new HashSet<GameObject>();
+	private Dictionary<SFXEnum, int> m_dicLastPlayed = new Dictionary<SFXEnum, int>();
 
 	private GameObject[] GetPool(SFXEnum eSFX)
 	{
@@ -49,9 +50,18 @@ public class SFXManager : Singleton<SFXManager>
 		int iID = System.Array.FindIndex(aoPool, o => !o.activeSelf);
 		if (iID < 0)
 		{
-			return -1;
+			// All instances are busy (sounds play in real time, so they overlap at a high game
+			// speed): the one after the last played starts again.
+			if (aoPool.Length == 0)
+			{
+				return -1;
+			}
+			m_dicLastPlayed.TryGetValue(eSFX, out iID);
+			iID = (iID + 1) % aoPool.Length;
 		}
+		m_dicLastPlayed[eSFX] = iID;
 		GameObject oSFX = aoPool[iID];
+		m_aoPaused.Remove(oSFX);
 		oSFX.SetActive(true);
 		if (oSFX.animation != null)
 		{

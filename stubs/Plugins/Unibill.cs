@@ -111,6 +111,25 @@ public class Unibiller
 			Debug.LogError("Unibill: Unknown purchasable item: " + purchasableId);
 			return;
 		}
+		// The store answers on a later frame, as a store does.
+		GameObject oAnswer = new GameObject("Unibill purchase " + oItem.Id);
+		UnityEngine.Object.DontDestroyOnLoad(oAnswer);
+		oAnswer.AddComponent<PurchaseAnswer>().m_oItem = oItem;
+	}
+
+	private class PurchaseAnswer : MonoBehaviour
+	{
+		public PurchasableItem m_oItem;
+
+		private void Update()
+		{
+			Answer(m_oItem);
+			Destroy(gameObject);
+		}
+	}
+
+	private static void Answer(PurchasableItem oItem)
+	{
 		if (!s_bPurchasesSucceed)
 		{
 			Debug.Log("Unibill - purchase of " + oItem.Id + " failed: billing not available");
