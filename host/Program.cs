@@ -1,6 +1,6 @@
 // The start: plays the Unity player. Registers the scene builders, loads scene 0 and runs frames
 // only when a command asks for time. Commands, one a line, from standard input:
-//   tap <button> | send <object> <method> [int|float|true|false|text] | wait <seconds> | key <KeyCode>
+//   tap <button> | send <object> <message> [true|false] | wait <seconds> | key <KeyCode>
 //   drag <x1> <y1> <x2> <y2> | show | quit
 using System;
 using System.Globalization;
@@ -47,7 +47,7 @@ public static class Program
 			switch (asArgs[0])
 			{
 				case "tap": return Tap(asArgs[1]);
-				case "send": return Send(asArgs[1], asArgs[2], asArgs.Length > 3 ? string.Join(" ", asArgs.Skip(3)) : null);
+				case "send": return Send(asArgs[1], asArgs[2], asArgs.Length > 3 ? asArgs[3] : null);
 				case "wait": EngineHost.RunFor(Float(asArgs[1])); return null;
 				case "key": EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), asArgs[1])); EngineHost.Step(); EngineHost.Step(); return null;
 				case "drag": Drag(new Vector2(Float(asArgs[1]), Float(asArgs[2])), new Vector2(Float(asArgs[3]), Float(asArgs[4]))); return null;
@@ -95,31 +95,30 @@ public static class Program
 	/// <summary>A finger from one screen point to another over half a second.</summary>
 	static void Drag(Vector2 v2From, Vector2 v2To)
 	{
-		const int kiFrames = 15;
-		for (int i = 0; i <= kiFrames; i++)
+		const int m_kiFrames = 15;
+		for (int i = 0; i <= m_kiFrames; i++)
 		{
-			EngineHost.SetTouches(new Touch { fingerId = 0, position = v2From + (v2To - v2From) * ((float)i / kiFrames) });
+			EngineHost.SetTouches(new Touch { fingerId = 0, position = v2From + (v2To - v2From) * ((float)i / m_kiFrames) });
 			EngineHost.Step();
 		}
 		EngineHost.SetTouches();
 		EngineHost.Step();
 	}
 
+	// The messages that Unity, the OS or a button hidden in this build would send; send takes no other.
+	static readonly string[] m_asSendable = { "OnApplicationPause", "iOSMemoryWarningReceiver", "RealBackButtonPressed", "GoToMainMenu" };
+
 	static string Send(string sObject, string sMethod, string sArg)
 	{
+		if (!m_asSendable.Contains(sMethod))
+			return "send takes only " + string.Join(", ", m_asSendable);
 		GameObject oTarget = GameObject.Find(sObject);
 		if (oTarget == null)
 			return "no active object " + sObject;
 		if (sArg == null)
 			oTarget.SendMessage(sMethod);
-		else if (int.TryParse(sArg, NumberStyles.Integer, CultureInfo.InvariantCulture, out int iArg))
-			oTarget.SendMessage(sMethod, iArg);
-		else if (float.TryParse(sArg, NumberStyles.Float, CultureInfo.InvariantCulture, out float fArg))
-			oTarget.SendMessage(sMethod, fArg);
-		else if (bool.TryParse(sArg, out bool bArg))
-			oTarget.SendMessage(sMethod, bArg);
 		else
-			oTarget.SendMessage(sMethod, sArg);
+			oTarget.SendMessage(sMethod, bool.Parse(sArg));
 		EngineHost.Step();
 		return null;
 	}

@@ -10,6 +10,9 @@ public class EndLevelTests : GameTest
 		PlayLevel(1);
 		decimal dFuel = Unibiller.GetCurrencyBalance("Fuel");
 		WinLevel();
+		Assert.Equal(4, SpawnManager.Instance.GetLastWave() + 1);
+		Assert.Equal(10, PlayerBase.Instance.CurrentPlayerLives);
+		Assert.Equal(1, PlayerPrefs.GetInt("LEVEL_2", 0));
 		string sScreen = Program.Show();
 		Assert.Contains("Result_Label \"Level complete!\"", sScreen);
 		Assert.Contains("Star_2 <Star_On>", sScreen);

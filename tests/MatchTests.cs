@@ -33,30 +33,6 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
-	public void ClearingTheLastWaveWinsTheLevel()
-	{
-		PlayLevel(1);
-		WinLevel();
-		Assert.Equal(4, SpawnManager.Instance.GetLastWave() + 1);
-		Assert.Equal(10, PlayerBase.Instance.CurrentPlayerLives);
-		Assert.Equal(1, PlayerPrefs.GetInt("LEVEL_2", 0));
-	}
-
-	[Fact]
-	public void TheRecordingFollowsTheMatchsPause()
-	{
-		PlayLevel(1);
-		Assert.True(Everyplay.IsRecording());
-		Program.Run("tap Btn_Pause");
-		Assert.True(Everyplay.IsPaused());
-		Program.Run("wait 1");
-		Program.Run("tap Btn_Continue");
-		Program.Run("wait 1");
-		Assert.False(Everyplay.IsPaused());
-		Assert.True(Everyplay.IsRecording());
-	}
-
-	[Fact]
 	public void TheHeavyBossStepsShakeThePhone()
 	{
 		PlayLevel(1);

@@ -8,12 +8,14 @@ public class PauseTests : GameTest
 	static Vector3[] EnemyPlaces() => Object.FindObjectsOfType<BaseEnemy>().Select(e => e.transform.position).ToArray();
 
 	[Fact]
-	public void PausingStopsTheEnemiesUntilContinue()
+	public void PausingStopsTheEnemiesAndTheRecordingUntilContinue()
 	{
 		PlayLevel(1);
+		Assert.True(Everyplay.IsRecording());
 		Program.Run("tap Btn_Skip");
 		Program.Run("wait 5");
 		Program.Run("tap Btn_Pause");
+		Assert.True(Everyplay.IsPaused());
 		Vector3[] av3Paused = EnemyPlaces();
 		Program.Run("wait 3");
 		Assert.NotEmpty(av3Paused);
@@ -23,6 +25,8 @@ public class PauseTests : GameTest
 		Program.Run("tap Btn_Continue");
 		Program.Run("wait 2");
 		Assert.False(GameManager.Instance.IsPaused());
+		Assert.False(Everyplay.IsPaused());
+		Assert.True(Everyplay.IsRecording());
 		Assert.NotEqual(av3Paused, EnemyPlaces().Take(av3Paused.Length));
 
 		// The first pause's fade-out, cut short with its menu, leaves the second pause its background.

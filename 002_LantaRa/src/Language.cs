@@ -11,44 +11,35 @@ using System.Globalization;
 public static class Language
 {
 	#region Variables
-	private const string	k_sPath					= "Localization/";
-	private const string	k_sKeyColumn			= "KEY";
-	private const string	k_sFontSizeColumn		= "FONT_SIZE";
-	private const string	k_sLineWidthColumn		= "LINE_WIDTH";
-	private const float		k_fDefaultFontSize		= 0.5f;
-	private const int		k_iDefaultLineWidth		= 30;
+	private const string	m_ksPath					= "Localization/";
+	private const string	m_ksKeyColumn			= "KEY";
+	private const string	m_ksFontSizeColumn		= "FONT_SIZE";
+	private const string	m_ksLineWidthColumn		= "LINE_WIDTH";
+	private const float		m_kfDefaultFontSize		= 0.5f;
+	private const int		m_kiDefaultLineWidth		= 30;
 
 	private class Entry
 	{
 		public Dictionary<string, string>	m_dicTexts		= new Dictionary<string, string>();
-		public float						m_fFontSize		= k_fDefaultFontSize;
-		public int							m_iLineWidth	= k_iDefaultLineWidth;
+		public float						m_fFontSize		= m_kfDefaultFontSize;
+		public int							m_iLineWidth	= m_kiDefaultLineWidth;
 	}
 
 	private static Dictionary<string, Dictionary<string, Entry>>	m_dicSheets			= new Dictionary<string, Dictionary<string, Entry>>();
-	private static bool												m_bLanguageSet		= false;
-	private static SystemLanguage									m_eLanguage			= SystemLanguage.English;
 
 	public delegate void LanguageEvent();
+#pragma warning disable CS0067
 	public static event LanguageEvent OnLanguageChanged;
+#pragma warning restore CS0067
 	#endregion
 
 	#region Properties
 	/// <summary>
-	/// Language of the texts; the system language at start. Setting it raises OnLanguageChanged.
+	/// Language of the texts: the system language (nothing here changes it, so OnLanguageChanged is not raised).
 	/// </summary>
 	public static SystemLanguage CurrentLanguage
 	{
-		get { return m_bLanguageSet ? m_eLanguage : Application.systemLanguage; }
-		set
-		{
-			m_eLanguage = value;
-			m_bLanguageSet = true;
-			if (OnLanguageChanged != null)
-			{
-				OnLanguageChanged();
-			}
-		}
+		get { return Application.systemLanguage; }
 	}
 	#endregion
 
@@ -92,7 +83,7 @@ public static class Language
 	public static float GetFontSize(string sKey, string sSheet)
 	{
 		Entry oEntry = GetEntry(sKey, sSheet);
-		return (oEntry != null) ? oEntry.m_fFontSize : k_fDefaultFontSize;
+		return (oEntry != null) ? oEntry.m_fFontSize : m_kfDefaultFontSize;
 	}
 
 	/// <summary>
@@ -101,7 +92,7 @@ public static class Language
 	public static int GetLineWidth(string sKey, string sSheet)
 	{
 		Entry oEntry = GetEntry(sKey, sSheet);
-		return (oEntry != null) ? oEntry.m_iLineWidth : k_iDefaultLineWidth;
+		return (oEntry != null) ? oEntry.m_iLineWidth : m_kiDefaultLineWidth;
 	}
 
 	private static Entry GetEntry(string sKey, string sSheet)
@@ -129,10 +120,10 @@ public static class Language
 		dicSheet = new Dictionary<string, Entry>();
 		m_dicSheets.Add(sSheet, dicSheet);
 
-		TextAsset oFile = Resources.Load(k_sPath + sSheet) as TextAsset;
+		TextAsset oFile = Resources.Load(m_ksPath + sSheet) as TextAsset;
 		if (oFile == null)
 		{
-			Debug.LogWarning("Language - Sheet " + sSheet + " not found in Resources/" + k_sPath);
+			Debug.LogWarning("Language - Sheet " + sSheet + " not found in Resources/" + m_ksPath);
 			return dicSheet;
 		}
 
@@ -156,16 +147,16 @@ public static class Language
 				string sCell = asCells[iColumn];
 				switch (asHeader[iColumn])
 				{
-					case k_sKeyColumn:
+					case m_ksKeyColumn:
 						sKey = sCell;
 						break;
-					case k_sFontSizeColumn:
+					case m_ksFontSizeColumn:
 						if (sCell != string.Empty)
 						{
 							oEntry.m_fFontSize = float.Parse(sCell, CultureInfo.InvariantCulture);
 						}
 						break;
-					case k_sLineWidthColumn:
+					case m_ksLineWidthColumn:
 						if (sCell != string.Empty)
 						{
 							oEntry.m_iLineWidth = int.Parse(sCell, CultureInfo.InvariantCulture);

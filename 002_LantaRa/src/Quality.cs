@@ -2,14 +2,14 @@ using UnityEngine;
 
 public static class Quality
 {
-	private const int k_iHighQualityMinSize = 1280;
+	private const int m_kiHighQualityMinSize = 1280;
 
 	/// <summary>
 	/// High quality (".hd" bundles and art) when the longer screen side is at least 1280 pixels.
 	/// </summary>
 	public static bool UseHighQuality()
 	{
-		return Mathf.Max(Screen.width, Screen.height) >= k_iHighQualityMinSize;
+		return Mathf.Max(Screen.width, Screen.height) >= m_kiHighQualityMinSize;
 	}
 
 	/// <summary>

@@ -8,7 +8,7 @@ using UnityEngine;
 public class sBaseComponents : MonoBehaviour
 {
 	#region Variables
-	private const string	k_sShader		= "Unlit/Transparent";
+	private const string	m_ksShader		= "Unlit/Transparent";
 
 	[SerializeField]
 	protected Texture		m_oBaseTexture;
@@ -117,7 +117,7 @@ public class sBaseComponents : MonoBehaviour
 
 		if (oRenderer.sharedMaterial == null)
 		{
-			oRenderer.sharedMaterial = new Material(Shader.Find(k_sShader));
+			oRenderer.sharedMaterial = new Material(Shader.Find(m_ksShader));
 		}
 
 		// In play mode each element gets its own material instance; the editor keeps the shared one.

@@ -42,7 +42,7 @@ public class AGSUpdateAchievementResponse : AGSRequestResponse
 #pragma warning disable CS0067
 public class AGSClient
 {
-	internal const string k_sNotReady = "GameCircle service is not available on this device";
+	internal const string m_ksNotReady = "GameCircle service is not available on this device";
 
 	public static event Action ServiceReadyEvent;
 	public static event Action<string> ServiceNotReadyEvent;
@@ -51,7 +51,7 @@ public class AGSClient
 	{
 		if (ServiceNotReadyEvent != null)
 		{
-			ServiceNotReadyEvent(k_sNotReady);
+			ServiceNotReadyEvent(m_ksNotReady);
 		}
 	}
 
@@ -70,7 +70,7 @@ public class AGSAchievementsClient
 	{
 		if (UpdateAchievementCompleted != null)
 		{
-			UpdateAchievementCompleted(new AGSUpdateAchievementResponse { achievementId = achievementId, error = AGSClient.k_sNotReady, userData = userData });
+			UpdateAchievementCompleted(new AGSUpdateAchievementResponse { achievementId = achievementId, error = AGSClient.m_ksNotReady, userData = userData });
 		}
 	}
 
@@ -78,13 +78,13 @@ public class AGSAchievementsClient
 	{
 		if (RequestAchievementsCompleted != null)
 		{
-			RequestAchievementsCompleted(new AGSRequestAchievementsResponse { error = AGSClient.k_sNotReady, userData = userData });
+			RequestAchievementsCompleted(new AGSRequestAchievementsResponse { error = AGSClient.m_ksNotReady, userData = userData });
 		}
 	}
 
 	public static void ShowAchievementsOverlay()
 	{
-		Debug.Log("GameCircle - the achievements overlay is not available: " + AGSClient.k_sNotReady);
+		Debug.Log("GameCircle - the achievements overlay is not available: " + AGSClient.m_ksNotReady);
 	}
 }
 

@@ -39,13 +39,13 @@ public class FBResult
 public sealed class FB
 {
 	/// <summary>One Graph post kept while signed in: the path it went to and its fields.</summary>
-	public sealed class Post
+	private sealed class Post
 	{
 		public string Path;
 		public Dictionary<string, string> Fields;
 	}
 
-	private const string k_sNotSignedIn = "Not signed in: login is not available (no sign-in service here)";
+	private const string m_ksNotSignedIn = "Not signed in: login is not available (no sign-in service here)";
 
 	private static readonly HashSet<string> s_oPermissions = new HashSet<string>();
 	private static readonly List<Post> s_aoPosts = new List<Post>();
@@ -53,12 +53,6 @@ public sealed class FB
 	public static bool IsLoggedIn { get; private set; }
 	public static string UserId { get; private set; } = "";
 	public static string AccessToken { get; private set; } = "";
-
-	/// <summary>What was posted (API POSTs and feed stories) while signed in, oldest first.</summary>
-	public static IReadOnlyList<Post> Posts
-	{
-		get { return s_aoPosts; }
-	}
 
 	/// <summary>Test hook: signs this user in, granting the given comma-separated permissions.</summary>
 	public static void TestSignIn(string userId, string grantedScope = "")
@@ -101,7 +95,7 @@ public sealed class FB
 	{
 		if (!IsLoggedIn)
 		{
-			Answer(callback, new FBResult("", k_sNotSignedIn));
+			Answer(callback, new FBResult("", m_ksNotSignedIn));
 			return;
 		}
 		string sPath = query.Split('?')[0];
@@ -145,7 +139,7 @@ public sealed class FB
 	{
 		if (!IsLoggedIn)
 		{
-			Answer(callback, new FBResult("", k_sNotSignedIn));
+			Answer(callback, new FBResult("", m_ksNotSignedIn));
 			return;
 		}
 		Dictionary<string, string> oFields = new Dictionary<string, string>

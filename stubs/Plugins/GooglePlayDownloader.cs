@@ -8,12 +8,12 @@ using UnityEngine;
 public class GooglePlayDownloader
 {
 	// Android names the main expansion file main.<versionCode>.<package>.obb.
-	private const string k_sMainFileName = "main.1.local.game.obb";
+	private const string m_ksMainFileName = "main.1.local.game.obb";
 
 	public static string GetExpansionFilePath()
 	{
 		string sFolder = Application.persistentDataPath + "/obb";
-		if (!File.Exists(sFolder + "/" + k_sMainFileName))
+		if (!File.Exists(sFolder + "/" + m_ksMainFileName))
 		{
 			FetchOBB();
 		}
@@ -27,7 +27,7 @@ public class GooglePlayDownloader
 		{
 			return null;
 		}
-		string sMain = expansionFilePath + "/" + k_sMainFileName;
+		string sMain = expansionFilePath + "/" + m_ksMainFileName;
 		return File.Exists(sMain) ? sMain : null;
 	}
 
@@ -35,7 +35,7 @@ public class GooglePlayDownloader
 	{
 		string sFolder = Application.persistentDataPath + "/obb";
 		Directory.CreateDirectory(sFolder);
-		File.WriteAllBytes(sFolder + "/" + k_sMainFileName, new byte[0]);
+		File.WriteAllBytes(sFolder + "/" + m_ksMainFileName, new byte[0]);
 		Debug.Log("GooglePlayDownloader - no store here: wrote the main expansion file as an empty placeholder in " + sFolder);
 	}
 }

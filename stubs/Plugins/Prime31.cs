@@ -2,9 +2,8 @@
 // GPG* types), Twitter for Android (TwitterAndroid) and Etcetera for Android (EtceteraAndroid); the
 // real plugins are not available here. There is no browser either: the web view logs the page it
 // was asked to open.
-// There is no Play Games or Twitter service on this machine: both start signed out and a sign-in
-// fails, unless a test signs a player in with PlayGameServices.TestSignIn. While nobody is signed in,
-// achievements are not unlocked and scores are not submitted.
+// There is no Play Games or Twitter service on this machine: a sign-in always fails, so achievements
+// are not unlocked and scores are not submitted.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,13 +21,10 @@ public class GPGAchievementMetadata
 	public string achievementId;
 	public string name;
 	public string achievementDescription;
-	public int state;
 }
 
 public class GPGPlayerInfo
 {
-	public string playerId;
-	public string name;
 	public string avatarUrl;
 }
 
@@ -45,25 +41,17 @@ public class GPGManager
 	public static event Action<string, bool> unlockAchievementSucceededEvent;
 	public static event Action<string, string> unlockAchievementFailedEvent;
 
-	internal static void RaiseAuthentication(string sPlayerId, string sError)
+	internal static void RaiseAuthenticationFailed(string sError)
 	{
-		if (sError == null)
-		{
-			if (authenticationSucceededEvent != null) authenticationSucceededEvent(sPlayerId);
-		}
-		else if (authenticationFailedEvent != null)
+		if (authenticationFailedEvent != null)
 		{
 			authenticationFailedEvent(sError);
 		}
 	}
 
-	internal static void RaiseUnlock(string sId, bool bNew, string sError)
+	internal static void RaiseUnlockFailed(string sId, string sError)
 	{
-		if (sError == null)
-		{
-			if (unlockAchievementSucceededEvent != null) unlockAchievementSucceededEvent(sId, bNew);
-		}
-		else if (unlockAchievementFailedEvent != null)
+		if (unlockAchievementFailedEvent != null)
 		{
 			unlockAchievementFailedEvent(sId, sError);
 		}
@@ -72,31 +60,9 @@ public class GPGManager
 
 public class PlayGameServices
 {
-	private const string k_sNoService = "sign-in is not available (no Play Games service here)";
+	private const string m_ksNoService = "sign-in is not available (no Play Games service here)";
 
 	private static bool s_bDebugLog;
-	private static string s_sPlayerId;
-	private static readonly List<string> s_asUnlocked = new List<string>();
-	private static readonly Dictionary<string, long> s_oBestScores = new Dictionary<string, long>();
-
-	/// <summary>Unlocked achievement ids, in unlock order.</summary>
-	public static IReadOnlyList<string> UnlockedAchievements
-	{
-		get { return s_asUnlocked; }
-	}
-
-	/// <summary>Best submitted score per leaderboard id.</summary>
-	public static IReadOnlyDictionary<string, long> BestScores
-	{
-		get { return s_oBestScores; }
-	}
-
-	/// <summary>Test hook: signs this player in and raises GPGManager.authenticationSucceededEvent.</summary>
-	public static void TestSignIn(string sPlayerId)
-	{
-		s_sPlayerId = sPlayerId;
-		GPGManager.RaiseAuthentication(s_sPlayerId, null);
-	}
 
 	public static void enableDebugLog(bool shouldEnable)
 	{
@@ -116,18 +82,17 @@ public class PlayGameServices
 	private static void Authenticate()
 	{
 		Log("authenticating");
-		GPGManager.RaiseAuthentication(s_sPlayerId, isSignedIn() ? null : k_sNoService);
+		GPGManager.RaiseAuthenticationFailed(m_ksNoService);
 	}
 
 	public static bool isSignedIn()
 	{
-		return s_sPlayerId != null;
+		return false;
 	}
 
 	public static GPGPlayerInfo getLocalPlayerInfo()
 	{
-		// No avatar service here, so there is no avatar url.
-		return new GPGPlayerInfo { playerId = s_sPlayerId, name = s_sPlayerId, avatarUrl = null };
+		return new GPGPlayerInfo();
 	}
 
 	public static void loadProfileImageForUri(string uri)
@@ -137,53 +102,28 @@ public class PlayGameServices
 
 	public static void showAchievements()
 	{
-		Log("the achievements view is not available here; unlocked: " + string.Join(", ", s_asUnlocked));
+		Log("the achievements view is not available here");
 	}
 
 	public static void showLeaderboard(string leaderboardId, GPGLeaderboardTimeScope timeScope)
 	{
-		long lBest;
-		Log("the leaderboard view is not available here; best " + leaderboardId + ": " + (s_oBestScores.TryGetValue(leaderboardId, out lBest) ? lBest.ToString() : "none"));
+		Log("the leaderboard view is not available here");
 	}
 
 	public static void submitScore(string leaderboardId, long score)
 	{
-		if (!isSignedIn())
-		{
-			Log("not signed in, score not submitted");
-			return;
-		}
-		long lBest;
-		if (!s_oBestScores.TryGetValue(leaderboardId, out lBest) || score > lBest)
-		{
-			s_oBestScores[leaderboardId] = score;
-		}
+		Log("not signed in, score not submitted");
 	}
 
 	public static void unlockAchievement(string achievementId, bool showsCompletionNotification)
 	{
-		if (!isSignedIn())
-		{
-			GPGManager.RaiseUnlock(achievementId, false, "not signed in");
-			return;
-		}
-		bool bNew = !s_asUnlocked.Contains(achievementId);
-		if (bNew)
-		{
-			s_asUnlocked.Add(achievementId);
-		}
-		GPGManager.RaiseUnlock(achievementId, bNew, null);
+		GPGManager.RaiseUnlockFailed(achievementId, "not signed in");
 	}
 
-	/// <summary>The service keeps no achievement definitions here: only the unlocked ones are known.</summary>
+	/// <summary>The service keeps no achievement definitions here, and nobody has unlocked any.</summary>
 	public static List<GPGAchievementMetadata> getAllAchievementMetadata()
 	{
-		List<GPGAchievementMetadata> aoList = new List<GPGAchievementMetadata>();
-		foreach (string sId in s_asUnlocked)
-		{
-			aoList.Add(new GPGAchievementMetadata { achievementId = sId, name = "", achievementDescription = "", state = 0 });
-		}
-		return aoList;
+		return new List<GPGAchievementMetadata>();
 	}
 
 	private static void Log(string sText)

@@ -46,8 +46,8 @@ public class PurchaseEvent
 #pragma warning disable CS0067
 public class Unibiller
 {
-	private const string k_sPrefsPrefix = "Unibill.";
-	private const string k_sInventory = "UnibillInventory";
+	private const string m_ksPrefsPrefix = "Unibill.";
+	private const string m_ksInventory = "UnibillInventory";
 
 	private static PurchasableItem[] s_aoItems;
 	// Currency id -> (item id -> amount granted by one purchase).
@@ -74,7 +74,7 @@ public class Unibiller
 		}
 		List<PurchasableItem> aoItems = new List<PurchasableItem>();
 		s_dicCurrencyMappings = new Dictionary<string, Dictionary<string, decimal>>();
-		using (JsonDocument oInventory = JsonDocument.Parse(Resources.Load<TextAsset>(k_sInventory).text))
+		using (JsonDocument oInventory = JsonDocument.Parse(Resources.Load<TextAsset>(m_ksInventory).text))
 		{
 			foreach (JsonElement oItem in oInventory.RootElement.GetProperty("purchasableItems").EnumerateArray())
 			{
@@ -180,7 +180,7 @@ public class Unibiller
 
 	private static string CurrencyKey(string currencyIdentifier)
 	{
-		return k_sPrefsPrefix + "Currency." + currencyIdentifier;
+		return m_ksPrefsPrefix + "Currency." + currencyIdentifier;
 	}
 
 	private static void SetBalance(string currencyIdentifier, decimal dBalance)

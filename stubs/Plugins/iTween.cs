@@ -27,8 +27,8 @@ public class iTween : MonoBehaviour
 	}
 
 	// The library's defaults.
-	private const float k_fDefaultTime = 1f;
-	private const EaseType k_eDefaultEase = EaseType.easeOutExpo;
+	private const float m_kfDefaultTime = 1f;
+	private const EaseType m_keDefaultEase = EaseType.easeOutExpo;
 
 	private Hashtable m_oArgs;
 	private string m_sType;       // "value", "move", "scale", "color"
@@ -205,11 +205,11 @@ public class iTween : MonoBehaviour
 		m_sType = (string)args["type"];
 		m_sMethod = (string)args["method"];
 		m_sName = args.Contains("name") ? (string)args["name"] : null;
-		m_fTime = args.Contains("time") ? Convert.ToSingle(args["time"]) : k_fDefaultTime;
+		m_fTime = args.Contains("time") ? Convert.ToSingle(args["time"]) : m_kfDefaultTime;
 		m_fDelay = args.Contains("delay") ? Convert.ToSingle(args["delay"]) : 0f;
 		m_bRealTime = args.Contains("ignoretimescale") && (bool)args["ignoretimescale"];
 		m_bIsChild = args.Contains("ischild");
-		m_eEase = k_eDefaultEase;
+		m_eEase = m_keDefaultEase;
 		if (args.Contains("easetype"))
 		{
 			object oEase = args["easetype"];
@@ -220,7 +220,7 @@ public class iTween : MonoBehaviour
 			else if (!Enum.TryParse(oEase.ToString(), true, out m_eEase))
 			{
 				Debug.LogWarning("iTween: Unsupported easeType supplied! Default will be used.");
-				m_eEase = k_eDefaultEase;
+				m_eEase = m_keDefaultEase;
 			}
 		}
 		m_bLaunched = true;

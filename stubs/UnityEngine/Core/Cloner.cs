@@ -11,8 +11,8 @@ namespace UnityEngine
 {
 	internal static class Cloner
 	{
-		private const BindingFlags k_Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		private const int k_MaxDepth = 8;
+		private const BindingFlags m_keFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		private const int m_kiMaxDepth = 8;
 
 		internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
@@ -115,7 +115,7 @@ namespace UnityEngine
 			for (Type t = src.GetType(); t != null && !IsCoreBase(t); t = t.BaseType)
 			{
 				bool engine = t.Assembly == typeof(Object).Assembly;
-				foreach (FieldInfo f in t.GetFields(k_Fields))
+				foreach (FieldInfo f in t.GetFields(m_keFields))
 				{
 					if (f.IsLiteral)
 						continue;
@@ -151,12 +151,12 @@ namespace UnityEngine
 					copy.Add(CopySerialized(e, remap, depth + 1));
 				return copy;
 			}
-			if (depth >= k_MaxDepth)
+			if (depth >= m_kiMaxDepth)
 				return t.IsValueType ? value : null;
 			object obj = t.IsValueType ? value : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 			for (Type bt = t; bt != null && bt != typeof(object) && bt != typeof(ValueType); bt = bt.BaseType)
 			{
-				foreach (FieldInfo f in bt.GetFields(k_Fields))
+				foreach (FieldInfo f in bt.GetFields(m_keFields))
 				{
 					if (f.IsLiteral || f.IsStatic)
 						continue;

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	internal static class Messages
 	{
-		private const BindingFlags k_Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		private const BindingFlags m_keDeclared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		// (type, name) -> methods with that name declared by the most derived class that has one.
 		private static readonly Dictionary<(Type, string), MethodInfo[]> s_cache = new Dictionary<(Type, string), MethodInfo[]>();
@@ -28,7 +28,7 @@ namespace UnityEngine
 				for (Type t = type; t != null && !IsEngineBase(t); t = t.BaseType)
 				{
 					List<MethodInfo> list = new List<MethodInfo>();
-					foreach (MethodInfo m in t.GetMethods(k_Declared))
+					foreach (MethodInfo m in t.GetMethods(m_keDeclared))
 					{
 						if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length <= 1)
 							list.Add(m);

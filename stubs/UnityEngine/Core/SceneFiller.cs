@@ -57,8 +57,8 @@ namespace UnityEngine
 
 	internal static class SceneFiller
 	{
-		private const BindingFlags k_Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-		private const int k_MaxDepth = 7;
+		private const BindingFlags m_keFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		private const int m_kiMaxDepth = 7;
 
 		// Concrete engine types for abstract field types (by name: they belong to the services part).
 		private static readonly Dictionary<string, string> s_concrete = new Dictionary<string, string>
@@ -100,7 +100,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType) && !Serialization.IsEngineType(t); t = t.BaseType)
 			{
-				foreach (FieldInfo f in t.GetFields(k_Fields))
+				foreach (FieldInfo f in t.GetFields(m_keFields))
 				{
 					if (!Serialization.IsSerializedField(f) || !Serialization.IsSerializableType(f.FieldType))
 						continue;
@@ -110,7 +110,7 @@ namespace UnityEngine
 					object value = f.GetValue(target);
 					if (ft.IsValueType)
 					{
-						if (!ft.IsPrimitive && !ft.IsEnum && !Serialization.IsEngineType(ft) && depth < k_MaxDepth)
+						if (!ft.IsPrimitive && !ft.IsEnum && !Serialization.IsEngineType(ft) && depth < m_kiMaxDepth)
 						{
 							FillFields(value, ft, owner, state, depth + 1);
 							f.SetValue(target, value);
@@ -124,7 +124,7 @@ namespace UnityEngine
 					}
 					if (value != null)
 					{
-						if (Serialization.IsPlainSerializable(ft) && depth < k_MaxDepth)
+						if (Serialization.IsPlainSerializable(ft) && depth < m_kiMaxDepth)
 							FillFields(value, value.GetType(), owner, state, depth + 1);
 						continue;
 					}
@@ -145,7 +145,7 @@ namespace UnityEngine
 				return Activator.CreateInstance(ft);
 			if (!typeof(Object).IsAssignableFrom(ft))
 			{
-				if (depth >= k_MaxDepth)
+				if (depth >= m_kiMaxDepth)
 					return null;
 				object obj;
 				try

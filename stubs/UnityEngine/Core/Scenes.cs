@@ -23,7 +23,7 @@ namespace UnityEngine
 			public int FramesLeft;
 		}
 
-		private const int k_AsyncFrames = 3;
+		private const int m_kiAsyncFrames = 3;
 
 		private static readonly List<SceneInfo> s_scenes = new List<SceneInfo>();
 		private static readonly List<LoadRequest> s_pending = new List<LoadRequest>();
@@ -74,7 +74,7 @@ namespace UnityEngine
 			if (async)
 			{
 				r.Op = new AsyncOperation();
-				r.FramesLeft = k_AsyncFrames;
+				r.FramesLeft = m_kiAsyncFrames;
 			}
 			s_pending.Add(r);
 			return r.Op;
@@ -88,7 +88,7 @@ namespace UnityEngine
 				if (r.Op == null || r.FramesLeft <= 0)
 					continue;
 				r.FramesLeft--;
-				r.Op.m_progress = 0.9f * (k_AsyncFrames - r.FramesLeft) / k_AsyncFrames;
+				r.Op.m_progress = 0.9f * (m_kiAsyncFrames - r.FramesLeft) / m_kiAsyncFrames;
 			}
 		}
 

@@ -98,8 +98,8 @@ namespace UnityEngine
 
 	public sealed class AssetBundle : Object
 	{
-		const string k_sMagic = "AssetBundle";
-		const string k_sManifestAsset = "AssetBundleManifest";
+		const string m_ksMagic = "AssetBundle";
+		const string m_ksManifestAsset = "AssetBundleManifest";
 
 		static readonly List<AssetBundle> s_lLoaded = new List<AssetBundle>();
 		static readonly List<AssetBundleRequest> s_lPendingRequests = new List<AssetBundleRequest>();
@@ -112,8 +112,8 @@ namespace UnityEngine
 		/// <summary>True when the data starts like a bundle file.</summary>
 		static bool LooksLikeBundle(byte[] abData)
 		{
-			string sHead = Encoding.UTF8.GetString(abData, 0, Math.Min(abData.Length, k_sMagic.Length + 1));
-			return sHead == k_sMagic + " ";
+			string sHead = Encoding.UTF8.GetString(abData, 0, Math.Min(abData.Length, m_ksMagic.Length + 1));
+			return sHead == m_ksMagic + " ";
 		}
 
 		/// <summary>Loads bundle data; null (with Unity's error) if it is not a bundle or the same bundle is loaded.</summary>
@@ -125,7 +125,7 @@ namespace UnityEngine
 				return null;
 			}
 			string[] asLines = Encoding.UTF8.GetString(abData).Replace("\r", "").Split('\n');
-			string sName = asLines[0].Substring(k_sMagic.Length + 1).Trim();
+			string sName = asLines[0].Substring(m_ksMagic.Length + 1).Trim();
 			foreach (AssetBundle oLoaded in s_lLoaded)
 			{
 				if (oLoaded.m_sBundleName == sName)
@@ -150,7 +150,7 @@ namespace UnityEngine
 					case "bundle":
 						if (oManifest == null)
 						{
-							oManifest = new AssetBundleManifest { name = k_sManifestAsset };
+							oManifest = new AssetBundleManifest { name = m_ksManifestAsset };
 							oBundle.m_lAssets.Add(oManifest);
 						}
 						string[] asDeps = new string[asWords.Length - 3];

@@ -28,8 +28,8 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		const string k_sColor = "_Color";
-		const string k_sMainTex = "_MainTex";
+		const string m_ksColor = "_Color";
+		const string m_ksMainTex = "_MainTex";
 
 		Dictionary<string, Color> m_dicColors = new Dictionary<string, Color>();
 		Dictionary<string, float> m_dicFloats = new Dictionary<string, float>();
@@ -71,14 +71,14 @@ namespace UnityEngine
 
 		public Color color
 		{
-			get { return GetColor(k_sColor); }
-			set { SetColor(k_sColor, value); }
+			get { return GetColor(m_ksColor); }
+			set { SetColor(m_ksColor, value); }
 		}
 
 		public Texture mainTexture
 		{
-			get { return GetTexture(k_sMainTex); }
-			set { SetTexture(k_sMainTex, value); }
+			get { return GetTexture(m_ksMainTex); }
+			set { SetTexture(m_ksMainTex, value); }
 		}
 
 		public Vector2 mainTextureScale
@@ -94,7 +94,7 @@ namespace UnityEngine
 		}
 
 		// A new material is white, as Unity's default shader colour.
-		Color GetColor(string propertyName) => m_dicColors.TryGetValue(propertyName, out Color c) ? c : (propertyName == k_sColor ? Color.white : new Color(0f, 0f, 0f, 0f));
+		Color GetColor(string propertyName) => m_dicColors.TryGetValue(propertyName, out Color c) ? c : (propertyName == m_ksColor ? Color.white : new Color(0f, 0f, 0f, 0f));
 		void SetColor(string propertyName, Color color) => m_dicColors[propertyName] = color;
 		public void SetFloat(string propertyName, float value) => m_dicFloats[propertyName] = value;
 		Texture GetTexture(string propertyName) => m_dicTextures.TryGetValue(propertyName, out Texture t) ? t : null;

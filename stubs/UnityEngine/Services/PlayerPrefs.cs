@@ -18,10 +18,10 @@ namespace UnityEngine
 			public string value { get; set; }
 		}
 
-		const string k_sFileName = "PlayerPrefs.json";
+		const string m_ksFileName = "PlayerPrefs.json";
 		static Dictionary<string, Entry> s_dicPrefs;
 
-		static string FilePath => Path.Combine(Application.persistentDataPath, k_sFileName);
+		static string FilePath => Path.Combine(Application.persistentDataPath, m_ksFileName);
 
 		static Dictionary<string, Entry> Prefs
 		{

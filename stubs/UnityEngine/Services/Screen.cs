@@ -25,12 +25,12 @@ namespace UnityEngine
 
 	public sealed class Screen
 	{
-		const int k_iDefaultWidth = 1280;
-		const int k_iDefaultHeight = 720;
-		const int k_iDefaultRefresh = 60;
+		const int m_kiDefaultWidth = 1280;
+		const int m_kiDefaultHeight = 720;
+		const int m_kiDefaultRefresh = 60;
 
-		static int s_iWidth = k_iDefaultWidth;
-		static int s_iHeight = k_iDefaultHeight;
+		static int s_iWidth = m_kiDefaultWidth;
+		static int s_iHeight = m_kiDefaultHeight;
 
 		// The display modes of a common 16:9 monitor, in ascending order as Unity lists them.
 		static readonly int[,] s_aiModes = { { 800, 600 }, { 1024, 768 }, { 1280, 720 }, { 1366, 768 }, { 1600, 900 }, { 1920, 1080 } };
@@ -46,7 +46,7 @@ namespace UnityEngine
 			{
 				var aoRes = new Resolution[s_aiModes.GetLength(0)];
 				for (int i = 0; i < aoRes.Length; i++)
-					aoRes[i] = new Resolution { width = s_aiModes[i, 0], height = s_aiModes[i, 1], refreshRate = k_iDefaultRefresh };
+					aoRes[i] = new Resolution { width = s_aiModes[i, 0], height = s_aiModes[i, 1], refreshRate = m_kiDefaultRefresh };
 				return aoRes;
 			}
 		}
@@ -63,8 +63,8 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_iWidth = k_iDefaultWidth;
-			s_iHeight = k_iDefaultHeight;
+			s_iWidth = m_kiDefaultWidth;
+			s_iHeight = m_kiDefaultHeight;
 			sleepTimeout = SleepTimeout.SystemSetting;
 		}
 	}
@@ -104,12 +104,12 @@ namespace UnityEngine
 			get
 			{
 				// What the firmware calls this machine (Linux), else the generic name Unity uses for PCs.
-				const string k_sDmi = "/sys/devices/virtual/dmi/id/product_name";
+				const string m_ksDmi = "/sys/devices/virtual/dmi/id/product_name";
 				try
 				{
-					if (File.Exists(k_sDmi))
+					if (File.Exists(m_ksDmi))
 					{
-						string sName = File.ReadAllText(k_sDmi).Trim();
+						string sName = File.ReadAllText(m_ksDmi).Trim();
 						if (sName.Length > 0)
 							return sName;
 					}
