@@ -8,12 +8,6 @@ public delegate void TweenNotification(dfTweenPlayableBase sender);
 
 public class dfMouseEventArgs
 {
-	public dfControl Source { get; private set; }
-
-	public dfMouseEventArgs(dfControl source)
-	{
-		Source = source;
-	}
 }
 
 public class dfControl : MonoBehaviour

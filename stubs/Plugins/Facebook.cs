@@ -19,8 +19,7 @@ namespace Facebook
 	public enum HttpMethod
 	{
 		GET,
-		POST,
-		DELETE
+		POST
 	}
 }
 

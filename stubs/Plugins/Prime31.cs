@@ -11,8 +11,6 @@ using UnityEngine;
 public enum GPGLeaderboardTimeScope
 {
 	Unknown = -1,
-	Today = 1,
-	ThisWeek = 2,
 	AllTime = 3
 }
 

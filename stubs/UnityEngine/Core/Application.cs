@@ -19,26 +19,13 @@ namespace UnityEngine
 
 		public static SystemLanguage systemLanguage => EngineHost.SystemLanguage;
 
-		public static string version => EngineHost.Version;
-
-		public static int targetFrameRate { get; set; } = -1;
-
-		public static bool runInBackground { get; set; }
-
 
 		public static string loadedLevelName => Scenes.s_loadedLevelName;
 
-		public static void LoadLevel(int index) => Scenes.Request(index, false, false);
 		public static void LoadLevel(string name) => Scenes.Request(name, false, false);
-		public static AsyncOperation LoadLevelAsync(int index) => Scenes.Request(index, false, true);
 		public static AsyncOperation LoadLevelAsync(string levelName) => Scenes.Request(levelName, false, true);
-		public static void LoadLevelAdditive(int index) => Scenes.Request(index, true, false);
 		public static void LoadLevelAdditive(string name) => Scenes.Request(name, true, false);
-		public static AsyncOperation LoadLevelAdditiveAsync(int index) => Scenes.Request(index, true, true);
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) => Scenes.Request(levelName, true, true);
-
-		/// <summary>Quits at the end of the frame (OnApplicationQuit, PlayerPrefs saved); EngineHost.HasQuit tells the host.</summary>
-		public static void Quit() => EngineHost.s_quitRequested = true;
 
 	}
 }

@@ -24,12 +24,6 @@ namespace UnityEngine
 				m_gameObject.name = value;
 		}
 
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
-		}
-
 		public bool CompareTag(string tag) => m_gameObject.CompareTag(tag);
 
 		/// <summary>Behaviours answer their enabled flag; other components are always enabled.</summary>
@@ -46,26 +40,10 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
 		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
 		public Component GetComponent(string type) => m_gameObject.GetComponent(type);
-		public Component[] GetComponents(Type type) => m_gameObject.GetComponents(type);
 		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
-		public Component GetComponentInChildren(Type type) => m_gameObject.GetComponentInChildren(type);
-		public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>();
 		public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_gameObject.GetComponentsInChildren(type, includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
 
-		public void SendMessage(string methodName) => m_gameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => m_gameObject.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => m_gameObject.SendMessage(methodName, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_gameObject.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => m_gameObject.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object parameter) => m_gameObject.BroadcastMessage(methodName, parameter);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => m_gameObject.BroadcastMessage(methodName, options);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => m_gameObject.BroadcastMessage(methodName, parameter, options);
-		public void SendMessageUpwards(string methodName) => m_gameObject.SendMessageUpwards(methodName);
-		public void SendMessageUpwards(string methodName, object value) => m_gameObject.SendMessageUpwards(methodName, value);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => m_gameObject.SendMessageUpwards(methodName, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => m_gameObject.SendMessageUpwards(methodName, value, options);
 	}
 
 	public class Behaviour : Component

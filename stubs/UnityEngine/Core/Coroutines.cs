@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutines, yield instructions and Invoke (engine not available here).
+// Stand-in for Unity's coroutines and yield instructions (engine not available here).
 // A coroutine runs at once up to its first yield; then the frame loop resumes it:
 // null (or any other value) next frame, WaitForSeconds after that much scaled time,
 // WaitForEndOfFrame at the end of the frame, a Coroutine when it has finished, a nested
@@ -34,7 +34,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_owner;
 		internal IEnumerator m_root;
-		internal string m_methodName;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal bool m_done;
 		// What the coroutine waits for.
@@ -64,25 +63,14 @@ namespace UnityEngine
 	{
 		private static readonly List<Coroutine> s_running = new List<Coroutine>();
 
-		private sealed class InvokeEntry
-		{
-			public MonoBehaviour Target;
-			public string Method;
-			public double Time;
-			public float Repeat;
-		}
-
-		private static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
-
 		internal static void Reset()
 		{
 			s_running.Clear();
-			s_invokes.Clear();
 		}
 
 		#region Coroutines
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 				return null;
@@ -93,7 +81,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { m_owner = owner, m_root = routine, m_methodName = methodName };
+			Coroutine co = new Coroutine { m_owner = owner, m_root = routine };
 			co.m_stack.Push(routine);
 			s_running.Add(co);
 			Advance(co);
@@ -215,78 +203,12 @@ namespace UnityEngine
 			s_running.RemoveAll(c => c.m_done);
 		}
 
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in s_running)
-			{
-				if (co.m_owner == owner && !co.m_done && (co.m_root == routine || co.m_stack.Contains(routine)))
-					Finish(co);
-			}
-		}
-
-		internal static void Stop(MonoBehaviour owner, Coroutine routine)
-		{
-			if (routine != null && routine.m_owner == owner)
-				Finish(routine);
-		}
-
-		internal static void Stop(MonoBehaviour owner, string methodName)
-		{
-			foreach (Coroutine co in s_running)
-			{
-				if (co.m_owner == owner && co.m_methodName == methodName)
-					Finish(co);
-			}
-		}
-
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_running)
 			{
 				if ((object)co.m_owner == owner)
 					Finish(co);
-			}
-		}
-
-		#endregion
-
-		#region Invoke
-
-		internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
-		{
-			s_invokes.Add(new InvokeEntry { Target = target, Method = method, Time = Time.s_time + time, Repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour target, string method)
-		{
-			s_invokes.RemoveAll(e => (object)e.Target == target && (method == null || e.Method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return s_invokes.Exists(e => (object)e.Target == target && (method == null || e.Method == method));
-		}
-
-		/// <summary>After Update: calls the Invoke/InvokeRepeating entries that are due (scaled time).</summary>
-		internal static void RunInvokes()
-		{
-			foreach (InvokeEntry e in s_invokes.ToArray())
-			{
-				if (!s_invokes.Contains(e))
-					continue;
-				if (e.Target.m_destroyed)
-				{
-					s_invokes.Remove(e);
-					continue;
-				}
-				if (Time.s_time + 1E-5 < e.Time || !e.Target.m_gameObject.activeInHierarchy)
-					continue;
-				if (e.Repeat > 0f)
-					e.Time += e.Repeat;
-				else
-					s_invokes.Remove(e);
-				if (!Messages.CallByName(e.Target, e.Method))
-					Debug.LogError("Trying to Invoke method: " + e.Target.GetType().Name + "." + e.Method + " couldn't be called.");
 			}
 		}
 

@@ -9,14 +9,10 @@ namespace UnityEngine
 		internal const int MaxLogLines = 2000;
 
 		public static void Log(object message) => Write("", message);
-		public static void Log(object message, Object context) => Write("", message);
 		public static void LogWarning(object message) => Write("Warning: ", message);
-		public static void LogWarning(object message, Object context) => Write("Warning: ", message);
 		public static void LogError(object message) => Write("Error: ", message);
-		public static void LogError(object message, Object context) => Write("Error: ", message);
 
 		public static void LogException(Exception exception) => Write("Error: ", exception == null ? null : exception.ToString());
-		public static void LogException(Exception exception, Object context) => LogException(exception);
 
 		private static void Write(string prefix, object message)
 		{

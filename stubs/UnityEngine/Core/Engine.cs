@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop and object life cycle (engine not available here).
-// Order per frame: Start (new components), Update, Invoke, coroutines, LateUpdate,
+// Order per frame: Start (new components), Update, coroutines, LateUpdate,
 // WaitForEndOfFrame coroutines, pending Destroys (OnDisable, OnDestroy), pending scene loads.
 using System;
 using System.Collections.Generic;
@@ -351,8 +351,6 @@ namespace UnityEngine
 			{
 				foreach (Component c in g.m_components)
 				{
-					if (c is MonoBehaviour mb)
-						Coroutines.CancelInvoke(mb, null);
 					c.MarkDestroyed();
 				}
 				g.MarkDestroyed();
@@ -375,8 +373,6 @@ namespace UnityEngine
 				if (c.m_awoken)
 					Messages.Call(c, "OnDestroy");
 			}
-			if (c is MonoBehaviour mb2)
-				Coroutines.CancelInvoke(mb2, null);
 			c.m_gameObject.m_components.Remove(c);
 			c.MarkDestroyed();
 		}
@@ -451,7 +447,6 @@ namespace UnityEngine
 				if (c.m_started && Runs(c))
 					Messages.Call(c, "Update");
 			}
-			Coroutines.RunInvokes();
 			Coroutines.RunFramePass();
 			foreach (Component c in s_components.ToArray())
 			{

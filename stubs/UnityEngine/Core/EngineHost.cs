@@ -23,14 +23,9 @@ namespace UnityEngine
 		/// <summary>Unscaled seconds per frame (Time.deltaTime = FrameStep * Time.timeScale).</summary>
 		public static float FrameStep { get; set; } = 1f / 30f;
 
-		/// <summary>Frames run since the last Reset.</summary>
-		public static int Frame => Engine.s_frame;
-
 		public static RuntimePlatform Platform { get; set; } = DefaultPlatform;
 
 		public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-
-		public static string Version { get; set; } = "1.0";
 
 		/// <summary>Application.systemLanguage.</summary>
 		public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;

@@ -28,12 +28,6 @@ namespace UnityEngine
 			Engine.AttachTransform(this, new Transform());
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
-
 		public Transform transform => m_transform;
 		public GameObject gameObject => this;
 
@@ -106,17 +100,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in m_components)
-			{
-				if (!c.m_destroyed && type.IsInstanceOfType(c))
-					list.Add(c);
-			}
-			return list.ToArray();
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -126,17 +109,6 @@ namespace UnityEngine
 					list.Add(t);
 			}
 			return list.ToArray();
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			foreach (GameObject go in Engine.Subtree(this, false))
-			{
-				Component c = go.GetComponent(type);
-				if (c != null)
-					return c;
-			}
-			return null;
 		}
 
 		public T GetComponentInChildren<T>()
@@ -164,14 +136,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> list = new List<Component>();
-			foreach (GameObject go in Engine.Subtree(this, includeInactive))
-				list.AddRange(go.GetComponents(type));
-			return list.ToArray();
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> list = new List<T>();
@@ -188,16 +152,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) => Messages.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => Messages.Send(this, methodName, null, false, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => Messages.Send(this, methodName, value, true, options);
-
-		public void BroadcastMessage(string methodName) => Messages.Broadcast(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => Messages.Broadcast(this, methodName, parameter, true, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => Messages.Broadcast(this, methodName, null, false, options);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => Messages.Broadcast(this, methodName, parameter, true, options);
-
-		public void SendMessageUpwards(string methodName) => Messages.Upwards(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, object value) => Messages.Upwards(this, methodName, value, true, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => Messages.Upwards(this, methodName, null, false, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => Messages.Upwards(this, methodName, value, true, options);
 
 		#endregion
 
@@ -238,7 +192,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
 
 		#endregion
 	}

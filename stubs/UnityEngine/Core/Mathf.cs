@@ -17,14 +17,12 @@ namespace UnityEngine
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 
 		public static float Abs(float f) => Math.Abs(f);
-		public static int Abs(int value) => Math.Abs(value);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
 
 		public static float Clamp(float value, float min, float max) => value < min ? min : (value > max ? max : value);
-		public static int Clamp(int value, int min, int max) => value < min ? min : (value > max ? max : value);
 		public static float Clamp01(float value) => value < 0f ? 0f : (value > 1f ? 1f : value);
 
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);

@@ -104,7 +104,7 @@ namespace UnityEngine
 				return null;
 			}
 			if (result is IEnumerator routine && target is MonoBehaviour mb && method.ReturnType == typeof(IEnumerator))
-				Coroutines.Start(mb, routine, method.Name);
+				Coroutines.Start(mb, routine);
 			return result;
 		}
 
@@ -122,36 +122,6 @@ namespace UnityEngine
 			MethodInfo m = Pick(target.GetType(), name, arg, true, out object[] args);
 			if (m != null)
 				Invoke(target, m, args);
-		}
-
-		/// <summary>For StartCoroutine(string): calls the method and returns its IEnumerator.</summary>
-		internal static IEnumerator CallForCoroutine(MonoBehaviour target, string name, object arg)
-		{
-			MethodInfo m = Pick(target.GetType(), name, arg, arg != null, out object[] args);
-			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-			{
-				Debug.LogError("Coroutine '" + name + "' couldn't be started!");
-				return null;
-			}
-			try
-			{
-				return (IEnumerator)m.Invoke(target, args);
-			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException ?? e);
-				return null;
-			}
-		}
-
-		/// <summary>Invoke(): the parameterless method of that name.</summary>
-		internal static bool CallByName(MonoBehaviour target, string name)
-		{
-			MethodInfo m = Find0(target.GetType(), name);
-			if (m == null)
-				return false;
-			Invoke(target, m, null);
-			return true;
 		}
 
 		/// <summary>SendMessage on one object: every MonoBehaviour (disabled ones too) of an active object.</summary>
@@ -200,24 +170,5 @@ namespace UnityEngine
 			CheckReceiver(SendTo(go, name, arg, hasArg), name, options);
 		}
 
-		internal static void Broadcast(GameObject go, string name, object arg, bool hasArg, SendMessageOptions options)
-		{
-			if (!go.activeInHierarchy)
-				return;
-			bool received = false;
-			foreach (GameObject child in Engine.Subtree(go, false))
-				received |= SendTo(child, name, arg, hasArg);
-			CheckReceiver(received, name, options);
-		}
-
-		internal static void Upwards(GameObject go, string name, object arg, bool hasArg, SendMessageOptions options)
-		{
-			if (!go.activeInHierarchy)
-				return;
-			bool received = false;
-			for (Transform t = go.transform; (object)t != null; t = t.m_parent)
-				received |= SendTo(t.m_gameObject, name, arg, hasArg);
-			CheckReceiver(received, name, options);
-		}
 	}
 }

@@ -21,8 +21,6 @@ namespace UnityEngine
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
 		}
 
-		public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
-
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			Vector3 n = axis.normalized;
@@ -31,44 +29,6 @@ namespace UnityEngine
 			double half = angle * Mathf.Deg2Rad * 0.5;
 			float s = (float)Math.Sin(half);
 			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
-		}
-
-		/// <summary>Degrees in [0, 360), in Unity's z-x-y order.</summary>
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				Quaternion q = Normalize(this);
-				float m02 = 2f * (q.x * q.z + q.w * q.y);
-				float m22 = 1f - 2f * (q.x * q.x + q.y * q.y);
-				float m12 = 2f * (q.y * q.z - q.w * q.x);
-				float m10 = 2f * (q.x * q.y + q.w * q.z);
-				float m11 = 1f - 2f * (q.x * q.x + q.z * q.z);
-				float m00 = 1f - 2f * (q.y * q.y + q.z * q.z);
-				float m20 = 2f * (q.x * q.z - q.w * q.y);
-				double sx = Math.Max(-1.0, Math.Min(1.0, -m12));
-				double ex = Math.Asin(sx), ey, ez;
-				if (Math.Abs(sx) < 0.99999)
-				{
-					ey = Math.Atan2(m02, m22);
-					ez = Math.Atan2(m10, m11);
-				}
-				else
-				{
-					ey = Math.Atan2(-m20, m00);
-					ez = 0.0;
-				}
-				return new Vector3(Wrap360(ex), Wrap360(ey), Wrap360(ez));
-			}
-			set { this = Euler(value); }
-		}
-
-		private static float Wrap360(double rad)
-		{
-			float d = (float)(rad * (180.0 / Math.PI)) % 360f;
-			if (d < 0f)
-				d += 360f;
-			return d >= 359.9999f ? 0f : d;
 		}
 
 		public static Quaternion Inverse(Quaternion q)

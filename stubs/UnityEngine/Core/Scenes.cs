@@ -64,7 +64,6 @@ namespace UnityEngine
 		}
 
 		internal static AsyncOperation Request(string name, bool additive, bool async) => Request(Resolve(name), additive, async);
-		internal static AsyncOperation Request(int index, bool additive, bool async) => Request(Resolve(index), additive, async);
 
 		private static AsyncOperation Request(SceneInfo scene, bool additive, bool async)
 		{

@@ -16,9 +16,6 @@ namespace UnityEngine
 	{
 		public Animation animation => GetComponent<Animation>();
 		public Renderer renderer => GetComponent<Renderer>();
-		public Camera camera => GetComponent<Camera>();
-		public Collider collider => GetComponent<Collider>();
 		public AudioSource audio => GetComponent<AudioSource>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 	}
 }

@@ -38,12 +38,6 @@ namespace UnityEngine
 			set { m_localScale = value; }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return m_localRotation.eulerAngles; }
-			set { m_localRotation = Quaternion.Euler(value); }
-		}
-
 		#endregion
 
 		#region World values
@@ -60,22 +54,10 @@ namespace UnityEngine
 			set { m_localRotation = Quaternion.Normalize((object)m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value); }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return (object)m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
 		}
-
-		public Vector3 forward => rotation * Vector3.forward;
-
-		public Vector3 right => rotation * Vector3.right;
-
-		public Vector3 up => rotation * Vector3.up;
 
 		#endregion
 
@@ -86,8 +68,6 @@ namespace UnityEngine
 			get { return m_parent; }
 			set { SetParent(value, true); }
 		}
-
-		public void SetParent(Transform parent) => SetParent(parent, true);
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{

@@ -1,19 +1,17 @@
 // Stand-in of Unity's legacy Animation component, AnimationState, WrapMode and PlayMode (the
 // engine is not available here). Clips have no curves, so playing changes nothing on screen: what
 // is real is the timing. Each enabled state advances by Time.deltaTime * speed every frame; a
-// Once/Clamp/Default state stops (and rewinds) at its end, Loop and PingPong run on, ClampForever
+// Once/Default state stops (and rewinds) at its end, Loop and PingPong run on, ClampForever
 // holds its last frame and keeps counting as playing.
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// The values alias as in Unity: Clamp is Once.
 	public enum WrapMode
 	{
 		Default = 0,
 		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
 		ClampForever = 8,
@@ -221,13 +219,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			foreach (AnimationState oState in m_lStates)
-				oState.Stop();
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState oState = Find(name);
-			if (oState != null)
 				oState.Stop();
 		}
 

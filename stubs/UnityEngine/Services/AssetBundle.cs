@@ -41,8 +41,6 @@ namespace UnityEngine
 		public bool Equals(Hash128 other) => m_u0 == other.m_u0 && m_u1 == other.m_u1 && m_u2 == other.m_u2 && m_u3 == other.m_u3;
 		public override bool Equals(object obj) => obj is Hash128 h && Equals(h);
 		public override int GetHashCode() => (int)(m_u0 ^ m_u1 ^ m_u2 ^ m_u3);
-		public static bool operator ==(Hash128 a, Hash128 b) => a.Equals(b);
-		public static bool operator !=(Hash128 a, Hash128 b) => !a.Equals(b);
 
 		/// <summary>The hash Unity uses for an integer cache version.</summary>
 		internal static Hash128 FromVersion(int version) => new Hash128(0, 0, 0, (uint)version);
@@ -264,8 +262,6 @@ namespace UnityEngine
 				return lTotal;
 			}
 		}
-
-		public static bool IsVersionCached(string url, int version) => IsVersionCached(url, Hash128.FromVersion(version));
 
 		public static bool IsVersionCached(string url, Hash128 hash) => File.Exists(EntryPath(url, hash));
 

@@ -26,7 +26,6 @@ namespace UnityEngine
 
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 
 		public bool isPlaying => m_bPlaying || m_lOneShots.Count > 0;

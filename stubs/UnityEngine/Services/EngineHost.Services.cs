@@ -17,9 +17,6 @@ namespace UnityEngine
 		/// Phases are worked out frame to frame: Began, Moved/Stationary, then Ended once a finger is gone.</summary>
 		public static void SetTouches(params Touch[] touches) => Input.InjectTouches(touches);
 
-		/// <summary>Mouse position and left button from the next frame on, held until changed.</summary>
-		public static void SetMouse(Vector3 position, bool button0Down) => Input.InjectMouse(position, button0Down);
-
 		/// <summary>A key press: down during the next frame, up the frame after.</summary>
 		public static void PressKey(KeyCode key) => Input.InjectKey(key);
 		#endregion

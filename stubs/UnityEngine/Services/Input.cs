@@ -1,6 +1,6 @@
 // Stand-in of Unity's Input, Touch, TouchPhase and KeyCode (the engine is not available here).
-// There is no device: the host injects touches, the mouse and key presses through EngineHost
-// (SetTouches, SetMouse, PressKey). The injected state is latched at the start of each frame;
+// There is no device: the host injects touches and key presses through EngineHost
+// (SetTouches, PressKey). The injected state is latched at the start of each frame;
 // "Down"/"Up" edges and touch phases are computed against the previous frame. As on a phone,
 // touches also drive the mouse (mouse button 0 is held while a finger is down, mousePosition
 // follows the first finger).
@@ -63,14 +63,11 @@ namespace UnityEngine
 	{
 		// What the host injected (taken over at the start of the next frame).
 		static readonly List<Touch> s_lPendingTouches = new List<Touch>();
-		static Vector3 s_v3PendingMouse;
-		static bool s_bPendingButton0;
 		static readonly HashSet<KeyCode> s_hsPendingKeys = new HashSet<KeyCode>();
 
 		// State of this frame and of the previous one.
 		static Touch[] s_aoTouches = new Touch[0];
 		static readonly Dictionary<int, Vector2> s_dicFingers = new Dictionary<int, Vector2>();
-		static Vector3 s_v3Mouse;
 		static bool s_bButton0;
 		static bool s_bPrevButton0;
 		static HashSet<KeyCode> s_hsKeys = new HashSet<KeyCode>();
@@ -89,7 +86,7 @@ namespace UnityEngine
 					Vector2 v2 = s_aoTouches[0].position;
 					return new Vector3(v2.x, v2.y, 0f);
 				}
-				return s_v3Mouse;
+				return Vector3.zero;
 			}
 		}
 
@@ -133,12 +130,6 @@ namespace UnityEngine
 			s_lPendingTouches.Clear();
 			if (aoTouches != null)
 				s_lPendingTouches.AddRange(aoTouches);
-		}
-
-		internal static void InjectMouse(Vector3 v3Position, bool bButton0)
-		{
-			s_v3PendingMouse = v3Position;
-			s_bPendingButton0 = bButton0;
 		}
 
 		internal static void InjectKey(KeyCode eKey) => s_hsPendingKeys.Add(eKey);
@@ -188,19 +179,15 @@ namespace UnityEngine
 
 			// Mouse, with touches simulating button 0 as on a touch device.
 			s_bPrevButton0 = s_bButton0;
-			s_v3Mouse = s_v3PendingMouse;
-			s_bButton0 = s_bPendingButton0 || dicNow.Count > 0;
+			s_bButton0 = dicNow.Count > 0;
 		}
 
 		internal static void Reset()
 		{
 			s_lPendingTouches.Clear();
-			s_v3PendingMouse = Vector3.zero;
-			s_bPendingButton0 = false;
 			s_hsPendingKeys.Clear();
 			s_aoTouches = new Touch[0];
 			s_dicFingers.Clear();
-			s_v3Mouse = Vector3.zero;
 			s_bButton0 = false;
 			s_bPrevButton0 = false;
 			s_hsKeys = new HashSet<KeyCode>();

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform => collider == null ? null : collider.transform;
 	}
 
 	public class Collider : Component

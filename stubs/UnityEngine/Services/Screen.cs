@@ -1,7 +1,7 @@
 // Stand-in of Unity's Screen, Resolution, SleepTimeout, Handheld, SystemInfo and Gizmos (the
 // engine is not available here). There is no display: the screen is a size setting (default
-// 1280x720, changed by SetResolution, which the host may call too; EngineHost.Reset restores
-// it), movies are only logged, gizmos draw nothing, and SystemInfo describes this machine.
+// 1280x720, changed by SetResolution; EngineHost.Reset restores it), movies are only logged,
+// gizmos draw nothing, and SystemInfo describes this machine.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -51,8 +51,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void SetResolution(int width, int height, bool fullscreen) => SetResolution(width, height, fullscreen, 0);
-
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
 		{
 			if (width <= 0 || height <= 0)
@@ -71,18 +69,12 @@ namespace UnityEngine
 
 	public enum FullScreenMovieControlMode
 	{
-		Full = 0,
-		Minimal = 1,
 		CancelOnInput = 2,
-		Hidden = 3,
 	}
 
 	public enum FullScreenMovieScalingMode
 	{
-		None = 0,
-		AspectFit = 1,
 		AspectFill = 2,
-		Fill = 3,
 	}
 
 	public sealed class Handheld

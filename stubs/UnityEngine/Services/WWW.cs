@@ -180,12 +180,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string url => m_sUrl;
-
-		public bool isDone => m_bDone;
-
-		public float progress => m_bDone ? 1f : 0f;
-
 		/// <summary>Null on success (and while not done).</summary>
 		public string error => m_bDone ? m_sResultError : null;
 

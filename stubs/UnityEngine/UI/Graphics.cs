@@ -34,9 +34,6 @@ namespace UnityEngine.UI
 			get { return m_sText; }
 			set { m_sText = value ?? ""; }
 		}
-
-		public Font font { get; set; }
-		public int fontSize { get; set; } = 14;
 	}
 
 	public class Image : MaskableGraphic

@@ -16,7 +16,6 @@ namespace UnityEngine
 	public sealed class Canvas : Behaviour
 	{
 		public RenderMode renderMode { get; set; }
-		public Camera worldCamera { get; set; }
 		public float scaleFactor { get; set; } = 1f;
 
 		/// <summary>True when no canvas above it.</summary>
@@ -36,35 +35,11 @@ namespace UnityEngine
 
 	public sealed class RectTransform : Transform
 	{
-		Vector2 m_v2AnchorMin = new Vector2(0.5f, 0.5f);
-		Vector2 m_v2AnchorMax = new Vector2(0.5f, 0.5f);
-		Vector2 m_v2Pivot = new Vector2(0.5f, 0.5f);
-		Vector2 m_v2SizeDelta = new Vector2(100f, 100f);
-
-		// The setters keep anchoredPosition, as Unity's do.
-		public Vector2 anchorMin
-		{
-			get { return m_v2AnchorMin; }
-			set { Vector2 v2Pos = anchoredPosition; m_v2AnchorMin = value; anchoredPosition = v2Pos; }
-		}
-
-		public Vector2 anchorMax
-		{
-			get { return m_v2AnchorMax; }
-			set { Vector2 v2Pos = anchoredPosition; m_v2AnchorMax = value; anchoredPosition = v2Pos; }
-		}
-
-		public Vector2 pivot
-		{
-			get { return m_v2Pivot; }
-			set { Vector2 v2Pos = anchoredPosition; m_v2Pivot = value; anchoredPosition = v2Pos; }
-		}
-
-		public Vector2 sizeDelta
-		{
-			get { return m_v2SizeDelta; }
-			set { Vector2 v2Pos = anchoredPosition; m_v2SizeDelta = value; anchoredPosition = v2Pos; }
-		}
+		// Unity's defaults for a new RectTransform; nothing here changes them.
+		readonly Vector2 m_v2AnchorMin = new Vector2(0.5f, 0.5f);
+		readonly Vector2 m_v2AnchorMax = new Vector2(0.5f, 0.5f);
+		readonly Vector2 m_v2Pivot = new Vector2(0.5f, 0.5f);
+		readonly Vector2 m_v2SizeDelta = new Vector2(100f, 100f);
 
 		public Rect rect
 		{
