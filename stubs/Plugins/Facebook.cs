@@ -1,10 +1,9 @@
 // Stand-in for the Facebook SDK for Unity (FB, FBResult, Facebook.HttpMethod, Facebook.MiniJSON);
 // the real SDK is not available here. There is no sign-in service on this machine: the SDK starts
 // signed out and Login answers with an error, unless a test signs a user in with FB.TestSignIn.
-// While signed in, what is posted is kept in memory and the Graph calls are answered from it.
+// While signed in, what is posted is logged, and the permissions asked for are granted.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 using Facebook;
@@ -37,17 +36,10 @@ public class FBResult
 
 public sealed class FB
 {
-	/// <summary>One Graph post kept while signed in: the path it went to and its fields.</summary>
-	private sealed class Post
-	{
-		public string Path;
-		public Dictionary<string, string> Fields;
-	}
-
 	private const string m_ksNotSignedIn = "Not signed in: login is not available (no sign-in service here)";
 
 	private static readonly HashSet<string> s_oPermissions = new HashSet<string>();
-	private static readonly List<Post> s_aoPosts = new List<Post>();
+	private static int s_iPosts;
 
 	public static bool IsLoggedIn { get; private set; }
 	public static string UserId { get; private set; } = "";
@@ -100,7 +92,7 @@ public sealed class FB
 		string sPath = query.Split('?')[0];
 		if (method == HttpMethod.POST)
 		{
-			int iId = Keep(sPath, formData ?? new Dictionary<string, string>());
+			int iId = Keep(sPath);
 			Answer(callback, new FBResult(Json.Serialize(new Dictionary<string, object> { { "id", iId.ToString() } })));
 			return;
 		}
@@ -117,7 +109,7 @@ public sealed class FB
 		}
 		else
 		{
-			oData = s_aoPosts.Where(p => p.Path == sPath).Select(p => (object)p.Fields.ToDictionary(f => f.Key, f => (object)f.Value)).ToList();
+			oData = new List<object>();
 		}
 		Answer(callback, new FBResult(Json.Serialize(new Dictionary<string, object> { { "data", oData } })));
 	}
@@ -141,14 +133,7 @@ public sealed class FB
 			Answer(callback, new FBResult("", m_ksNotSignedIn));
 			return;
 		}
-		Dictionary<string, string> oFields = new Dictionary<string, string>
-		{
-			{ "to", string.IsNullOrEmpty(toId) ? UserId : toId }, { "link", link }, { "name", linkName },
-			{ "caption", linkCaption }, { "description", linkDescription }, { "picture", picture },
-			{ "source", mediaSource }, { "action_name", actionName }, { "action_link", actionLink },
-			{ "ref", reference }
-		};
-		int iId = Keep("/" + oFields["to"] + "/feed", oFields);
+		int iId = Keep("/" + (string.IsNullOrEmpty(toId) ? UserId : toId) + "/feed");
 		Answer(callback, new FBResult(Json.Serialize(new Dictionary<string, object> { { "post_id", UserId + "_" + iId } })));
 	}
 
@@ -163,11 +148,10 @@ public sealed class FB
 		}
 	}
 
-	private static int Keep(string sPath, Dictionary<string, string> oFields)
+	private static int Keep(string sPath)
 	{
-		s_aoPosts.Add(new Post { Path = sPath, Fields = new Dictionary<string, string>(oFields) });
 		Debug.Log("FB - posted to " + sPath);
-		return s_aoPosts.Count;
+		return ++s_iPosts;
 	}
 
 	private static void Answer(FacebookDelegate callback, FBResult oResult)
