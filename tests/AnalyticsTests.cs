@@ -4,7 +4,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -64,5 +66,44 @@ public class AnalyticsTests : IDisposable
 		Assert.Equal(BSA_BundleVersion.Version, oCreate.Groups[2].Value);
 		Assert.Single(Regex.Matches(sLog, "a=create"));
 		Assert.Equal(2, Regex.Matches(sLog, "POST /action project=LantaRa uid=" + oCreate.Groups[3].Value + " action=Login -> 200").Count);
+	}
+
+	[Fact]
+	public void AnAnswerThatIsNoIdLetsTheNextActionCreateTheUserAgain()
+	{
+		HttpListener oServer = new HttpListener();
+		oServer.Prefixes.Add(m_sServer + "/");
+		oServer.Start();
+		string sBefore = BSA_Strings.Server;
+		BSA_Strings.Server = m_sServer;
+		EngineHost.Reset();
+		EngineHost.PersistentDataPath = m_sDataPath;
+		try
+		{
+			string[] asAnswers = { "busy", "7" };
+			Task.Run(() =>
+			{
+				foreach (string sAnswer in asAnswers)
+				{
+					HttpListenerContext oContext = oServer.GetContext();
+					byte[] abAnswer = Encoding.UTF8.GetBytes(oContext.Request.Url.AbsolutePath == "/user" ? sAnswer : "ok");
+					oContext.Response.OutputStream.Write(abAnswer, 0, abAnswer.Length);
+					oContext.Response.Close();
+				}
+			});
+			new GameObject("BSA").AddComponent<BSA_Manager>();
+			EngineHost.RunFor(2f);
+			Assert.False(BSA_Singleton<BSA_Manager>.Instance.HasID());
+
+			BSA_Singleton<BSA_Manager>.Instance.SaveAction("Button");
+			EngineHost.RunFor(2f);
+			Assert.Equal(7, BSA_Singleton<BSA_Manager>.Instance.ID);
+		}
+		finally
+		{
+			BSA_Strings.Server = sBefore;
+			oServer.Stop();
+			EngineHost.Reset();
+		}
 	}
 }

@@ -105,7 +105,15 @@ public class BSA_BaseCommunicator : MonoBehaviour
 			Debug.Log("CreateUser : " + www.text);
 			
 			// The response body is expected to be the new numeric ID. Setting ID also stores it.
-			BSA_Singleton<BSA_Manager>.Instance.ID = int.Parse(www.text);
+			int iID;
+			if (int.TryParse(www.text, out iID))
+			{
+				BSA_Singleton<BSA_Manager>.Instance.ID = iID;
+			}
+			else
+			{
+				Debug.LogError("CreateUser : not an ID");
+			}
 		}
 		
 		// Cleared on both success and error, so a later CreateUser can try again.

@@ -84,7 +84,16 @@ public class SA_Haptic : MonoBehaviour
 		www.Dispose();
 		www = null;
 		
-		TextAsset ta = ab.LoadAsset(m_ksSABundleName, typeof(TextAsset)) as TextAsset;
+		TextAsset ta = ab == null ? null : ab.LoadAsset(m_ksSABundleName, typeof(TextAsset)) as TextAsset;
+		if (ta == null)
+		{
+			Debug.LogError("Haptic - No " + m_ksSABundleName + " in " + url);
+			if (ab != null)
+			{
+				ab.Unload(false);
+			}
+			yield break;
+		}
 		Debug.Log("Haptic - Loaded Asset " + ta.name);
 		
 		m_oSABundle = new TouchSenseEffectBundle(ta.bytes);
