@@ -49,6 +49,8 @@ public class FrontEndTests : GameTest
 	{
 		for (int i = 1; i < 8; i++)
 			PlayerPrefs.SetInt("LEVEL_" + i, 1);
+		// Back from the first level, whose button the wheel already faces.
+		PlayerPrefs.SetInt(LevelMenuSliceManager.s_ksLevelButtonToFocusOn, 0);
 		Assert.Contains("World_Name <World_Name_1>", Launch("tap Btn_Play", "wait 1.5"));
 
 		// Both drags start on the third level's button; the short one is released on it.
@@ -60,6 +62,13 @@ public class FrontEndTests : GameTest
 		Assert.Contains("Btn_Level_7 [button]", sWheel);
 		Assert.Contains(EngineHost.LogLines, l => l.Contains("Btn_Level_2_OnMouseUp"));
 		Assert.DoesNotContain(EngineHost.LogLines, l => l.Contains("Level: GameLevel"));
+
+		// The wheel keeps its turn when it comes back from the wiki.
+		Program.Run("tap Btn_Wiki");
+		Program.Run("wait 2");
+		Program.Run("send SGUI_Common RealBackButtonPressed");
+		Program.Run("wait 2");
+		Assert.Contains("World_Name <World_Name_2>", Program.Show());
 	}
 
 	[Fact]

@@ -33,6 +33,15 @@ public class PauseTests : GameTest
 		Program.Run("tap Btn_Pause");
 		Program.Run("wait 1");
 		Assert.Contains("BackgroundInGame\n", Program.Show());
+
+		// The wiki closed while it still opens gives back the pause menu, with no store over it.
+		Program.Run("tap Btn_Pause_Wiki");
+		Program.Run("wait 0.7");
+		Program.Run("send SGUI_Common RealBackButtonPressed");
+		Program.Run("wait 1.5");
+		string sPause = Program.Show();
+		Assert.Contains("Btn_Continue [button]\n", sPause);
+		Assert.DoesNotContain("Fuel_GUI", sPause);
 	}
 
 	[Fact]

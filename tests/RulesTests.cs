@@ -57,6 +57,7 @@ public class RulesTests : GameTest
 		Assert.Same(oFirst, OneOfAKind.Instance);
 
 		GameObject oSecond = Add<OneOfAKind>("Second").gameObject;
+		Assert.True(OneOfAKind.IsAvailable);
 		EngineHost.Step();
 		Assert.True(oSecond == null);
 		Assert.Same(oFirst, OneOfAKind.Instance);
@@ -122,5 +123,76 @@ public class RulesTests : GameTest
 		Assert.Contains(EngineHost.LogLines, l => l.Contains("NO_SUCH_KEY"));
 		EngineHost.SystemLanguage = SystemLanguage.Spanish;
 		Assert.Equal("Loading", Language.Get("LOADING", GameManager.sk_sTUTADV_SHEET));
+	}
+
+	/// <summary>A frame animation that records the frames it shows.</summary>
+	class Frames : BaseAnimation
+	{
+		public readonly List<int> m_lShown = new List<int>();
+		public int m_iStarts;
+
+		public void Build(int iFrames)
+		{
+			m_iFramesCount = iFrames;
+			OnAnimStart += () => m_iStarts++;
+		}
+
+		public override void ToFrame(int iFrame) => m_lShown.Add(iFrame);
+	}
+
+	class Randomizer : AnimationRandomizer
+	{
+		public void Build(BaseAnimation oAnim)
+		{
+			m_aAnims = new[] { oAnim };
+			m_bAutoPlay = true;
+		}
+	}
+
+	[Fact]
+	public void FrameAnimationPlaysEachLoopInBothDirectionsAndStartsOnce()
+	{
+		Frames oForward = Add<Frames>("Forward");
+		Frames oReverse = Add<Frames>("Reverse");
+		oForward.Build(4);
+		oReverse.Build(4);
+		oForward.PlayLoop(2);
+		oReverse.PlayLoop(2, true);
+		EngineHost.RunFor(1f);
+		Assert.Equal(new[] { 1, 2, 3, 0, 1, 2, 3 }, oForward.m_lShown);
+		Assert.Equal(new[] { 2, 1, 0, 3, 2, 1, 0 }, oReverse.m_lShown);
+
+		Frames oSingle = Add<Frames>("Single");
+		oSingle.Build(1);
+		oSingle.Play(AnimationLoopType.PingPong);
+		EngineHost.RunFor(0.5f);
+		Assert.True(oSingle.IsPlaying);
+
+		GameObject oRandom = new GameObject("Random");
+		oRandom.SetActive(false);
+		Frames oAnim = oRandom.AddComponent<Frames>();
+		oAnim.Build(4);
+		oRandom.AddComponent<Randomizer>().Build(oAnim);
+		oRandom.SetActive(true);
+		EngineHost.Step();
+		Assert.Equal(1, oAnim.m_iStarts);
+	}
+
+	[Fact]
+	public void AReloadedBundleHoldsItsDependenciesUntilItsLastUnload()
+	{
+		while (ABManager.Instance.Manifest == null)
+			EngineHost.Step();
+		for (int i = 0; i < 2; i++)
+		{
+			Coroutine oLoad = ABManager.Instance.LoadBundle("levels/gamelevel");
+			while (oLoad != null && ABManager.Instance.GetLoadedBundle("levels/gamelevel") == null)
+				EngineHost.Step();
+		}
+		ABManager.Instance.UnloadBundle("levels/gamelevel");
+		Assert.NotNull(ABManager.Instance.GetLoadedBundle("levels/gamelevel.hd"));
+		ABManager.Instance.UnloadBundle("levels/gamelevel");
+		Assert.Null(ABManager.Instance.GetLoadedBundle("levels/gamelevel"));
+		Assert.Null(ABManager.Instance.GetLoadedBundle("levels/gamelevel.hd"));
 	}
 }

@@ -124,10 +124,13 @@ public class AchievementManager
 #elif UNITY_ANDROID
 		if(m_bExplicitAchievementAuthentication)
 		{
-			AdviceManager oAdviceManager = GameObject.Find("SGUI_Common").GetComponent<AdviceManager>();	
+			GameObject oCommon = GameObject.Find("SGUI_Common");
+			AdviceManager oAdviceManager = oCommon != null ? oCommon.GetComponent<AdviceManager>() : null;	
 			if(oAdviceManager == null)
 			{
 				Debug.LogError("AchievementManager: could not find AdviceManager");
+				m_bExplicitAchievementAuthentication = false;
+				m_bExplicitLeaderboardAuthentication = false;
 				return;
 			}
 			
@@ -142,10 +145,13 @@ public class AchievementManager
 		
 		if(m_bExplicitLeaderboardAuthentication)
 		{
-			AdviceManager oAdviceManager = GameObject.Find("SGUI_Common").GetComponent<AdviceManager>();	
+			GameObject oCommon = GameObject.Find("SGUI_Common");
+			AdviceManager oAdviceManager = oCommon != null ? oCommon.GetComponent<AdviceManager>() : null;	
 			if(oAdviceManager == null)
 			{
 				Debug.LogError("AchievementManager: could not find AdviceManager");
+				m_bExplicitAchievementAuthentication = false;
+				m_bExplicitLeaderboardAuthentication = false;
 				return;
 			}
 			
@@ -189,7 +195,8 @@ public class AchievementManager
 	{
 #if UNITY_IPHONE
 #elif UNITY_ANDROID
-		AdviceManager oAdviceManager = GameObject.Find("SGUI_Common").GetComponent<AdviceManager>();	
+		GameObject oCommon = GameObject.Find("SGUI_Common");
+		AdviceManager oAdviceManager = oCommon != null ? oCommon.GetComponent<AdviceManager>() : null;	
 		if(oAdviceManager == null)
 		{
 			Debug.LogError("AchievementManager: could not find AdviceManager");

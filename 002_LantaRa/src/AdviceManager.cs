@@ -726,6 +726,14 @@ public class AdviceManager : MonoBehaviour
 		ShowAdviceConfirm(sTitle,sMessage,clbYesOk);
 	}
 	
+	IEnumerator RoutineShowAdviceCombo(string sTitle, string sMessage, AdviceEvent clbYesOk, Texture oImage)
+	{
+		while(m_bAnim)
+			yield return null;
+		
+		ShowAdviceCombo(sTitle, sMessage, clbYesOk, oImage);
+	}
+	
 	IEnumerator RoutineShowAdviceWait(string sTitle, string sMessage)
 	{
 		while(m_bAnim)
@@ -949,7 +957,7 @@ public class AdviceManager : MonoBehaviour
 	{
 		if(m_bAnim)
 		{
-			StartCoroutine(RoutineShowAdviceConfirm(sTitle, sMessage, clbYesOk));
+			StartCoroutine(RoutineShowAdviceCombo(sTitle, sMessage, clbYesOk, oImage));
 			return;
 		}
 		

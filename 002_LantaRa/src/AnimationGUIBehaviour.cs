@@ -194,12 +194,11 @@ public class AnimationGUIBehaviour : MonoBehaviour
 			if (m_iIndex == -1)
 			{
                 // Opacity is the remaining distance over m_fDistanceFromEnd; e.g. 0.5 units left
-                // with a distance of 2 gives 0.25. Deactivation happens on the first frame inside
-                // that range.
+                // with a distance of 2 gives 0.25. EndFade deactivates the object when the move ends.
                 float fOpacity = Vector3.Distance(oFadeParams.obj.transform.position, m_v3NewPos) / m_fDistanceFromEnd;
 				if (fOpacity <= 1.0f)
 				{
-					Fade(oFadeParams.obj, fOpacity, true);
+					Fade(oFadeParams.obj, fOpacity);
 				}
 			}
 			else
@@ -207,7 +206,7 @@ public class AnimationGUIBehaviour : MonoBehaviour
                 float fOpacity = Vector3.Distance(oFadeParams.obj.transform.position, m_av3Path[m_av3Path.Length - 1]) / m_fDistanceFromEnd;
 				if (fOpacity <= 1.0f)
 				{
-					Fade(oFadeParams.obj, fOpacity, true);
+					Fade(oFadeParams.obj, fOpacity);
 				}
 			}
 		}
@@ -225,6 +224,15 @@ public class AnimationGUIBehaviour : MonoBehaviour
 	        }
 	    }
     }
+
+	/// <summary>
+	/// Called by iTween when the move ends: with the end fade the object is faded out and deactivated.
+	/// </summary>
+	private void EndFade(FadeParams oFadeParams)
+	{
+		if (m_bFadeAtEndAnim && m_sAnimationGUIName.Equals(oFadeParams.sAnimationGUIName))
+			Fade(oFadeParams.obj, 0.0f, true);
+	}
 
 	/// <summary>
 	/// Starts the tween itself when fading is configured and returns true, so the caller must not
@@ -248,12 +256,14 @@ public class AnimationGUIBehaviour : MonoBehaviour
 			if (m_iIndex == -1)
 			{
 				iTween.MoveTo(obj, iTween.Hash("time", m_fTime, "easetype", m_eEasyType, "position", m_v3NewPos, 
-					"onupdate", "CheckFade", "onupdatetarget", this.gameObject, "onupdateparams", new FadeParams(m_sAnimationGUIName, obj)));
+					"onupdate", "CheckFade", "onupdatetarget", this.gameObject, "onupdateparams", new FadeParams(m_sAnimationGUIName, obj),
+					"oncomplete", "EndFade", "oncompletetarget", this.gameObject, "oncompleteparams", new FadeParams(m_sAnimationGUIName, obj)));
 			}
 			else
 			{
 				iTween.MoveTo(obj, iTween.Hash("time", m_fTime, "easetype", m_eEasyType, "path", m_av3Path,
-					"onupdate", "CheckFade", "onupdatetarget", this.gameObject, "onupdateparams", new FadeParams(m_sAnimationGUIName, obj)));
+					"onupdate", "CheckFade", "onupdatetarget", this.gameObject, "onupdateparams", new FadeParams(m_sAnimationGUIName, obj),
+					"oncomplete", "EndFade", "oncompletetarget", this.gameObject, "oncompleteparams", new FadeParams(m_sAnimationGUIName, obj)));
 			}
 
 			return true;

@@ -47,6 +47,8 @@ public class BackgroundCave : MonoBehaviour
 	{
 		if (!m_bAlwaysActive)
 		{
+			// A Hide still waiting to deactivate the background is called off.
+			StopAllCoroutines();
 			m_oBackgroundCave.SetActive(true);
 			foreach (GameObject bg in m_aoCaves.Keys)
 			{

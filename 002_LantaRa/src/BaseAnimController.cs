@@ -176,11 +176,11 @@ public class BaseAnimController : MonoBehaviour
             }
             else
             {
-                // Once iLoop reaches 4 a new clip is picked on every pass, since iLoop is never
-                // reset.
+                // Every mc_iMaxLoop passes a new clip is picked.
                 if ((iLoop >= mc_iMaxLoop))
                 {
                     m_sCurrentClip = GetRandomClip();
+                    iLoop = 0;
                 }
 
                 this.animation.Play(m_sCurrentClip);

@@ -109,6 +109,8 @@ public class BaseTower : MonoBehaviour
 	//Audio
 	[SerializeField] 
 	private AudioSource 				m_oTowerAudioSource = null;
+	/// <summary>A paused source reports it is not playing, so the pause is remembered here.</summary>
+	private bool						m_bTowerAudioPaused = false;
 	
 	[SerializeField] 
 	protected AudioClip [] 				ma_sndTowerShot;
@@ -369,6 +371,7 @@ public class BaseTower : MonoBehaviour
 		if(oTowerAudioSource.isPlaying)
 		{
 			oTowerAudioSource.Pause();
+			m_bTowerAudioPaused = true;
 		}
 		
 		iTween.Pause(m_oMesh);
@@ -393,8 +396,9 @@ public class BaseTower : MonoBehaviour
 			m_oAnimManager.UnPauseAnim();
 		}
 
-		if(oTowerAudioSource.isPlaying)
+		if(m_bTowerAudioPaused)
 		{
+			m_bTowerAudioPaused = false;
 			// Play() restarts the clip from the beginning, so the playback position is saved and
 			// restored. Otherwise the clip would resume from zero.
 			float fTime = oTowerAudioSource.time;
@@ -427,6 +431,7 @@ public class BaseTower : MonoBehaviour
 		if(oTowerAudioSource.isPlaying)
 		{
 			oTowerAudioSource.Pause();
+			m_bTowerAudioPaused = true;
 		}
 		
 		iTween.Pause(m_oMesh);
@@ -451,8 +456,9 @@ public class BaseTower : MonoBehaviour
 			m_oAnimManager.UnPauseAnim();
 		}
 		
-		if(oTowerAudioSource.isPlaying)
+		if(m_bTowerAudioPaused)
 		{
+			m_bTowerAudioPaused = false;
 			float fTime = oTowerAudioSource.time;
 			oTowerAudioSource.Play();
 			oTowerAudioSource.time = fTime;
@@ -582,11 +588,14 @@ public class BaseTower : MonoBehaviour
 			Debug.LogError("Double of inhibit anim time for fade in/out and scale is greater than inhibit time!!!");
 		}
 
+		bool bWasInhibited = m_bInhibited;
 		m_bInhibited = true;
 		m_oInhibitTimer.Start(m_fInhibitAnimTime, FinishInhibitionAnim, true);
 
-		// The scale is captured before the shrink starts, and StopInhibition restores it.
-		m_v3LocalOriginalScale = m_oMesh.transform.localScale;
+		// The scale is captured before the shrink starts, and StopInhibition restores it. A tower
+		// inhibited again keeps the scale from before the first shrink.
+		if (!bWasInhibited)
+			m_v3LocalOriginalScale = m_oMesh.transform.localScale;
 
 		// The pulses together take m_fTimePercOfPulse of the whole inhibit time. E.g. 0.3 * 10 s /
 		// 3 pulses gives 1 s per pulse.

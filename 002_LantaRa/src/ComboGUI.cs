@@ -39,7 +39,9 @@ public class ComboGUI : MonoBehaviour
 	    }
 	}
 
-	void Start()
+	// Awake runs before the first Setup moves the label, so this is the label's own z; a pool's
+	// SetZOrig comes after it.
+	void Awake()
 	{
 		m_fOriginalZPos = transform.position.z;
 		m_oComboImage.renderer.enabled = false;

@@ -202,7 +202,7 @@ public class FacebookCalls
 		{
 			Dictionary<string, string> query = new Dictionary<string, string>();
 			// For world "Desert" this gives ".../World.php?name=Desert".
-			query["world"] = sk_sWorldPublishURL + sk_sWorldName + s_sWorldName;
+			query["world"] = sk_sWorldPublishURL + sk_sWorldName + System.Uri.EscapeDataString(s_sWorldName);
 			query["access_token"] = FB.AccessToken;
 			
 			FB.API (sk_sCompletedFBApi, HttpMethod.POST, FBApiCallback, query);
@@ -226,8 +226,8 @@ public class FacebookCalls
 		{
 
 			Dictionary<string, string> query = new Dictionary<string, string>();
-			// Gives ".../Achievement.php?name=<name>&desc=<description>".
-			query["achievement"] = sk_sAchievementPublishURL + sk_sAchievementName + sName + sk_sAchievementDescription + sDescription;
+			// Gives ".../Achievement.php?name=<name>&desc=<description>", both escaped for the URL.
+			query["achievement"] = sk_sAchievementPublishURL + sk_sAchievementName + System.Uri.EscapeDataString(sName) + sk_sAchievementDescription + System.Uri.EscapeDataString(sDescription);
 			query["access_token"] = FB.AccessToken;
 		
 			FB.API (sk_sEarnFBApi, HttpMethod.POST, FBApiCallback, query);
@@ -249,7 +249,7 @@ public class FacebookCalls
 		{
 			Dictionary<string, string> query = new Dictionary<string, string>();
 		
-			query["tower"] = sk_sTowerPublishURL + sk_sTowerName + sName + sk_sTowerID + sID;
+			query["tower"] = sk_sTowerPublishURL + sk_sTowerName + System.Uri.EscapeDataString(sName) + sk_sTowerID + sID;
 			query["access_token"] = FB.AccessToken;
 			
 			Debug.Log("Tower URL = " + query["tower"]);

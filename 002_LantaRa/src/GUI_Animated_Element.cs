@@ -90,8 +90,9 @@ public class GUI_Animated_Element : MonoBehaviour
     public void PlayForward(Vector3 vToPosition, Action oCompleteMethod = null)
     {
         // The distance is measured from the original position, not the current one. Fade uses it
-        // as the full-scale reference for alpha.
-        m_fCurrentDistance = Vector3.Distance(vToPosition, m_vOriginalPosition);
+        // as the full-scale reference for alpha, so a running tween keeps its own.
+        if (!m_bRunning)
+            m_fCurrentDistance = Vector3.Distance(vToPosition, m_vOriginalPosition);
         Play(vToPosition, oCompleteMethod);
     }
 
@@ -101,7 +102,8 @@ public class GUI_Animated_Element : MonoBehaviour
     /// </summary>
     public void PlayBackWard(Action oCompleteMethod = null)
     {
-        m_fCurrentDistance = Vector3.Distance(m_vOriginalPosition, m_rect.anchoredPosition3D);
+        if (!m_bRunning)
+            m_fCurrentDistance = Vector3.Distance(m_vOriginalPosition, m_rect.anchoredPosition3D);
         Play(m_vOriginalPosition, oCompleteMethod);
     }
 
@@ -163,9 +165,9 @@ public class GUI_Animated_Element : MonoBehaviour
 
         // Alpha is the distance from the original position divided by the tween distance. For
         // example, 50 units out of 200 gives an alpha of 0.25, so the element is invisible at rest
-        // and opaque at the far point. A zero tween distance divides by zero.
+        // and opaque at the far point. With a zero tween distance the element is at rest.
         float t_fDistance = Vector3.Distance(m_vOriginalPosition, m_rect.anchoredPosition3D);
-        float t_fNewAlpha = t_fDistance / m_fCurrentDistance;
+        float t_fNewAlpha = m_fCurrentDistance > 0f ? t_fDistance / m_fCurrentDistance : 0f;
 
         foreach (Graphic t_graphic in m_lGraphics)
         {

@@ -541,10 +541,10 @@ public class GameManager : FSM
 			if( Singleton<PowerUpManager>.Instance.IsPowerUpAvailable( aiPUNewAvailable[i] ) == false ) 
 			{
 				Singleton<PowerUpManager>.Instance.SetPowerUpAvailable( aiPUNewAvailable[i] );
-				// The gift key is built from the position in the returned list, not from the
-				// power-up id. The first entry uses "FirstPowerUpGift_0". A key that is missing
-				// counts as "Yes", so a single free unit is given per key.
-				string sIndex = m_ksFirstPowerUp + "_" + i;
+				// The gift key is built from the power-up id, e.g. "FirstPowerUpGift_0" for the
+				// first. A key that is missing counts as "Yes", so a single free unit is given per
+				// power-up.
+				string sIndex = m_ksFirstPowerUp + "_" + aiPUNewAvailable[i];
 				if ( PlayerPrefs.GetString( sIndex, "Yes" ) == "Yes" )
 				{
 					PlayerPrefs.SetString(sIndex, "No");

@@ -829,8 +829,8 @@ public class InGameGUI : MonoBehaviour
 	#endregion GETTERS
 
 	/// <summary>
-	/// Show subscribes to wave and life events. Hide removes the label and power-up handlers again,
-	/// so calling Show twice without Hide adds duplicate handlers.
+	/// Show subscribes to wave and life events. Hide removes them again, so calling Show twice
+	/// without Hide adds duplicate handlers.
 	/// </summary>
 	public void Show()
 	{
@@ -1017,6 +1017,7 @@ public class InGameGUI : MonoBehaviour
 		{
 			SpawnManager.Instance.OnWaveStarted -= this.UpdateWaveLabel;
 			SpawnManager.Instance.OnWaveStarted -= CheckPULauncher;
+			SpawnManager.Instance.OnWaveStarted -= CheckTacticalPauseButton;
 
 			if (PlayerBase.IsAvailable)
 			{
@@ -1058,13 +1059,19 @@ public class InGameGUI : MonoBehaviour
 		{
 			SoundManager.Instance.SoundActive = false;
 			
-			m_oAudioImage.BaseTexture = m_texAudioOff;
+			if(DFSGUISettings.UsingDF)
+				m_oAudioImageDF.SpriteName = mk_sAudioOff;
+			else
+				m_oAudioImage.BaseTexture = m_texAudioOff;
 		}
 		else
 		{
 			SoundManager.Instance.SoundActive = true;
 			
-			m_oAudioImage.BaseTexture = m_texAudioOn;
+			if(DFSGUISettings.UsingDF)
+				m_oAudioImageDF.SpriteName = mk_sAudioOn;
+			else
+				m_oAudioImage.BaseTexture = m_texAudioOn;
 		}
 	}
 	
@@ -1108,7 +1115,7 @@ public class InGameGUI : MonoBehaviour
 	
 	private void DangerBouncingHeartIn()
 	{
-		iTween.ValueTo(this.gameObject, iTween.Hash("from", 1.0f, "to", m_fDangerBouncingHeartScale, "time",
+		iTween.ValueTo(this.gameObject, iTween.Hash("from", m_fDangerBouncingHeartScale, "to", 1.0f, "time",
 				m_fDangerBouncingHeartTime, "onupdate", "UpdateDangerBouncingHeart", "onupdatetarget", this.gameObject,
 										"oncomplete", "DangerBouncingHeartOut", "oncompletetarget", this.gameObject));
 	}

@@ -107,11 +107,13 @@ public class LevelMenuSliceManager : MenuSliceManager
                     int iLevelButtonToFocus = PlayerPrefs.GetInt(s_ksLevelButtonToFocusOn, -1);
                     // -1 means no button was requested; an index past the array end is ignored and
                     // the key is left as it is.
-                    if (iLevelButtonToFocus != -1 && iLevelButtonToFocus < m_afButtonFocusDegrees.Length
-                        && m_fCurrentAngle != m_afButtonFocusDegrees[iLevelButtonToFocus])
+                    if (iLevelButtonToFocus != -1 && iLevelButtonToFocus < m_afButtonFocusDegrees.Length)
                     {
-                        m_fCurrentAngle = m_fStartingAngle = m_afButtonFocusDegrees[iLevelButtonToFocus];
-                        // The key is cleared only after it has been used.
+                        if (m_fCurrentAngle != m_afButtonFocusDegrees[iLevelButtonToFocus])
+                        {
+                            m_fCurrentAngle = m_fStartingAngle = m_afButtonFocusDegrees[iLevelButtonToFocus];
+                        }
+                        // The key is cleared once it has been used, also when the wheel was there already.
                         PlayerPrefs.SetInt(s_ksLevelButtonToFocusOn, -1);
                         PlayerPrefs.Save();
                     }

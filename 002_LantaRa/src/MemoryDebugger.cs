@@ -24,7 +24,7 @@ public class MemoryDebugger : MonoBehaviour
 				m_bPrintingObjects = true;
 			}	
 		}
-	    else if(Input.touchCount != 4 || Input.GetKeyUp(KeyCode.D) || !Input.GetKey(KeyCode.D))
+	    else if(Input.touchCount != 4 && (Input.GetKeyUp(KeyCode.D) || !Input.GetKey(KeyCode.D)))
 		{
 			m_bPrintingObjects = false;
 		}
@@ -54,7 +54,7 @@ public class MemoryDebugger : MonoBehaviour
 		foreach (GameObject oObject in Resources.FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[])
 		{
 			//Skip non-editable and "not-saved" objects
-			if (oObject.hideFlags == HideFlags.NotEditable || oObject.hideFlags == HideFlags.HideAndDontSave)
+			if ((oObject.hideFlags & HideFlags.HideAndDontSave) != 0)
 				continue;
 
 			objectsInScene.Add(oObject);

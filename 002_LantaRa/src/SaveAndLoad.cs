@@ -72,6 +72,7 @@ public class SaveAndLoad : LantaRa.Singleton<SaveAndLoad>
 		catch (IOException ex)
 		{
 			Debug.Log(ex.Message + "\n Cannot read from file.");
+			l_brReader.Close();
 			m_bLoaded = true;
 			return;
 		}
@@ -109,6 +110,11 @@ public class SaveAndLoad : LantaRa.Singleton<SaveAndLoad>
 			Debug.Log(ex.Message + "\n Cannot create file.");
 			return;
 		}
+		catch (System.IO.IsolatedStorage.IsolatedStorageException ex)
+		{
+			Debug.Log(ex.Message);
+			return;
+		}
 
 		try
 		{
@@ -117,6 +123,7 @@ public class SaveAndLoad : LantaRa.Singleton<SaveAndLoad>
 		catch (IOException ex)
 		{
 			Debug.Log(ex.Message + "\n Cannot write to file.");
+			l_brWriter.Close();
 			return;
 		}
 

@@ -130,6 +130,11 @@ public class Settings : MonoBehaviour
         // A saved index of -1 means the last entry in Screen.resolutions. Fullscreen defaults to
         // on when nothing is saved.
         m_iNewResIndex = m_iActualResIndex = PlayerPrefs.GetInt(m_ksResolution, -1);
+        // An index saved for a longer list (another display or driver) falls back to the last entry.
+        if (m_iActualResIndex >= Screen.resolutions.Length)
+        {
+            m_iNewResIndex = m_iActualResIndex = -1;
+        }
         m_bNewFullscreen = m_bActualFullscreen = PlayerPrefs.GetInt(m_ksFullscreen, 1) == 1 ? true : false;
     }
     #endregion //Unity methods
@@ -144,8 +149,8 @@ public class Settings : MonoBehaviour
 
         if (m_iActualResIndex == -1)
         {
-            // Saved indices refer to the current Screen.resolutions list. If that list gets
-            // shorter, a stored index can be out of range.
+            // Saved indices refer to the current Screen.resolutions list; Awake drops one that is out
+            // of range.
             SetResText(m_uiResChoosen, Screen.resolutions[Screen.resolutions.Length - 1], true);
         }
         else
@@ -247,8 +252,8 @@ public class Settings : MonoBehaviour
     {
         if (bFullscreen)
         {
-            m_uiButtonFullscreen.interactable = true;
-            m_uiButtonWindowed.interactable = false;
+            m_uiButtonFullscreen.interactable = false;
+            m_uiButtonWindowed.interactable = true;
             // In fullscreen the list is closed and the arrow hidden. OpenAndCloseScrollView checks
             // the arrow, so resolution choice only works in windowed mode.
             CloseScrollView();
@@ -256,8 +261,8 @@ public class Settings : MonoBehaviour
         }
         else
         {
-            m_uiButtonFullscreen.interactable = false;
-            m_uiButtonWindowed.interactable = true;
+            m_uiButtonFullscreen.interactable = true;
+            m_uiButtonWindowed.interactable = false;
             m_oArrow.SetActive(true);
         }
     }

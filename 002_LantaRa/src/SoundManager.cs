@@ -73,10 +73,7 @@ public class SoundManager:Singleton<SoundManager>
 	//Util function to call it without sending my current game object!
 	public void StopSound(AudioSource kAudioSource)
 	{
-		// While sound is off this also refuses to stop a source, so a playing clip keeps playing.
-		if(IsAudioActive() == false)
-			return;
-		
+		// A source is stopped also while sound is off, so nothing keeps playing.
 		kAudioSource.Stop();	
 	}
 

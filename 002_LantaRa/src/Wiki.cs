@@ -167,8 +167,7 @@ public class Wiki : MonoBehaviour
             else if (m_bWaitingMouseDown && Input.GetButtonDown("Fire1"))
                 m_bWaitingMouseDown = false;
             // This is a fallback to the timed ActivateWiki. If the wheel animation ends first, the
-            // wiki becomes ready at that point. ActivateWiki can therefore run twice, which shows
-            // the store twice.
+            // wiki becomes ready at that point, and the timed call then does nothing.
             if (!m_bIsReady)
                 if (!m_oWikiWheel.animation.isPlaying)
                     ActivateWiki();
@@ -209,6 +208,8 @@ public class Wiki : MonoBehaviour
     #region ENABLE_DISABLE
     public void ShowWiki()
     {
+        // A close still under way (the GUI switched off, the origin menu opened) is called off.
+        StopAllCoroutines();
         m_oWikiGUI.SetActive(true);
         m_bAnimating = true;
         m_oSliceManager.Activate(true);
@@ -249,12 +250,16 @@ public class Wiki : MonoBehaviour
     }
     private void ActivateWiki()    
     {
+        if (m_bIsReady)
+            return;
         StoreManager.Instance.m_oMainStore.Show();
         m_bAnimating = false;
         m_bIsReady = true;
     }
     public void HideWiki()
     {
+        // An opening still under way (the store shown, the wiki made ready) is called off.
+        StopAllCoroutines();
         #region MENU_SPECIFIC   
         m_oBackgroundCave.Hide();
         m_oHorns.Hide();

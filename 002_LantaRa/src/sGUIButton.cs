@@ -629,6 +629,10 @@ public class sGUIButton : sBaseComponents
 								button.ActivateRayControl();
 							}
 						
+							// Once the pointer has left or handed control on, the press is not this button's.
+							if( m_buttonState != buttonState.MOUSEOVER )
+								break;
+							
 							if( Input.GetMouseButtonDown( 0 ) )
 							{	
 								if (m_animMouseDown != null)
@@ -688,6 +692,7 @@ public class sGUIButton : sBaseComponents
 						{
 							if( m_v3TempPosDrag != Input.mousePosition )
 							{
+								m_v3TempPosDrag = Input.mousePosition;
 								// drag control
 								Vector3 p1 = GUICamera.camera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,
 								                                                             Input.mousePosition.y,
@@ -750,16 +755,16 @@ public class sGUIButton : sBaseComponents
 								}
 								else if( hits[index].collider.gameObject == gameObject )
 								{		
-									if (m_animMouseOver != null)
+									if (m_animMouseDrag != null)
 									{		
 										if (animation == null)
 											gameObject.AddComponent<Animation>();
 		
-										if( animation.GetClip( m_animMouseOver.name ) == null )
-											animation.AddClip( m_animMouseOver, m_animMouseOver.name );
+										if( animation.GetClip( m_animMouseDrag.name ) == null )
+											animation.AddClip( m_animMouseDrag, m_animMouseDrag.name );
 										
-										animation.Play( m_animMouseOver.name );
-										m_oTimerUtils.Start( m_animMouseOver.length, UpdateOnMouseDrag, true );
+										animation.Play( m_animMouseDrag.name );
+										m_oTimerUtils.Start( m_animMouseDrag.length, UpdateOnMouseDrag, true );
 									}
 									else
 										UpdateOnMouseDrag();

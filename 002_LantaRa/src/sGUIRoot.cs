@@ -75,6 +75,8 @@ public class sGUIRoot : MonoBehaviour
 	public bool m_bRayControl = true;
 	public void DisableInteraction()
 	{
+		// An EnableInteraction still waiting is called off.
+		StopAllCoroutines();
 		m_bRayControl = false;
 		if( m_oButtonHitByRay != null )
 		{

@@ -63,7 +63,7 @@ namespace LantaRa {
             }
 
             while(sMainPath == null) {
-                string sExpPath = string.Empty;
+                string sExpPath = GooglePlayDownloader.GetExpansionFilePath();
                 sMainPath = GooglePlayDownloader.GetMainOBBPath(sExpPath);
                 yield return new WaitForSeconds(.25f);
             }

@@ -73,10 +73,12 @@ namespace LantaRa {
 
         public Coroutine LoadBundle(string sBundleName) {
             LoadedAssetBundle kBundle = this.GetLoadedBundle(sBundleName);
-            // An already loaded bundle only gains a reference. The null return tells callers there
+            // An already loaded bundle only gains a reference, and so do its loaded dependencies,
+            // which UnloadBundle releases with each reference. The null return tells callers there
             // is nothing to yield on.
             if(kBundle != null) {
                 kBundle.References++;
+                StartCoroutine(LoadBundleDependeciesRoutine(sBundleName));
                 return null;
             }
 
@@ -106,6 +108,9 @@ namespace LantaRa {
                 if(!m_hashLoadedBundles.Contains(sBundleName)) {
                     m_hashLoadedBundles.Add(sBundleName, new LoadedAssetBundle(wBundle.assetBundle));
                     Debug.Log("ABManager - LoadBundleRoutine. Bundle Loaded: " + sBundleName);
+                } else {
+                    // An overlapping load registered it first: this load is one more reference to it.
+                    this.GetLoadedBundle(sBundleName).References++;
                 }
             } else {
                 Debug.LogError("LoadBundleRoutine - Error: " + wBundle.error);

@@ -30,7 +30,8 @@ namespace LantaRa {
         }
 
         protected virtual void Start() {
-            if(this.m_bAutoPlay) {
+            // OnEnable has already started one when the component was first enabled.
+            if(this.m_bAutoPlay && !this.m_bPlaying) {
                 this.PlayRandomAnim();
             }
         }

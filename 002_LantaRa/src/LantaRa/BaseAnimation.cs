@@ -96,8 +96,8 @@ namespace LantaRa {
         }
 
         /// <summary>
-        /// Play resets the loop count and direction, so both are set only after it. OnAnimStart
-        /// fires before they are set.
+        /// Play resets the loop count, direction and frame, so they are set only after it. OnAnimStart
+        /// fires before they are set. A reverse play starts from the last frame.
         /// </summary>
         public virtual void PlayLoop(int iLoops, bool bReverse = false) {
             if(iLoops <= 0) {
@@ -108,6 +108,9 @@ namespace LantaRa {
             this.Play(AnimationLoopType.Loop);
             this.m_iLoopCount = iLoops;
             this.m_bReverse = bReverse;
+            if(bReverse) {
+                this.m_iCurrentFrame = this.m_iFramesCount - 1;
+            }
         }
 
         /// <summary>
@@ -187,7 +190,10 @@ namespace LantaRa {
                     case AnimationLoopType.PingPong:
                         this.m_bReverse = false;
                         this.m_iCurrentFrame = 0;
-                        this.NextFrame();
+                        // A single frame has nowhere to turn to.
+                        if(this.m_iFramesCount > 1) {
+                            this.NextFrame();
+                        }
                         break;
                     default:
                         Debug.LogError("BaseAnimation - m_eLoopType is not defined.");

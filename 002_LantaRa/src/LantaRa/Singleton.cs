@@ -25,14 +25,13 @@ namespace LantaRa
         private void Awake()
         {
 			// The first Awake claims the slot. A later duplicate destroys its own GameObject and
-			// also clears the slot, so the next Instance call searches the scene again.
+			// leaves the slot to the first.
 			if (Singleton<T>.m_scpInstance == null) {
 				Singleton<T>.m_scpInstance = base.GetComponent(typeof(T)) as T;
             }
 			else if (this != Singleton<T>.m_scpInstance)
             {
                 UnityEngine.Object.Destroy(base.gameObject);
-                Singleton<T>.m_scpInstance = null;
             }
 
             // Init runs at most once per component, even if Awake's duplicate branch was taken.
