@@ -39,8 +39,8 @@ public class ComboGUI : MonoBehaviour
 	    }
 	}
 
-	// Awake runs before the first Setup moves the label, so this is the label's own z; a pool's
-	// SetZOrig comes after it.
+	// Awake runs before the first Setup moves the label, so the origin is the label's own z, not a
+	// placed one.
 	void Awake()
 	{
 		m_fOriginalZPos = transform.position.z;
