@@ -1,4 +1,4 @@
-// Stand-in for the analytics server that the BSA_* scripts of 001_part report to (another program,
+// Stand-in for the analytics server that the game's BSA_* scripts report to (another program,
 // not available here): an HTTP server on this machine at BSA_Strings.Server (the environment
 // variable BSA_SERVER, else the address that names this machine). Users and actions are kept in
 // memory while it runs; each request is logged on the console. Requests (form posts, as the game
