@@ -12,7 +12,7 @@ namespace UnityEngine
 
 		public static string persistentDataPath => EngineHost.EnsurePersistentDataPath();
 
-		public static string streamingAssetsPath => System.IO.Path.Combine(EngineHost.ProjectRoot, "002_LantaRa", "StreamingAssets");
+		public static string streamingAssetsPath => System.IO.Path.Combine(EngineHost.ProjectRoot, "StreamingAssets");
 
 
 		public static NetworkReachability internetReachability => EngineHost.InternetReachability;

@@ -1,7 +1,7 @@
 // Stand-in of Unity's Resources (the engine is not available here).
 // Load(path) finds, in this order: an asset the host registered for that path (EngineHost.
 // RegisterPrefab / RegisterResource, built once, as an asset, on first load); a text file
-// <ProjectRoot>/002_LantaRa/Resources/<path>.<txt|xml|json|bytes|...>, which loads as a TextAsset;
+// <ProjectRoot>/Resources/<path>.<txt|xml|json|bytes|...>, which loads as a TextAsset;
 // for art types (Texture, Texture2D, Sprite, AudioClip, Material, Font, AnimationClip) a blank
 // placeholder of the asked type named after the file part of the path. Anything else is null.
 // Every loaded asset is kept, so loading a path again gives the same object.
@@ -21,7 +21,7 @@ namespace UnityEngine
 		// Loaded assets by "path" (registered, text) or "path|type" (placeholders).
 		static readonly Dictionary<string, Object> s_dicLoaded = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
-		static string Root => Path.Combine(EngineHost.ProjectRoot, "002_LantaRa", "Resources");
+		static string Root => Path.Combine(EngineHost.ProjectRoot, "Resources");
 
 		public static Object Load(string path) => Load(path, typeof(Object));
 
