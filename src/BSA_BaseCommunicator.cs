@@ -90,7 +90,7 @@ public class BSA_BaseCommunicator : MonoBehaviour
 		form.AddField(BSA_Strings.ARGUMENT_DevicePlatform, m_scpInfo.Platform);
 		form.AddField(BSA_Strings.ARGUMENT_DeviceModel, m_scpInfo.Model);
 		form.AddField(BSA_Strings.ARGUMENT_DeviceOS, m_scpInfo.OS);
-		form.AddField(BSA_Strings.ARGUMENT_UserLocation, m_scpInfo.Language);
+		form.AddField(BSA_Strings.ARGUMENT_UserLocation, m_scpInfo.Location);
 		form.AddField(BSA_Strings.ARGUMENT_UserGameVersion, m_scpInfo.BundleVersion);
 		
 		WWW www = new WWW(BSA_Strings.URL_User, form);

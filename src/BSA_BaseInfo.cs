@@ -5,7 +5,7 @@ public class BSA_BaseInfo : MonoBehaviour
 	protected string m_sPlatform;   // Platform Description.
 	protected string m_sModel;      // Device Model Description.
 	protected string m_sOS;         // Operating System used.
-	protected string m_sCulture;    // Current Location.
+	protected string m_sLocation;   // Current Location.
 	protected string m_sBundleVersion; // Game bundle version.
 	
 	
@@ -21,7 +21,7 @@ public class BSA_BaseInfo : MonoBehaviour
 		CheckPlatform();
 		CheckModel();
 		CheckOS();
-		CheckLanguage();
+		CheckLocation();
 		CheckBundleVersion();
 	}
 	
@@ -58,11 +58,11 @@ public class BSA_BaseInfo : MonoBehaviour
 		}
 	}
 	
-	public string Language
+	public string Location
 	{
 		get
 		{
-			return m_sCulture;
+			return m_sLocation;
 		}
 	}
 	
@@ -106,11 +106,10 @@ public class BSA_BaseInfo : MonoBehaviour
 		m_sModel = SystemInfo.deviceModel;
 	}
 	
-	protected virtual void CheckLanguage()
+	protected virtual void CheckLocation()
 	{
-		// Sends the two-letter code of the current region, not a language.
-		System.Globalization.RegionInfo myRI1 = System.Globalization.RegionInfo.CurrentRegion;
-		m_sCulture = myRI1.TwoLetterISORegionName;
+		// The two-letter code of the current region.
+		m_sLocation = System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName;
 	}
 	
 	protected virtual void CheckBundleVersion()
