@@ -26,7 +26,7 @@ public class AchievementManager
 	{
 #if UNITY_IPHONE 
 #elif UNITY_ANDROID
-		if(IsAuthenticted()) AchievementAndroid.ShowAchievement();
+		if(IsAuthenticated()) AchievementAndroid.ShowAchievement();
 		else
 		{
 			m_bExplicitAchievementAuthentication = true;
@@ -43,7 +43,7 @@ public class AchievementManager
 #if UNITY_IPHONE
 #elif UNITY_ANDROID
 		
-		if(IsAuthenticted()) AchievementAndroid.ShowLeaderboard();
+		if(IsAuthenticated()) AchievementAndroid.ShowLeaderboard();
 		else
 		{
 			m_bExplicitLeaderboardAuthentication = true;
@@ -93,14 +93,14 @@ public class AchievementManager
 	}
 
     	
-	public static bool IsAuthenticted()
+	public static bool IsAuthenticated()
 	{
 #if UNITY_IPHONE
 		return false;
 #elif UNITY_ANDROID
 		return AchievementAndroid.IsAuthenticated();
 #elif UNITY_STANDALONE
-		Debug.Log("AchievementManager _ IsAuthenticted using PC");
+		Debug.Log("AchievementManager _ IsAuthenticated using PC");
 		return false;
 #else
 		return false;

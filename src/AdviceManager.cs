@@ -63,8 +63,8 @@ public class AdviceManager : MonoBehaviour
 	
     private const float mc_fOriginalTitleFontSize = 0.75f; 
     private const float mc_fOriginalMessageFontSize = 0.50f; 
-    private const float mc_fNewEmemyTitleFontSize = 0.75f; 
-    private const float mc_fNewEmemyMessageFontSize = 0.38f; 
+    private const float mc_fNewEnemyTitleFontSize = 0.75f; 
+    private const float mc_fNewEnemyMessageFontSize = 0.38f; 
 	/// <summary>
 	/// Update waits this many frames after a show before starting the in-animation.
 	/// </summary>
@@ -604,7 +604,7 @@ public class AdviceManager : MonoBehaviour
 	
 			m_oTowerRadius.transform.localScale = new Vector3(Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_aoUpgrades[iTowerUpgrade-1].m_fShootDistance / Wiki.m_kfMaxRadius * m_kMaxGaugeScale, 1,1);
 		
-			m_oTowerDamage.text = string.Empty + (Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_afDamage[0] * Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_aoUpgrades[iTowerUpgrade-1].m_fDamageMultiplayer);			
+			m_oTowerDamage.text = string.Empty + (Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_afDamage[0] * Singleton<TowerXMLManager>.Instance.m_aoTowerInfo[(int)m_oTower.m_eTowerType].m_aoUpgrades[iTowerUpgrade-1].m_fDamageMultiplier);			
 		}
 		else
 		{
@@ -624,20 +624,20 @@ public class AdviceManager : MonoBehaviour
 		PlayTowerButtonAnimation (iTowerUpgrade);
 	}
 	
-	void SetTextAndCallback(string sTitle, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCandel)
+	void SetTextAndCallback(string sTitle, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCancel)
 	{
-		SetTextAndCallback(sTitle, sMessage, clbYesOk, clbNoCandel, mc_fOriginalTitleFontSize, mc_fOriginalMessageFontSize);
+		SetTextAndCallback(sTitle, sMessage, clbYesOk, clbNoCancel, mc_fOriginalTitleFontSize, mc_fOriginalMessageFontSize);
 	}
 	
 	/// <summary>
 	/// Keeps the message label's current cached line width.
 	/// </summary>
-	void SetTextAndCallback(string sTitle, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCandel, float fTitleFontSize, float fMessageFontSize)
+	void SetTextAndCallback(string sTitle, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCancel, float fTitleFontSize, float fMessageFontSize)
 	{
-		SetTextAndCallback(sTitle,sMessage,	clbYesOk, clbNoCandel, fTitleFontSize, fMessageFontSize, m_aoAdvicesInfo[m_iCurrentAdvice].m_oMessageLabel.CachedLineWidth);
+		SetTextAndCallback(sTitle,sMessage,	clbYesOk, clbNoCancel, fTitleFontSize, fMessageFontSize, m_aoAdvicesInfo[m_iCurrentAdvice].m_oMessageLabel.CachedLineWidth);
 	}
 	
-	void SetTextAndCallback(string sTitle, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCandel, float fTitleFontSize, float fMessageFontSize, int iLineWidth)
+	void SetTextAndCallback(string sTitle, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCancel, float fTitleFontSize, float fMessageFontSize, int iLineWidth)
 	{
 		m_aoAdvicesInfo[m_iCurrentAdvice].m_oTitleLabel.SetFontSize(fTitleFontSize);
 		m_aoAdvicesInfo[m_iCurrentAdvice].m_oMessageLabel.SetFontSize(fMessageFontSize);
@@ -660,15 +660,15 @@ public class AdviceManager : MonoBehaviour
 				OnOtherPositiveResponse = clbYesOk;
 			}
 		}
-		if (clbNoCandel!=null)
+		if (clbNoCancel!=null)
 		{
 			if (OnNegativeResponse==null)
 			{
-				OnNegativeResponse += clbNoCandel;
+				OnNegativeResponse += clbNoCancel;
 			}
 			else
 			{
-				OnOtherNegativeResponse = clbNoCandel;
+				OnOtherNegativeResponse = clbNoCancel;
 			}
 		}
 			
@@ -686,36 +686,36 @@ public class AdviceManager : MonoBehaviour
 		ShowCongratulationAdvice(sTitle, sSubTitle, sMessage, clbYesOk, oCustomTexture, fTitleFontSize, fMessageFontSize);
 	}
 	
-	IEnumerator RoutineShowAdviceFuelStore(string sTitle, AdviceEvent clbYesOk, AdviceEvent clbNoCandel)
+	IEnumerator RoutineShowAdviceFuelStore(string sTitle, AdviceEvent clbYesOk, AdviceEvent clbNoCancel)
 	{
 		while(m_bAnim)
 			yield return null;
 		
-		ShowAdviceFuelStore(sTitle, clbYesOk, clbNoCandel);
+		ShowAdviceFuelStore(sTitle, clbYesOk, clbNoCancel);
 	}
 	
-	IEnumerator RoutineShowTowerStoreAdvice(string sTitle, int iPrice, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCandel, Texture oCustomTexture, float fTitleFontSize, float fMessageFontSize)
+	IEnumerator RoutineShowTowerStoreAdvice(string sTitle, int iPrice, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCancel, Texture oCustomTexture, float fTitleFontSize, float fMessageFontSize)
 	{
 		while(m_bAnim)
 			yield return null;
 		
-		ShowTowerStoreAdvice(sTitle, iPrice, sMessage, clbYesOk, clbNoCandel, oCustomTexture, fTitleFontSize, fMessageFontSize);
+		ShowTowerStoreAdvice(sTitle, iPrice, sMessage, clbYesOk, clbNoCancel, oCustomTexture, fTitleFontSize, fMessageFontSize);
 	}
 	
-	IEnumerator RoutineShowAdviceYN(string sTitle, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCandel)
+	IEnumerator RoutineShowAdviceYN(string sTitle, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCancel)
 	{
 		while(m_bAnim)
 			yield return null;
 		
-		ShowAdviceYN(sTitle,sMessage,clbYesOk,clbNoCandel);
+		ShowAdviceYN(sTitle,sMessage,clbYesOk,clbNoCancel);
 	}
 	
-	IEnumerator RoutineShowSetting(AdviceEvent clbYesOk, AdviceEvent clbNoCandel)
+	IEnumerator RoutineShowSetting(AdviceEvent clbYesOk, AdviceEvent clbNoCancel)
 	{
 		while(m_bAnim)
 			yield return null;
 		
-		ShowSetting(clbYesOk,clbNoCandel);
+		ShowSetting(clbYesOk,clbNoCancel);
 	}
 	
 	IEnumerator RoutineShowAdviceConfirm(string sTitle, string sMessage, AdviceEvent clbYesOk)
@@ -742,12 +742,12 @@ public class AdviceManager : MonoBehaviour
 		ShowAdviceWait(sTitle,sMessage);
 	}
 	
-	IEnumerator RoutineShowAdvicePlusMinus (string sTitle, string sMessage, AdviceEventWithValue clbYesOk, AdviceEvent clbNoCandel, int iCurrentValue, int iMinValue, int iMaxValue,Texture oCustomTexture, int iPricePerUnit)
+	IEnumerator RoutineShowAdvicePlusMinus (string sTitle, string sMessage, AdviceEventWithValue clbYesOk, AdviceEvent clbNoCancel, int iCurrentValue, int iMinValue, int iMaxValue,Texture oCustomTexture, int iPricePerUnit)
 	{
 		while(m_bAnim)
 			yield return null;
 		
-		ShowAdvicePlusMinus(sTitle, sMessage, clbYesOk, clbNoCandel, iCurrentValue, iMinValue, iMaxValue,oCustomTexture, iPricePerUnit);
+		ShowAdvicePlusMinus(sTitle, sMessage, clbYesOk, clbNoCancel, iCurrentValue, iMinValue, iMaxValue,oCustomTexture, iPricePerUnit);
 	}
 	
 	IEnumerator RoutineShowAdviceEnemy (Wiki.EnemyWiki oNewEnemy, AdviceEvent clbYesOk)
@@ -879,11 +879,11 @@ public class AdviceManager : MonoBehaviour
 		SetPowerUpInfo(oPU);
 	}
 	
-	public void ShowAdviceFuelStore(string sTitle, AdviceEvent clbYesOk, AdviceEvent clbNoCandel)
+	public void ShowAdviceFuelStore(string sTitle, AdviceEvent clbYesOk, AdviceEvent clbNoCancel)
 	{
 		if(m_bAnim)
 		{
-			StartCoroutine(RoutineShowAdviceFuelStore(sTitle, clbYesOk, clbNoCandel));
+			StartCoroutine(RoutineShowAdviceFuelStore(sTitle, clbYesOk, clbNoCancel));
 			return;
 		}
 		
@@ -894,50 +894,50 @@ public class AdviceManager : MonoBehaviour
 		InternalShowAdvice(AdviceType.FUEL_STORE);
 		
 		// This dialog has no message text; the pack labels above carry the content.
-		SetTextAndCallback(sTitle, string.Empty, clbYesOk, clbNoCandel);
+		SetTextAndCallback(sTitle, string.Empty, clbYesOk, clbNoCancel);
 	}
 	
-	public void ShowTowerStoreAdvice(string sTitle, int iPrice, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCandel, Texture oCustomTexture, float fTitleFontSize, float fMessageFontSize)
+	public void ShowTowerStoreAdvice(string sTitle, int iPrice, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCancel, Texture oCustomTexture, float fTitleFontSize, float fMessageFontSize)
 	{
 		if(m_bAnim)
 		{
-			StartCoroutine(RoutineShowTowerStoreAdvice(sTitle, iPrice, sMessage, clbYesOk, clbNoCandel, oCustomTexture, fTitleFontSize, fMessageFontSize));
+			StartCoroutine(RoutineShowTowerStoreAdvice(sTitle, iPrice, sMessage, clbYesOk, clbNoCancel, oCustomTexture, fTitleFontSize, fMessageFontSize));
 			return;
 		}
 		
 		InternalShowAdvice(AdviceType.TOWER_STORE);
 	
-		SetTextAndCallback(sTitle, sMessage, clbYesOk, clbNoCandel, fTitleFontSize, fMessageFontSize);
+		SetTextAndCallback(sTitle, sMessage, clbYesOk, clbNoCancel, fTitleFontSize, fMessageFontSize);
 		
 		m_oPriceLabel.text = string.Empty + iPrice;
 		
 		m_aoAdvicesInfo[m_iCurrentAdvice].m_oCustomImage.BaseTexture = oCustomTexture;
 	}
 	
-	public void ShowAdviceYN(string sTitle, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCandel)
+	public void ShowAdviceYN(string sTitle, string sMessage, AdviceEvent clbYesOk, AdviceEvent clbNoCancel)
 	{
 		if(m_bAnim)
 		{
-			StartCoroutine(RoutineShowAdviceYN(sTitle, sMessage, clbYesOk, clbNoCandel));
+			StartCoroutine(RoutineShowAdviceYN(sTitle, sMessage, clbYesOk, clbNoCancel));
 			return;
 		}
 		
 		InternalShowAdvice(AdviceType.YES_NO);
 		
-		SetTextAndCallback(sTitle, sMessage, clbYesOk, clbNoCandel);
+		SetTextAndCallback(sTitle, sMessage, clbYesOk, clbNoCancel);
 	}
 	
-	public void ShowSetting(AdviceEvent clbYesOk, AdviceEvent clbNoCandel)
+	public void ShowSetting(AdviceEvent clbYesOk, AdviceEvent clbNoCancel)
 	{
 		if(m_bAnim)
 		{
-			StartCoroutine(RoutineShowSetting(clbYesOk, clbNoCandel));
+			StartCoroutine(RoutineShowSetting(clbYesOk, clbNoCancel));
 			return;
 		}
 		
 		InternalShowAdvice(AdviceType.SETTING);
 		
-		SetTextAndCallback(string.Empty, string.Empty, clbYesOk, clbNoCandel);
+		SetTextAndCallback(string.Empty, string.Empty, clbYesOk, clbNoCancel);
 	}
 	
 	public void ShowAdviceConfirm(string sTitle, string sMessage, AdviceEvent clbYesOk)
@@ -983,11 +983,11 @@ public class AdviceManager : MonoBehaviour
 		SetTextAndCallback(sTitle, sMessage, null, null);
 	}
 	
-	public void ShowAdvicePlusMinus (string sTitle, string sMessage, AdviceEventWithValue clbYesOk, AdviceEvent clbNoCandel, int iCurrentValue, int iMinValue, int iMaxValue,Texture oCustomTexture, int iPricePerUnit)
+	public void ShowAdvicePlusMinus (string sTitle, string sMessage, AdviceEventWithValue clbYesOk, AdviceEvent clbNoCancel, int iCurrentValue, int iMinValue, int iMaxValue,Texture oCustomTexture, int iPricePerUnit)
 	{
 		if(m_bAnim)
 		{
-			StartCoroutine(RoutineShowAdvicePlusMinus(sTitle, sMessage, clbYesOk, clbNoCandel, iCurrentValue, iMinValue, iMaxValue, oCustomTexture, iPricePerUnit));
+			StartCoroutine(RoutineShowAdvicePlusMinus(sTitle, sMessage, clbYesOk, clbNoCancel, iCurrentValue, iMinValue, iMaxValue, oCustomTexture, iPricePerUnit));
 			return;
 		}
 		
@@ -995,7 +995,7 @@ public class AdviceManager : MonoBehaviour
 		
 		// Only the negative callback goes through SetTextAndCallback. The positive one takes the
 		// chosen quantity and is stored separately.
-		SetTextAndCallback(sTitle,sMessage,	null, clbNoCandel, 0.55f, 0.55f);
+		SetTextAndCallback(sTitle,sMessage,	null, clbNoCancel, 0.55f, 0.55f);
 		
 		// Subscribed with +=. Each YesOk press invokes it once and clears it.
 		OnPositiveResponseWithValue += clbYesOk;

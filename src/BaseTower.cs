@@ -491,7 +491,7 @@ public class BaseTower : MonoBehaviour
 		m_oCrackImageRear.SetActive( m_aoCrackTexturesRear.Length > 0 );
 
 		m_fDefenceDistance = TowerManager.Instance.GetDefenceDistance((int)eTowerType, m_iCurrentUpgrade);
-		m_fShootFrequency = TowerManager.Instance.GetShotFrquency((int)eTowerType);
+		m_fShootFrequency = TowerManager.Instance.GetShotFrequency((int)eTowerType);
 		m_fProjectileSpeed = TowerManager.Instance.GetProjectileSpeed((int)eTowerType);
 	
 		transform.localScale = m_vBaseScale;

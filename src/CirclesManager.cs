@@ -173,7 +173,7 @@ public class CirclesManager : Singleton<CirclesManager>
 			if (!GameManager.Instance.IsInTacticalPause())
 			{
 				// While the tutorial runs, its enemies keep waiting.
-				GameManager.Instance.UnpauseAfterCirlceRotation(InGameTutorial.Instance.State != InGameTutorial.eTutorialState.NONE);
+				GameManager.Instance.UnpauseAfterCircleRotation(InGameTutorial.Instance.State != InGameTutorial.eTutorialState.NONE);
 			}
 		}
 		else if (m_oTouchedSlot != null)

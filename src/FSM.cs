@@ -17,14 +17,14 @@ public class FSM : MonoBehaviour
 	
 	public class FSM_Transition
 	{
-		public event FSMTransitionEvent OnTrasition;
+		public event FSMTransitionEvent OnTransition;
 		
 		public FSM_State m_oNextState = null;
 		
 		public void ExecuteTransition()
 		{
-			if(OnTrasition != null)
-				OnTrasition();
+			if(OnTransition != null)
+				OnTransition();
 		}
 	}
 	
@@ -52,7 +52,7 @@ public class FSM : MonoBehaviour
 	
 			FSM_Transition oFSMTransition 	= new FSM_Transition();
 			oFSMTransition.m_oNextState 	= oToState;
-			oFSMTransition.OnTrasition += oOnTransition;
+			oFSMTransition.OnTransition += oOnTransition;
 			
 			m_aoTransition.Add(sToState, oFSMTransition);
 		}
@@ -107,28 +107,28 @@ public class FSM : MonoBehaviour
 		m_oCurrentState.Enter();
 	}
 	
-	protected void GoToState(string sNextSate)
+	protected void GoToState(string sNextState)
 	{
-		if(m_oaFSMStates.ContainsKey(sNextSate) == false)
+		if(m_oaFSMStates.ContainsKey(sNextState) == false)
 		{
-			Debug.LogError("FSM GoToState Error - Missing state " + sNextSate);
+			Debug.LogError("FSM GoToState Error - Missing state " + sNextState);
 			return;
 		}
 		
 		// Moves only along registered transitions; an unknown target leaves the current state
 		// unchanged.
-		if(m_oCurrentState.m_aoTransition.ContainsKey(sNextSate) == false)
+		if(m_oCurrentState.m_aoTransition.ContainsKey(sNextState) == false)
 		{
 			Debug.LogError(	"FSM GoToState Error - Missing transition from state " +
 							m_oCurrentState.m_sStateName +
-							" to state " + sNextSate);
+							" to state " + sNextState);
 			return;
 		}
 		
 		// Order: old state's Exit, then transition handler, then switch and new state's Enter.
 		m_oCurrentState.Exit();
-		m_oCurrentState.m_aoTransition[sNextSate].ExecuteTransition();
-		m_oCurrentState = m_oaFSMStates[sNextSate];
+		m_oCurrentState.m_aoTransition[sNextState].ExecuteTransition();
+		m_oCurrentState = m_oaFSMStates[sNextState];
 		m_oCurrentState.Enter();
 	}
 	

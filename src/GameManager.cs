@@ -9,7 +9,7 @@ public class GameManager : FSM
 	private const string	m_csFSM_WaitingLevelStart		= "WaitingLevelStart";
 	private const string	m_csFSM_Match 					= "Match";
 	private const string	m_csFSM_Pause 					= "Pause";
-	private const string	m_csFSM_TacticalPause			= "TactialPause";
+	private const string	m_csFSM_TacticalPause			= "TacticalPause";
 	private const string	m_csFSM_PauseForCircleRotation	= "PauseForCircleRotation";
 	private const string	m_csFSM_LevelEnd				= "LevelEnd";
 	private const string	m_csFSM_LoadingLevel			= "LoadingLevel";
@@ -799,7 +799,7 @@ public class GameManager : FSM
 			m_bWasTacticalPause = true;
 			if( Singleton<CirclesManager>.Instance.IsAnyCircleRotating() )
 			{
-				UnpauseAfterCirlceRotation( false);
+				UnpauseAfterCircleRotation( false);
 			}
 			ForceTacticalPause();
 		}
@@ -812,7 +812,7 @@ public class GameManager : FSM
 	
 	/// <summary>
 	/// Several circles can rotate at once. Only the first one enters the pause state. Each call
-	/// increments the counter, and each UnpauseAfterCirlceRotation must balance it.
+	/// increments the counter, and each UnpauseAfterCircleRotation must balance it.
 	/// </summary>
 	public void PauseForCircleRotation()
 	{
@@ -826,7 +826,7 @@ public class GameManager : FSM
 		m_iNumOfActiveCircles++;
 	}
 	
-	public void UnpauseAfterCirlceRotation(bool bStillTutorial)
+	public void UnpauseAfterCircleRotation(bool bStillTutorial)
 	{
 		// The match resumes only when the last rotating circle finishes. EnemyManager is told to
 		// stay paused while other circles still rotate or while the tutorial still needs it.

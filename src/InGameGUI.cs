@@ -533,7 +533,7 @@ public class InGameGUI : MonoBehaviour
 		}
 	}
 
-	public void HideSkipImmediatly()
+	public void HideSkipImmediately()
 	{
 		if (m_bSkipIsActive)
 		{
@@ -1030,7 +1030,7 @@ public class InGameGUI : MonoBehaviour
 		m_oInGameGUI.SetActive(false);
 	}
 
-	public void ShowSkipImmediatly()
+	public void ShowSkipImmediately()
 	{
 		m_bSkipIsActive = true;
 		m_oSkipNextWave.SetActive(true);

@@ -189,10 +189,10 @@ public class SpawnManager : Singleton<SpawnManager>
 		m_aoJobs.Clear();
 		m_bFinalWaveFXActive = false;
 		m_oFinalWaveFX.SetActive(false);
-		m_oInGameGUI.HideSkipImmediatly();
+		m_oInGameGUI.HideSkipImmediately();
 		foreach (SpawnPoint oSpawnPoint in m_dicSpawnPoints.Values)
 		{
-			oSpawnPoint.StopImmediatly();
+			oSpawnPoint.StopImmediately();
 		}
 	}
 

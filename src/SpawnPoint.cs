@@ -108,7 +108,7 @@ public class SpawnPoint : MonoBehaviour
 		// start; without it a second call while running is ignored.
 		if(bResetTimer)
 		{
-			StopImmediatly();
+			StopImmediately();
 		}
 		if(!m_bAnimationUsed)
 		{
@@ -244,21 +244,21 @@ public class SpawnPoint : MonoBehaviour
 			{
 				// Timer callbacks take no arguments, so the miss-step flag is carried by choosing
 				// one of two wrapper methods.
-				m_oTimerBetweenFX.Start(m_fBetweenSFX, PlayEffectTrueMisStep);				
+				m_oTimerBetweenFX.Start(m_fBetweenSFX, PlayEffectTrueMissStep);				
 			}
 			else
 			{
-				m_oTimerBetweenFX.Start(m_fBetweenSFX, PlayEffectFalseMisStep);
+				m_oTimerBetweenFX.Start(m_fBetweenSFX, PlayEffectFalseMissStep);
 			}
         }
 	}
 	
-	private void PlayEffectFalseMisStep()
+	private void PlayEffectFalseMissStep()
 	{
 		PlayEffect(false);
 	}
 	
-	private void PlayEffectTrueMisStep()
+	private void PlayEffectTrueMissStep()
 	{
 		PlayEffect(true);
 	}
@@ -313,7 +313,7 @@ public class SpawnPoint : MonoBehaviour
 		m_bAnimationUsed = false;
 		m_bActiveFX = false;
 		
-		// False is passed from StopImmediatly, which has already stopped the sounds at once
+		// False is passed from StopImmediately, which has already stopped the sounds at once
 		// instead of letting them finish.
 		if(bStopSFX)
 		{
@@ -340,7 +340,7 @@ public class SpawnPoint : MonoBehaviour
 		SFXManager.Instance.StopAll(m_eSFX, bNow);
 	}
 	
-	public void StopImmediatly()
+	public void StopImmediately()
 	{
 		StopAllSFX(true);
 		// Stops the sounds first with bNow true, then clears timers and flags without stopping the

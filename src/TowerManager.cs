@@ -148,7 +148,7 @@ public class TowerManager : Singleton<TowerManager>
 		return iUpgrade < 0 ? Info(iTowerType).m_fDefenceDistance : Info(iTowerType).m_aoUpgrades[iUpgrade].m_fShootDistance;
 	}
 
-	public float GetShotFrquency(int iTowerType)
+	public float GetShotFrequency(int iTowerType)
 	{
 		return Info(iTowerType).m_fShootFrequency;
 	}
@@ -176,7 +176,7 @@ public class TowerManager : Singleton<TowerManager>
 	{
 		TowerXMLManager.TowerInfo oInfo = Info((int)oTower.eTowerType);
 		int iUpgrade = Mathf.Min(oTower.CurrentUpgrade + (oTower.IsTemporaryUpgraded() ? 1 : 0), oInfo.m_aoUpgrades.Length - 1);
-		return iUpgrade < 0 ? oInfo.m_afDamage[0] : oInfo.m_afDamage[0] * oInfo.m_aoUpgrades[iUpgrade].m_fDamageMultiplayer;
+		return iUpgrade < 0 ? oInfo.m_afDamage[0] : oInfo.m_afDamage[0] * oInfo.m_aoUpgrades[iUpgrade].m_fDamageMultiplier;
 	}
 	#endregion
 

@@ -28,7 +28,7 @@ public class TowerXMLManager : Singleton<TowerXMLManager>
 	{
 		public int m_iCost;
 		public float m_fShootDistance;
-		public float m_fDamageMultiplayer;
+		public float m_fDamageMultiplier;
 	}
 
 	public class TowerInfo
@@ -82,7 +82,7 @@ public class TowerXMLManager : Singleton<TowerXMLManager>
 				oInfo.m_aoUpgrades[i] = new TowerUpgradeInfo();
 				oInfo.m_aoUpgrades[i].m_iCost = int.Parse(oUpgrade.GetAttribute("Cost"), CultureInfo.InvariantCulture);
 				oInfo.m_aoUpgrades[i].m_fShootDistance = ToFloat(oUpgrade.GetAttribute("ShotDistance"));
-				oInfo.m_aoUpgrades[i].m_fDamageMultiplayer = ToFloat(oUpgrade.GetAttribute("DamageMultiplier"));
+				oInfo.m_aoUpgrades[i].m_fDamageMultiplier = ToFloat(oUpgrade.GetAttribute("DamageMultiplier"));
 			}
 
 			m_aoTowerInfo[(int)System.Enum.Parse(typeof(eTowerType), oTower.GetAttribute("Type"))] = oInfo;

@@ -5,7 +5,7 @@ public class VerticalDynamicSlotGUI<T> : BaseDynamicSlotGUI<T> where T : Element
 	[SerializeField] protected float m_fYDistanceBetweenSlots;
 
 	protected float m_fYInitSlot;
-	protected float m_fHeigth;
+	protected float m_fHeight;
 
 	protected float m_fSlotDistance;
 
@@ -13,8 +13,8 @@ public class VerticalDynamicSlotGUI<T> : BaseDynamicSlotGUI<T> where T : Element
 	{
 		// Same centring as the row layout: for example 3 slots of height 2 with gap 1 give a first
 		// centre of -3.
-		float fSlotTotalHeigth = ( m_fHeigth * m_iSlotNumber ) + ( m_fYDistanceBetweenSlots * (m_iSlotNumber-1) );
-		m_fYInitSlot = - ( fSlotTotalHeigth / 2 ) + ( m_fHeigth / 2 );
+		float fSlotTotalHeight = ( m_fHeight * m_iSlotNumber ) + ( m_fYDistanceBetweenSlots * (m_iSlotNumber-1) );
+		m_fYInitSlot = - ( fSlotTotalHeight / 2 ) + ( m_fHeight / 2 );
 
 		base.SetupSlotGUI();
 	}
@@ -58,7 +58,7 @@ public class VerticalDynamicSlotGUI<T> : BaseDynamicSlotGUI<T> where T : Element
 		// Vertex 0 to vertex 2 gives the slot height in world units.
 		Vector3 v3LeftDownVertex = m_oSlotGUI_Prefab.transform.TransformPoint(aVerticesSlot[2]);
 
-		m_fHeigth = Mathf.Abs(v3LeftDownVertex.y - v3LeftUpVertex.y);
-		m_fSlotDistance = m_fHeigth + m_fYDistanceBetweenSlots; ;
+		m_fHeight = Mathf.Abs(v3LeftDownVertex.y - v3LeftUpVertex.y);
+		m_fSlotDistance = m_fHeight + m_fYDistanceBetweenSlots; ;
 	}
 }

@@ -17,7 +17,7 @@ public class Wiki : MonoBehaviour
     private const float m_kfInOutAnimLength = 0.6f;
     #endregion // MENU_SPECIFIC
     #region CLOSE_MENU_TOUCHES
-    private const float mk_fMaxTouchWidtForCloseMenu = 0.93f;
+    private const float mk_fMaxTouchWidthForCloseMenu = 0.93f;
     private const float mk_fMinTouchWidthForCloseMenu = 0.07f;
     private const float mk_fMaxTouchHeightForCloseMenu = 0.7f;
     #endregion // CLOSE_MENU_TOUCHES

@@ -6,14 +6,14 @@ namespace LantaRa {
         private ABLoadLevel m_kRequest;
         public ABLoadLevel LevelLoader { get { return this.m_kRequest; } }
 
-        protected IEnumerator LoadLevel(string slevelName, bool bAdditive, bool bAsync) {
+        protected IEnumerator LoadLevel(string sLevelName, bool bAdditive, bool bAsync) {
             Debug.Log("LoadLevel - Start");
 
             while(ABManager.Instance.Manifest == null) {
                 yield return new WaitForSeconds(0.1f);
             }
 
-            m_kRequest = ABManager.Instance.LoadLevel(slevelName, bAdditive, bAsync);
+            m_kRequest = ABManager.Instance.LoadLevel(sLevelName, bAdditive, bAsync);
             // With no request there is nothing to wait for, and no bundle reference is released.
             if(m_kRequest == null) { yield break; }
             while(m_kRequest != null && !m_kRequest.IsDone()) {
@@ -22,7 +22,7 @@ namespace LantaRa {
 
             // Releases the reference that ABManager.LoadLevel took on "levels/<lowercase name>".
             // Unload(false) leaves the loaded scene's objects in place.
-            ABManager.Instance.UnloadBundle(ABUtils.LevelsBundle + "/" + slevelName.ToLower());
+            ABManager.Instance.UnloadBundle(ABUtils.LevelsBundle + "/" + sLevelName.ToLower());
             Debug.Log("LoadLevel - End");
         }
     }

@@ -78,7 +78,7 @@ namespace LantaRa {
             // is nothing to yield on.
             if(kBundle != null) {
                 kBundle.References++;
-                StartCoroutine(LoadBundleDependeciesRoutine(sBundleName));
+                StartCoroutine(LoadBundleDependenciesRoutine(sBundleName));
                 return null;
             }
 
@@ -93,7 +93,7 @@ namespace LantaRa {
         /// </summary>
         IEnumerator LoadBundleRoutine(string sBundleName) {
             // Load Dependencies First
-            yield return StartCoroutine(LoadBundleDependeciesRoutine(sBundleName));
+            yield return StartCoroutine(LoadBundleDependenciesRoutine(sBundleName));
 
             // Load current bundle
             WWW wBundle = WWW.LoadFromCacheOrDownload(m_sBaseUrl + sBundleName, m_AssetBundleManifest.GetAssetBundleHash(sBundleName));
@@ -117,7 +117,7 @@ namespace LantaRa {
             }
         }
 
-        IEnumerator LoadBundleDependeciesRoutine(string sBundleName) {
+        IEnumerator LoadBundleDependenciesRoutine(string sBundleName) {
             string[] asDep = m_AssetBundleManifest.GetAllDependencies(sBundleName);
             for(int i = 0; i < asDep.Length; ++i) {
                 // Dependency names are mapped to the active tier. "chars.sd" becomes "chars.hd" in
