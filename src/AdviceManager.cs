@@ -53,7 +53,7 @@ public class AdviceManager : MonoBehaviour
 	{
 		public Vector3 	m_v3AdviceObjLocalPos;
 		public Vector3 	m_v3AdviceObjLocalScale;
-		public Quaternion 	m_v3AdviceObjLocalRot;
+		public Quaternion 	m_qAdviceObjLocalRot;
 	}
 	
 	#region TOW
@@ -228,7 +228,7 @@ public class AdviceManager : MonoBehaviour
 					AdviceObjTransform oObjTransform = new AdviceObjTransform();
 					oObjTransform.m_v3AdviceObjLocalPos = m_aoAdvicesInfo[i].m_aoAdviceObjects[iObj].transform.localPosition;
 					oObjTransform.m_v3AdviceObjLocalScale = m_aoAdvicesInfo[i].m_aoAdviceObjects[iObj].transform.localScale;
-					oObjTransform.m_v3AdviceObjLocalRot = m_aoAdvicesInfo[i].m_aoAdviceObjects[iObj].transform.localRotation;
+					oObjTransform.m_qAdviceObjLocalRot = m_aoAdvicesInfo[i].m_aoAdviceObjects[iObj].transform.localRotation;
 					
 					m_dicAdviceObj.Add(m_aoAdvicesInfo[i].m_aoAdviceObjects[iObj].name, oObjTransform);
 				}
@@ -464,7 +464,7 @@ public class AdviceManager : MonoBehaviour
 				
 				m_aoAdvicesInfo[m_iCurrentAdvice].m_aoAdviceObjects[i].transform.localPosition = oObjInfo.m_v3AdviceObjLocalPos;
 				m_aoAdvicesInfo[m_iCurrentAdvice].m_aoAdviceObjects[i].transform.localScale = oObjInfo.m_v3AdviceObjLocalScale;
-				m_aoAdvicesInfo[m_iCurrentAdvice].m_aoAdviceObjects[i].transform.localRotation = oObjInfo.m_v3AdviceObjLocalRot;
+				m_aoAdvicesInfo[m_iCurrentAdvice].m_aoAdviceObjects[i].transform.localRotation = oObjInfo.m_qAdviceObjLocalRot;
 			}
 		}
 	}
@@ -758,7 +758,7 @@ public class AdviceManager : MonoBehaviour
 		ShowAdviceEnemy(oNewEnemy, clbYesOk);
 	}
 	
-	IEnumerator RoutineShowTowerEnemy (Wiki.TowerWiki oTower, AdviceEvent clbYesOk, bool bLongDescription)
+	IEnumerator RoutineShowAdviceTower (Wiki.TowerWiki oTower, AdviceEvent clbYesOk, bool bLongDescription)
 	{
 		while(m_bAnim)
 			yield return null;
@@ -835,7 +835,7 @@ public class AdviceManager : MonoBehaviour
 	{
 		if(m_bAnim)
 		{
-			StartCoroutine(RoutineShowTowerEnemy(oTower, clbYesOk, bLongDescription));
+			StartCoroutine(RoutineShowAdviceTower(oTower, clbYesOk, bLongDescription));
 			return;
 		}
 		

@@ -21,12 +21,12 @@ public class BackgroundCave : MonoBehaviour
 	/// <summary>
 	/// Each cave child is mapped to its original material colour, which Show restores.
 	/// </summary>
-	private Dictionary<GameObject, Color> m_aoCaves = new Dictionary<GameObject, Color>();
+	private Dictionary<GameObject, Color> m_dicCaves = new Dictionary<GameObject, Color>();
 
 	void Start()
 	{
 		Initialize();
-		foreach (GameObject bg in m_aoCaves.Keys)
+		foreach (GameObject bg in m_dicCaves.Keys)
 			bg.renderer.material.color = m_cBlackColor;
 		DeactivateBackground();
 
@@ -50,9 +50,9 @@ public class BackgroundCave : MonoBehaviour
 			// A Hide still waiting to deactivate the background is called off.
 			StopAllCoroutines();
 			m_oBackgroundCave.SetActive(true);
-			foreach (GameObject bg in m_aoCaves.Keys)
+			foreach (GameObject bg in m_dicCaves.Keys)
 			{
-				iTween.ColorTo(bg, iTween.Hash("color", m_aoCaves[bg], "time", m_kfInOutAnimLength));
+				iTween.ColorTo(bg, iTween.Hash("color", m_dicCaves[bg], "time", m_kfInOutAnimLength));
 			}
 		}
 	}
@@ -66,7 +66,7 @@ public class BackgroundCave : MonoBehaviour
 	{
 		if (!m_bAlwaysActive)
 		{
-			foreach (GameObject bg in m_aoCaves.Keys)
+			foreach (GameObject bg in m_dicCaves.Keys)
 				iTween.ColorTo(bg, iTween.Hash("color", m_cBlackColor, "time", m_kfInOutAnimLength));
 			// Deactivation waits for the colour fade to finish.
 			StartCoroutine(Wait(m_kfInOutAnimLength, DeactivateBackground));
@@ -75,7 +75,7 @@ public class BackgroundCave : MonoBehaviour
 
 	private void DeactivateBackground()
 	{
-		foreach (GameObject bg in m_aoCaves.Keys)
+		foreach (GameObject bg in m_dicCaves.Keys)
 			iTween.Stop(bg);
 		m_oBackgroundCave.SetActive(false);
 	}
@@ -85,7 +85,7 @@ public class BackgroundCave : MonoBehaviour
 		for (int i = 0; i < m_oBackgroundCave.transform.childCount; ++i)
 		{
 			GameObject oCave = m_oBackgroundCave.transform.GetChild(i).gameObject;
-			m_aoCaves.Add(oCave, oCave.renderer.material.color);
+			m_dicCaves.Add(oCave, oCave.renderer.material.color);
 		}
 	}
 

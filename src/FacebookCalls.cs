@@ -168,8 +168,8 @@ public class FacebookCalls
 	/// </summary>
 	private static void FBPermissionResponse(FBResult response)
 	{
-		var result1 = Json.Deserialize(response.Text) as Dictionary<string, object>;  
-		var data = result1["data"] as List<object>;  
+		var result = Json.Deserialize(response.Text) as Dictionary<string, object>;  
+		var data = result["data"] as List<object>;  
 		if (data != null)  
 		{  
 			var permissionsMap = data[0] as Dictionary<string,object>;  

@@ -24,7 +24,7 @@ public class GameManager : FSM
 	private const string	m_ksGameOver					= "GameOver";
 	private const float		mc_fTitleFontSize				= 0.55f;
 	private const float		mc_fMessageFontSize				= 0.45f;
-	private const string	m_skNewTower					= "ADV_NEW_TOWER";
+	private const string	m_ksNewTower					= "ADV_NEW_TOWER";
 
 	public static string sk_sTUTADV_SHEET = 	"TUT_BUTTONS";
 	public static string sk_sTOWERS_SHEET = 	"TOWERS";
@@ -584,11 +584,11 @@ public class GameManager : FSM
 			m_oTowerStore.NoMoreJustUnlocked (aiNewUnlocked [0]);
 			
 			m_oAdvice.ShowCongratulationAdvice ( Singleton<TowerXMLManager>.Instance.GetName (aiNewUnlocked [0]),
-												Language.Get( m_skNewTower, sk_sTUTADV_SHEET),
+												Language.Get( m_ksNewTower, sk_sTUTADV_SHEET),
 												Singleton<TowerXMLManager>.Instance.GetUnlockDescription (aiNewUnlocked [0]),
 												CheckNewItems, 
 												m_oStartTowerMenu.GetTowerTextureAvailable (aiNewUnlocked [0]), 
-												Language.GetFontSize (m_skNewTower, sk_sTUTADV_SHEET), 
+												Language.GetFontSize (m_ksNewTower, sk_sTUTADV_SHEET), 
 												mc_fMessageFontSize);
 			
 		}

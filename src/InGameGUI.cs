@@ -225,7 +225,7 @@ public class InGameGUI : MonoBehaviour
 			{
 				ColliderUtils.SetCollider(m_oNewEnemyButton, false, true);
 				StartCoroutine(WaitAndPlayAnim(m_kfMinDelay, m_oNewEnemyButton, m_ksNewEnemiesButtonIn, false));
-				StartCoroutine(Wait(m_kfInOutAnimLength, ActiveNewEnemyButtonCollider));
+				StartCoroutine(Wait(m_kfInOutAnimLength, ActivateNewEnemyButtonCollider));
 				m_oNewEnemyButtonTimer.UnPause();
 				m_bNewEnemyButtonHideByTutorial = false;
 			}
@@ -653,10 +653,10 @@ public class InGameGUI : MonoBehaviour
 		m_bNewEnemyButtonActive = true;
 		m_oNewEnemyButtonTimer.Discard();
 		m_oNewEnemyButtonTimer.Start(m_fNewEnemyButtonTime, HideNewEnemyButton);
-		ActiveNewEnemyButtonCollider();
+		ActivateNewEnemyButtonCollider();
 	}
 	
-	private void ActiveNewEnemyButtonCollider()
+	private void ActivateNewEnemyButtonCollider()
 	{
 		ColliderUtils.SetCollider(m_oNewEnemyButton, true, true);
 	}

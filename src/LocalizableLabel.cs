@@ -21,7 +21,7 @@ public class LocalizableLabel : MonoBehaviour
 	/// <summary>
 	/// Sheet names are indexed by SheetType, so their order must match the enum.
 	/// </summary>
-	private string[] m_ksSheets = new string[(int)SheetType.COUNT];
+	private string[] m_asSheets = new string[(int)SheetType.COUNT];
 	[SerializeField] private SheetType m_eSheet = SheetType.NONE;
 
 	void Awake()
@@ -34,11 +34,11 @@ public class LocalizableLabel : MonoBehaviour
 			Debug.LogWarning("No sGUI label attached to this gameobject found");
 		}
 
-		m_ksSheets[(int)SheetType.ADV_TUTORIAL] = GameManager.sk_sTUTADV_SHEET;
-		m_ksSheets[(int)SheetType.TOWERS] = GameManager.sk_sTOWERS_SHEET;
-		m_ksSheets[(int)SheetType.ENEMIES] = GameManager.sk_sENEMIES_SHEET;
-		m_ksSheets[(int)SheetType.POWER_UP] = GameManager.sk_sPU_SHEET;
-		m_ksSheets[(int)SheetType.SOCIAL] = GameManager.sk_sSOCIAL_SHEET;
+		m_asSheets[(int)SheetType.ADV_TUTORIAL] = GameManager.sk_sTUTADV_SHEET;
+		m_asSheets[(int)SheetType.TOWERS] = GameManager.sk_sTOWERS_SHEET;
+		m_asSheets[(int)SheetType.ENEMIES] = GameManager.sk_sENEMIES_SHEET;
+		m_asSheets[(int)SheetType.POWER_UP] = GameManager.sk_sPU_SHEET;
+		m_asSheets[(int)SheetType.SOCIAL] = GameManager.sk_sSOCIAL_SHEET;
 
 		UpdateLabel();
     }
@@ -73,7 +73,7 @@ public class LocalizableLabel : MonoBehaviour
 			} 
 			// Falls back to a null font when the localization font has no object.
 			m_oThisLabel.font = font;
-			m_oThisLabel.UpdateLocalizedText(m_sLocalizationTag, m_ksSheets[(int)m_eSheet]);
+			m_oThisLabel.UpdateLocalizedText(m_sLocalizationTag, m_asSheets[(int)m_eSheet]);
 		}
 	}
 }

@@ -98,12 +98,12 @@ public class SaveAndLoad : LantaRa.Singleton<SaveAndLoad>
 		FillSaveData();
 
 		FileStream l_fsOutFile;
-		BinaryWriter l_brWriter;
+		BinaryWriter l_bwWriter;
 
 		try
 		{
 			l_fsOutFile = new FileStream("sadata.sav", FileMode.Create);
-			l_brWriter = new BinaryWriter(l_fsOutFile);
+			l_bwWriter = new BinaryWriter(l_fsOutFile);
 		}
 		catch (IOException ex)
 		{
@@ -118,16 +118,16 @@ public class SaveAndLoad : LantaRa.Singleton<SaveAndLoad>
 
 		try
 		{
-			l_brWriter.Write(m_aoData);
+			l_bwWriter.Write(m_aoData);
 		}
 		catch (IOException ex)
 		{
 			Debug.Log(ex.Message + "\n Cannot write to file.");
-			l_brWriter.Close();
+			l_bwWriter.Close();
 			return;
 		}
 
-		l_brWriter.Close();
+		l_bwWriter.Close();
 
 		Debug.Log("Saved");
 	}

@@ -121,7 +121,7 @@ public class Settings : MonoBehaviour
     /// <summary>
     /// This setting is to avoid resolutions that the service team have identified as problematic when a user tries to play using this resolution
     /// </summary>
-    private readonly float m_iMinWidthResolution = 800;
+    private readonly float m_fMinWidthResolution = 800;
     #endregion
 
     #region Unity Methods
@@ -366,7 +366,7 @@ public class Settings : MonoBehaviour
 
         for (int i = 0; i < Screen.resolutions.Length; i++) 
         {
-            if (Screen.resolutions[i].width >= m_iMinWidthResolution) {
+            if (Screen.resolutions[i].width >= m_fMinWidthResolution) {
                 count += 1;
             }
         }
@@ -377,7 +377,7 @@ public class Settings : MonoBehaviour
 
         for (int i = 0; i < Screen.resolutions.Length; i++)
         {
-            if (Screen.resolutions[i].width >= m_iMinWidthResolution)
+            if (Screen.resolutions[i].width >= m_fMinWidthResolution)
             {
                 GameObject t_oButton = t_pool.GetNextElement();
                 t_oButton.transform.localScale = Vector3.one;

@@ -543,19 +543,19 @@ public class Wiki : MonoBehaviour
     }
     #endregion //ENEMIES
     #region TOWERS
-    public void SelectedTower(int iTowerIndex)
+    public void SelectedTower(int iTowerType)
     {
         //Window touched on pause menu
         if (m_bMovingSlice || m_oGuiRoot.m_oButtonHitByRay == null)
             return;
         WikiData oWikiData = m_oGuiRoot.m_oButtonHitByRay.GetComponent<WikiData>();
-        iTowerIndex = oWikiData.ID;
+        iTowerType = oWikiData.ID;
 
         //If the tower is locked, or is the same one as the selected, ignore it
-        TowerXMLManager.eTowerState eTowerState = TowerXMLManager.Instance.GetTowerState(iTowerIndex);
+        TowerXMLManager.eTowerState eTowerState = TowerXMLManager.Instance.GetTowerState(iTowerType);
         // Here the duplicate check compares tower type IDs, because m_iSelectedTower holds an ID,
         // not an index.
-        if (!GameManager.m_bUnlockAll && eTowerState == TowerXMLManager.eTowerState.LOCKED || (m_iSelectedTower == iTowerIndex))
+        if (!GameManager.m_bUnlockAll && eTowerState == TowerXMLManager.eTowerState.LOCKED || (m_iSelectedTower == iTowerType))
             return;
 
         //If the tower is not already unlocked, we go to the store to Buy
@@ -563,11 +563,11 @@ public class Wiki : MonoBehaviour
         {
             // Only STOP and LASER can be bought from the wiki. A tap on one in the BUY state opens
             // the tower store instead of a panel.
-            if (iTowerIndex == (int)TowerXMLManager.eTowerType.STOP || iTowerIndex == (int)TowerXMLManager.eTowerType.LASER)
+            if (iTowerType == (int)TowerXMLManager.eTowerType.STOP || iTowerType == (int)TowerXMLManager.eTowerType.LASER)
             {
                 if (eTowerState == TowerXMLManager.eTowerState.BUY)
                 {
-                    StoreManager.Instance.m_oTowerStore.TowerButtonPressedOfType(iTowerIndex);
+                    StoreManager.Instance.m_oTowerStore.TowerButtonPressedOfType(iTowerType);
                     return;
                 }
             }
@@ -591,7 +591,7 @@ public class Wiki : MonoBehaviour
         m_iSelectedEnemy  = -1;
         // This stores the type ID. ShowSelectedAdvice reads m_iCurrentTowerIndex for the array
         // entry.
-        m_iSelectedTower  = iTowerIndex;
+        m_iSelectedTower  = iTowerType;
         m_iSelectedPowerUp= -1;
         #endregion SWITCH_TEXTURE_UNENABLE_OTHERS
         m_bWaitingMouseUp = true;

@@ -25,7 +25,7 @@ public class sBaseComponents : MonoBehaviour
 	/// The texture the element had when it woke up.
 	/// </summary>
 	[HideInInspector]
-	public Texture			mo_InitTexture;
+	public Texture			m_oInitTexture;
 
 	private sGUIRoot		m_oRoot;
 	#endregion
@@ -96,7 +96,7 @@ public class sBaseComponents : MonoBehaviour
 	#region Methods
 	public virtual void Awake()
 	{
-		mo_InitTexture = m_oBaseTexture;
+		m_oInitTexture = m_oBaseTexture;
 		UpdateMaterial();
 	}
 

@@ -375,8 +375,8 @@ public class sGUIButton : sBaseComponents
 		m_bFirstTimeRayControl = false;
 		m_buttonState = buttonState.ACTIVE;
 		
-		if( mo_InitTexture != null )
-			BaseTexture = mo_InitTexture;
+		if( m_oInitTexture != null )
+			BaseTexture = m_oInitTexture;
 	}
 	
 	// Change the texture based on the action

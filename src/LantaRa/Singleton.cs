@@ -140,8 +140,8 @@ namespace LantaRa
             if (Singleton<T>.m_scpInstance == null)
             {
                 string t_sName = typeof(T).ToString();
-                var t_scpInstance = new UnityEngine.GameObject(t_sName);
-                Singleton<T>.m_scpInstance = t_scpInstance.AddComponent<T>();
+                var t_oContainer = new UnityEngine.GameObject(t_sName);
+                Singleton<T>.m_scpInstance = t_oContainer.AddComponent<T>();
             }
         }
 
