@@ -768,8 +768,7 @@ public class BaseTower : MonoBehaviour
 		{
 			GameObject oProj = (GameObject)Instantiate(oProjectilePrefab);
 			oProj.transform.parent = transform;
-			Projectile oProjS = oProj.GetComponent<Projectile>();
-			m_aoProjectiles.Add(oProjS);
+			m_aoProjectiles.Add(oProj.GetComponent<Projectile>());
 			m_aoProjectiles[i].gameObject.SetActive(false);
 		}
 	}

@@ -14,7 +14,7 @@ public class CircularDynamicSlotGUI<T> : BaseDynamicSlotGUI<T> where T : Element
 	{
 		// Spreads the arc so the first and last slots sit at its ends; with one slot the divisor
 		// stays 1. For example 180 degrees over 4 slots gives steps of 60 degrees.
-		m_fAngleDivision = m_fTotAngleAvailable / ( m_iSlotNumber == 1 ? m_iSlotNumber = 1 : m_iSlotNumber - 1 );
+		m_fAngleDivision = m_fTotAngleAvailable / ( m_iSlotNumber == 1 ? 1 : m_iSlotNumber - 1 );
 		PositionAndActiveSlot();
 	}
 

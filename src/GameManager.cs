@@ -720,12 +720,11 @@ public class GameManager : FSM
 	public PlayWaveStatistics GetPlayWaveStatistic( int iWave)
 	{
 		// If the wave has not started in this match, the result is null.
-		PlayWaveStatistics oPlayWaveStatistic 	=	m_aoPlayWaveStatistics.Find ( delegate( PlayWaveStatistics oPlayWaveStatistic2 )
-													{
-												    	return oPlayWaveStatistic2.m_iWave == iWave ;
-												   	}		                             	
-				                             	);
-		return oPlayWaveStatistic;
+		return m_aoPlayWaveStatistics.Find ( delegate( PlayWaveStatistics oPlayWaveStatistic )
+											{
+												return oPlayWaveStatistic.m_iWave == iWave ;
+											}
+										);
 	}
 
 	public void LevelFinished()

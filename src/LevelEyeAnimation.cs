@@ -24,12 +24,12 @@ public class LevelEyeAnimation : MonoBehaviour
 	        m_oEyeAnimationDF = transform.GetChild(0).GetComponent<dfSpriteAnimation>();
 			// When the sprite animation finishes, the transform animation plays, and that in turn
 			// schedules the next random choice.
-			m_oEyeAnimationDF.AnimationCompleted += new TweenNotification(PlayTransformAnimation);
+			m_oEyeAnimationDF.AnimationCompleted += PlayTransformAnimation;
 	    }
 	    else
 	    {
 	        m_oEyeAnimation = transform.GetChild(0).GetComponent<AnimationManager>();
-	        m_oEyeAnimation.OnAnimFinished += new AnimationManager.AnimationManagerEvent(PlayTransformAnimation);
+	        m_oEyeAnimation.OnAnimFinished += PlayTransformAnimation;
 	    }
 		
 	    Vector3 v3Pos;

@@ -26,7 +26,7 @@ public class LocalizableLabel : MonoBehaviour
 
 	void Awake()
 	{
-		m_oThisLabel = (sGUILabel)gameObject.GetComponent<sGUILabel>();
+		m_oThisLabel = gameObject.GetComponent<sGUILabel>();
 
 		// A missing label only logs a warning; UpdateLabel then returns early each time.
 		if(m_oThisLabel == null)

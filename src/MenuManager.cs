@@ -230,7 +230,7 @@ public class MenuManager : FSM
         {
             // Achievement setup waits 1 second, and the flag is cleared so it runs once per
             // request.
-            m_oTimer.Start(1f, new System.Action(AchievementManager.Init));
+            m_oTimer.Start(1f, AchievementManager.Init);
             PlayerPrefs.SetInt(m_ksAchInit, 0);
         }
 
@@ -253,7 +253,7 @@ public class MenuManager : FSM
                                          FullScreenMovieControlMode.CancelOnInput, FullScreenMovieScalingMode.AspectFill);
         }
         // Music starts 0.5 seconds after the logo movie is requested.
-        m_oStartMusicTimer.Start(0.5f, new System.Action(StartMusic));
+        m_oStartMusicTimer.Start(0.5f, StartMusic);
     }
 
     private void StartMusic()
@@ -264,7 +264,7 @@ public class MenuManager : FSM
             // to back.
             m_oMusicLoopAudioSource.PlayDelayed(m_oMusicAudioSource.audio.clip.length);
             m_oMusicAudioSource.Play();
-            m_oStartMusicTimer.Start(m_oMusicAudioSource.audio.clip.length, new System.Action(LoopMenuMusic));
+            m_oStartMusicTimer.Start(m_oMusicAudioSource.audio.clip.length, LoopMenuMusic);
         }
     }
 
@@ -293,7 +293,7 @@ public class MenuManager : FSM
                 // Resumes the loop for the remaining intro time; for example, a 10-second intro
                 // paused at 4 seconds schedules the loop 6 seconds later.
                 m_oMusicLoopAudioSource.PlayDelayed(m_oMusicAudioSource.audio.clip.length - m_fIntroClipPosition);
-                m_oStartMusicTimer.Start(m_oMusicAudioSource.audio.clip.length - m_fIntroClipPosition, new System.Action(LoopMenuMusic));
+                m_oStartMusicTimer.Start(m_oMusicAudioSource.audio.clip.length - m_fIntroClipPosition, LoopMenuMusic);
             }
         }
     }
@@ -396,7 +396,7 @@ public class MenuManager : FSM
             else
             {
                 // Otherwise we add a delay to give the sound time to become available
-                m_oTimerLevelMenuStart.Start(2f, new System.Action(StartLevelMenu));
+                m_oTimerLevelMenuStart.Start(2f, StartLevelMenu);
             }
         }
         else if (Application.loadedLevelName.Equals(m_ksGameLevel))

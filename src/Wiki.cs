@@ -180,13 +180,13 @@ public class Wiki : MonoBehaviour
     {
         // This subscribes new delegate instances. The -= in OnDisable still removes them, because
         // delegates with the same target and method compare equal.
-        m_oSliceManager.OnStartMovingSlices += new MenuSliceManager.MenuSliceEvent(StartMovingSlices);
-        m_oSliceManager.OnStopMovingSlices += new MenuSliceManager.MenuSliceEvent(StopMovingSlices);
+        m_oSliceManager.OnStartMovingSlices += StartMovingSlices;
+        m_oSliceManager.OnStopMovingSlices += StopMovingSlices;
     }
     public void OnDisable()
     {
-        m_oSliceManager.OnStartMovingSlices -= new MenuSliceManager.MenuSliceEvent(StartMovingSlices);
-        m_oSliceManager.OnStopMovingSlices -= new MenuSliceManager.MenuSliceEvent(StopMovingSlices);
+        m_oSliceManager.OnStartMovingSlices -= StartMovingSlices;
+        m_oSliceManager.OnStopMovingSlices -= StopMovingSlices;
     }
     #endregion //SUBSCRIBE
     #region CORE_LOGIC

@@ -38,8 +38,7 @@ namespace LantaRa {
 
         IEnumerator CacheBundleRoutine(string sBundleName) {
             Debug.Log("CacheBundleRoutine - Caching: " + sBundleName);
-            Coroutine wBundle = ABManager.Instance.LoadBundle(sBundleName);
-            yield return wBundle;
+            yield return ABManager.Instance.LoadBundle(sBundleName);
         }
 
         /// <summary>
