@@ -196,10 +196,10 @@ public class InGameGUI : MonoBehaviour
 		// giving an endless grow and shrink of the pause button between 1.0 and 1.3 over 0.4 s
 		// each way.
 		m_aTPBounceOutHash = iTween.Hash("from", 1.0f, "to", m_fMaxTPBounceScale, "time", m_fTPBouncingTime, 
-			"name", "TPBouncing", "easeType", "easeInOutCubic", "onupdate", "TPBounceUpdate", "onpudatetarget", this.gameObject, "oncomplete", "TPBounceIn", "oncompletetarget", this.gameObject);
+			"name", "TPBouncing", "easeType", "easeInOutCubic", "onupdate", "TPBounceUpdate", "onupdatetarget", this.gameObject, "oncomplete", "TPBounceIn", "oncompletetarget", this.gameObject);
 		
 		m_aTPBounceInHash = iTween.Hash("from", m_fMaxTPBounceScale, "to", 1.0f, "time", m_fTPBouncingTime, 
-			"name", "TPBouncing", "easeType", "easeInOutCubic", "onupdate", "TPBounceUpdate", "onpudatetarget", this.gameObject, "oncomplete", "TPBounceOut", "oncompletetarget", this.gameObject);
+			"name", "TPBouncing", "easeType", "easeInOutCubic", "onupdate", "TPBounceUpdate", "onupdatetarget", this.gameObject, "oncomplete", "TPBounceOut", "oncompletetarget", this.gameObject);
 
 		// The overlay starts hidden. Adding the timers first means Hide and later calls can use
 		// them.
@@ -1053,7 +1053,7 @@ public class InGameGUI : MonoBehaviour
 	
 	public void AudioOnOff()
 	{
-		StartCoroutine(WaitAndPlayAnim(0.0f, m_oAudioImage.transform.parent.gameObject, m_ksButtonUp, false));
+		StartCoroutine(WaitAndPlayAnim(m_kfMinDelay, m_oAudioImage.transform.parent.gameObject, m_ksButtonUp, false));
 		
 		if(SoundManager.Instance.SoundActive)
 		{
